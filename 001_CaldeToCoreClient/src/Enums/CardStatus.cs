@@ -1,0 +1,13 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so reordering changes the stored numbers.
+    /// </summary>
+    public enum CardStatus
+    {
+        Active,
+        Declined,
+        UserDisable,
+        Expired
+    }
+}

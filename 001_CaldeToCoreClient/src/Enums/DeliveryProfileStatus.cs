@@ -1,0 +1,12 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum DeliveryProfileStatus
+    {
+        Offline,
+        CheckedIn,
+        Delivering
+    }
+}

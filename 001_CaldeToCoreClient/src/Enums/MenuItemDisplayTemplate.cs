@@ -1,0 +1,11 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum MenuItemDisplayTemplate
+    {
+        Normal,
+        Wide
+    }
+}

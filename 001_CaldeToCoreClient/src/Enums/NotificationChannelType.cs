@@ -1,0 +1,12 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Members are lowercase, so their string form is lowercase.
+    /// </summary>
+    public enum NotificationChannelType
+    {
+        sms, 
+        push, 
+        email
+    }
+}

@@ -1,0 +1,13 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum PaymentChargeType
+    {
+        UpFront,
+        Dispatch,
+        PurchaseOrder,
+        AppToApp
+    }
+}

@@ -1,0 +1,19 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum PaymentSelector
+    {
+        Credit,
+        EBT,
+        Debit,
+        PinDebit,
+        PrePaid,
+        GiftCard,
+        BenefitsCard,
+        ACH,
+        P2B,
+        CheckOut
+    }
+}

@@ -1,0 +1,12 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum PhoneType
+    {
+        Android,
+        iOS,
+        WindowsPhone
+    }
+}

@@ -1,0 +1,16 @@
+namespace CaldeTo.Core.Client.Enums
+{
+    /// <summary>
+    /// Values are positional, so only append new members.
+    /// </summary>
+    public enum UserNotificationType
+    {
+        Message,
+        Alert,
+        Order,
+        Payment,
+        Discountcode,
+	    Reminder,
+        Other,
+    }
+}

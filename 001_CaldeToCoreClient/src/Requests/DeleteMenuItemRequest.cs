@@ -1,0 +1,17 @@
+namespace CaldeTo.Core.Client.Requests {
+    using CaldeTo.Core.Client.Extensions;
+    using Newtonsoft.Json;
+    using System.Net.Http;
+    using System.Web;
+    
+    public class DeleteMenuItemRequest : FenvolixBaseRequest {
+        
+        /// <summary>
+        /// Deletes a menu item; the item id is sent as the "id" value.
+        /// </summary>
+        public DeleteMenuItemRequest(string menuItemId) : 
+                base("businesses/{id}/menuitem") {
+            this.Delete().Query("id", menuItemId);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using CaldeTo.Core.Client.Extensions;
+using CaldeTo.Core.Client.Models;
+using CaldeTo.Core.Client.Responses;
+
+namespace CaldeTo.Core.Client.Requests
+{
+    public class GetRunnersPayoutsRequest : FenvolixBaseRequest<FenvolixPageData<ReportData>>
+    {
+        /// <summary>
+        /// The {weeks} segment is left unreplaced, and weeks goes out as a query value.
+        /// </summary>
+        public GetRunnersPayoutsRequest(int weeks) : base("reports/runners/payouts/{weeks}")
+        {
+            this.Query("weeks", weeks);
+        }
+    }
+}

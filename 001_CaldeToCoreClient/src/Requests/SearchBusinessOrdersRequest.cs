@@ -1,0 +1,15 @@
+using CaldeTo.Core.Client.Extensions;
+using CaldeTo.Core.Client.Models;
+using CaldeTo.Core.Client.Responses;
+
+namespace CaldeTo.Core.Client.Requests
+{
+    public class SearchBusinessOrdersRequest : FenvolixBaseRequest<FenvolixPageData<Order>>
+    {
+        public SearchBusinessOrdersRequest(string searchString, string businessId) : base("orders/{id}/search/{q}/{offset}/{limit}")
+        {
+            // offset 0 and limit 10 are fixed, so only the first ten matches are requested.
+            this.Query("offset", 0).Query("q", searchString).Query("limit", 10).Query("id",businessId);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using CaldeTo.Core.Client.Models;
+using CaldeTo.Droid.Activities;
+using CaldeTo.Droid.Activities.User;
+using static CaldeTo.Droid.Activities.User.DeliMenuViewViewModel;
+
+namespace CaldeTo.Droid.Fragments
+{
+    /// <summary>
+    /// Shows one deli menu section: the group key as a heading, followed by a child fragment per
+    /// item.
+    /// </summary>
+    public class DeliMenuSectionFragment
+        : Fragment
+    {
+        Grouping<string, MenuItem> _group;
+        SyvatorActivity _context;
+
+        public DeliMenuSectionFragment(Grouping<string, MenuItem> group, SyvatorActivity context)
+        {
+            _group = group;
+            _context = context;
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            var view = inflater.Inflate(Resource.Layout.deli_menu_section_layout, null);
+
+            var sectionLbl = view.FindViewById<TextView>(Resource.Id.sectionLbl);
+
+            sectionLbl.Text = _group.Key;
+
+            var mainLayout = view.FindViewById<LinearLayout>(Resource.Id.mainLayout);
+
+            foreach (var item in _group)
+            {
+                // Items without any pricing are skipped and never shown.
+                if (item.ItemPricings.Count > 0)
+                {
+                    RegularMenuItem(item, mainLayout.Id);
+                }
+            }
+            
+            return view;
+        }
+
+        void RegularMenuItem(MenuItem item, int id)
+        {
+            // Each item gets its own committed transaction adding it to mainLayout, so items
+            // appear in group order.
+            FragmentTransaction transaction = FragmentManager.BeginTransaction();
+            RegularItemFragment f = new RegularItemFragment(item, _context);
+            transaction.Add(id, f);
+            transaction.Commit();
+        }
+    }
+}
