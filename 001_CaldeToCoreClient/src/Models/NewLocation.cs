@@ -1,4 +1,3 @@
-using CaldeTo.Core.Client.Validation;
 
 namespace CaldeTo.Core.Client.Models
 {

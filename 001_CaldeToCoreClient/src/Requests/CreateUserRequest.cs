@@ -23,7 +23,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// </summary>
         public CreateUserRequest(string username, string email, Gender gender, Language lang, string firstName, string lastName, string avatar, string phoneNumber, string clientToken, GrantType grantType) : 
                 base("users") {
-            if ((grantType == GrantType.Password)) {
+            if ((grantType == GrantType.password)) {
                 throw new System.ArgumentException("Password grant not supported in this constructor.", "grantType");
             }
             this.Post().Parameter("username", username).Parameter("email", email).Parameter("gender", gender.ToString()).Parameter("PreferredLanguage", lang.ToString()).Parameter("firstName", firstName).Parameter("lastName", lastName).Parameter("phoneNumber", phoneNumber).Parameter("clientToken", clientToken).Parameter("avatar", avatar).Parameter("granttype", grantType.ToString());

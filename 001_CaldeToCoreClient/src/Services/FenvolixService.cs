@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using CaldeTo.Core.Client.Extensions;
+using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Http;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
@@ -60,7 +61,7 @@ namespace CaldeTo.Core.Client.Services
 
             // The saved state is loaded only when credentials exist, which keeps IsAuthenticated
             // false for a user who never logged in.
-            CurrentState = _settingsUtility.Read<StateVariable>("state");
+            CurrentState = _settingsUtility.Read<StateVariable>("state", null);
 
             // The in-memory copy set by Login replaces the stored credentials only when the stored
             // access token is empty.
@@ -142,7 +143,7 @@ namespace CaldeTo.Core.Client.Services
                     OAuthRequestV2 v2request = null;
                     // A password grant sends username and password. Every other grant type sends
                     // request.ClientToken together with its grant type.
-                    if (request.GrantType == GrantType.Password)
+                    if (request.GrantType == GrantType.password)
                     {
                         v2request = new OAuthRequestV2(request.Username, request.Password);
                     }
