@@ -83,6 +83,12 @@ namespace CaldeTo.Core.Client.Enums
         /// <summary>
         /// Keep this member last. New members go after it so existing values stay put.
         /// </summary>
-        ClickedOnDeliCard
+        ClickedOnDeliCard,
+        ComponentClick,
+        SelfCheckoutQR,
+        MenuSearchItemDetailsClicked,
+        HealthyProductClick,
+        MenuItem,
+        StartActivity
     }
 }

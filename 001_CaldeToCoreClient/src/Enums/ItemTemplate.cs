@@ -6,6 +6,7 @@ namespace CaldeTo.Core.Client.Enums
     public enum ItemTemplate
     {
         Regular,
-        Book
+        Book,
+        WineBot
     }
 } 

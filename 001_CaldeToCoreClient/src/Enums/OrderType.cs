@@ -12,6 +12,10 @@ namespace CaldeTo.Core.Client.Enums
         Demo,
         InStore,
         DeliPickup,
-        DeliDelivery
+        DeliDelivery,
+        Hotel,
+        InStorePickUp,
+        Recovery,
+        SelfCheckout
     }
 }

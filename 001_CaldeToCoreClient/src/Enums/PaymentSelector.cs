@@ -14,6 +14,24 @@ namespace CaldeTo.Core.Client.Enums
         BenefitsCard,
         ACH,
         P2B,
-        CheckOut
+        CheckOut,
+        NoEvertec,
+        Evertec,
+        MyPos,
+        VisaEvertec,
+        Invoicing,
+        CashOnDeliver,
+        Fortress,
+        Ath,
+        AthMovil,
+        AthMovilOld,
+        Stripe,
+        Ecapd,
+        Mitec,
+        Bancointernacional,
+        BancoDePuertoRico,
+        Orientalbank,
+        StoreCredit,
+        CustomGateway
     }
 }

@@ -21,6 +21,16 @@ namespace CaldeTo.Core.Client.Enums
         Net30,
         Net60,
         NotSelected,
-        TripleSBenefitsCard
+        TripleSBenefitsCard,
+        CreditCard,
+        CashOnDelivery,
+        ATHCash,
+        NetDue,
+        Visa,
+        Benefits,
+        CreditOrDebitCard,
+        Card,
+        CCOnline,
+        Family
     }
 }

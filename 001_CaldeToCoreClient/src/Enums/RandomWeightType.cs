@@ -9,6 +9,7 @@ namespace CaldeTo.Core.Client.Enums
         OZ,
         FOZ,
         GR,
-        Unit
+        Unit,
+        Foot
     }
 }

@@ -15,6 +15,11 @@ namespace CaldeTo.Core.Client.Enums
         None,
         DeclinedPayment,
         PaymentMethodChanged,
-        DriverAssignment
+        DriverAssignment,
+        InvalidPaymentMethod,
+        PaymentMethodNotDefinitive,
+        CustomerAbandonedTransaction,
+        EBTApproved,
+        NonEBTPaid
     }
 }

@@ -15,6 +15,15 @@ namespace CaldeTo.Core.Client.Enums
         WaterPayment,
         ElectricityPayment,
         Optic,
-        DentalOffcie
+        DentalOffcie,
+        DriveThru,
+        Dinein,
+        Wifi,
+        TableService,
+        Lockers,
+        Vended,
+        Smoothie,
+        Coffee,
+        ATM
     }
 }

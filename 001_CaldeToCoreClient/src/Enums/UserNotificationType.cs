@@ -12,5 +12,10 @@ namespace CaldeTo.Core.Client.Enums
         Discountcode,
 	    Reminder,
         Other,
+        Product,
+        Coupon,
+        Money,
+        Card,
+        Certificate
     }
 }

@@ -34,6 +34,12 @@ namespace CaldeTo.Core.Client.Enums
         PhonePicker,
         Kitchen,
         ShowOffers,
-        ReceiptPhotoOrders
+        ReceiptPhotoOrders,
+        PickerAdministrator,
+        SNAPAdministrator,
+        DeliveryAdministrator,
+        SPAAdministrator,
+        ChangeLog,
+        Claim
     }
 }

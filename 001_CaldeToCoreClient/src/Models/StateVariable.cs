@@ -1,6 +1,7 @@
 namespace CaldeTo.Core.Client.Models
 {
     using System;
+    using System.Collections.Generic;
 
     /// <summary>
     /// App-wide settings: tax rates, delivery limits, app store links and feature switches.
@@ -48,5 +49,27 @@ namespace CaldeTo.Core.Client.Models
         public bool McsCoversDeliveryFee { get; set; }
         public bool BypassPickupMinimum { get; set; }
         public bool BypassDeliveryMinimum { get; set; }
+        /// <summary>
+        /// The current store's departments with their sections. Starts empty, so a payload that
+        /// leaves it out reads the first department and section as null.
+        /// </summary>
+        public DepartmentList Departments { get; set; } = new DepartmentList();
+
+        /// <summary>
+        /// The departments, wrapped in Items as the payload sends them.
+        /// </summary>
+        public class DepartmentList
+        {
+            public List<Department> Items { get; set; } = new List<Department>();
+        }
+
+        /// <summary>
+        /// A department and the sections under it.
+        /// </summary>
+        public class Department
+        {
+            public string Id { get; set; }
+            public List<MenuSection> Sections { get; set; }
+        }
     }
 }

@@ -15,13 +15,11 @@ using CaldeTo.Core.Client;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
-using CaldeTo.Core.Client.Settings;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Activities.Shared;
 using CaldeTo.Droid.Activities.User;
 using CaldeTo.Droid.Helpers;
-using CaldeTo.Droid.Helpers.Network;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
@@ -328,7 +326,7 @@ namespace CaldeTo.Droid
                                             ConfirmationCode = purchaseReturnedData.CartReferenceId.Split(',')[1],
                                             ReferenceNumber = purchaseReturnedData.TransactionReference,
                                             TransactionId = purchaseReturnedData.DailyTransactionId,
-                                            PaymentType = PaymentType.Ath,
+                                            PaymentType = PaymentType.ATHMovil,
                                             OrderId = purchaseReturnedData.CartReferenceId.Split(',')[0],
                                             Status = OrderStatus.Accepted
                                         };

@@ -137,7 +137,7 @@ namespace CaldeTo.Droid.Activities {
 					bool quantityIsOverRange;
 					// Pound-weighed items always step by one whole pound; every other item steps
 					// by its StepAmount. Example: StepAmount 0.5 and label 2 gives 2.5.
-					if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.Pounds) {
+					if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.LB) {
 						newQuantity += 1.0m;
 						// The limit is the floor of MaxQuantity, so a MaxQuantity of 10.75 stops
 						// the count at 10.
@@ -153,7 +153,7 @@ namespace CaldeTo.Droid.Activities {
 						// MaxQuantity is floored only for the toast text on pound-weighed items,
 						// then restored below so the stored model keeps its original value.
 						var max = tempItem.MaxQuantity;
-						if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.Pounds)
+						if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.LB)
 							tempItem.MaxQuantity = Math.Floor(tempItem.MaxQuantity);
 
 						_context.Toast(string.Format(_context.Resources.GetString(Resource.String.exceed_max_quantity_cart), tempItem.MaxQuantity), ToastType.Info);
@@ -174,7 +174,7 @@ namespace CaldeTo.Droid.Activities {
 
 							//Quantity increase - log interaction
 							var interaction = new MenuItemInteraction() {
-								Type = InteractionType.IncreaseItemQuantity,
+								Type = InteractionType.AddToCart,
 								MenuItemId = tempItem.ItemId
 							};
 
@@ -235,7 +235,7 @@ namespace CaldeTo.Droid.Activities {
 					}
 					var isRemoving = false;
 					var newQuantity = decimal.Parse(vh.amountLbl.Text.Split(' ')[0]);
-					if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.Pounds) {
+					if (tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.LB) {
 						newQuantity -= 1.0m;
 						// Pound-weighed items are removed below one pound; other items below their
 						// MinQuantity. Example: MinQuantity 1, StepAmount 1 and label 1 gives 0,
@@ -281,7 +281,7 @@ namespace CaldeTo.Droid.Activities {
 
 										//Remove Item - log interaction
 										var interaction = new MenuItemInteraction() {
-											Type = InteractionType.RemoveItem,
+											Type = InteractionType.RemoveFromCart,
 											MenuItemId = tempItem.ItemId
 										};
 
@@ -314,7 +314,7 @@ namespace CaldeTo.Droid.Activities {
 
 							//Quantity decrease - log interaction
 							var interaction = new MenuItemInteraction() {
-								Type = InteractionType.RemoveItem,
+								Type = InteractionType.RemoveFromCart,
 								MenuItemId = tempItem.ItemId
 							};
 

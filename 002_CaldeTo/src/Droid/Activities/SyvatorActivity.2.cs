@@ -17,11 +17,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Controls;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Helpers;
-using CaldeTo.Droid.Services;
 using Microsoft.AppCenter.Crashes;
 
 namespace CaldeTo.Droid.Activities
@@ -70,7 +68,7 @@ namespace CaldeTo.Droid.Activities
                 scanFriendCode.Text = FontAwesome.FACamera + "\n" + scanFriendCode.Text;
 
                 scanFriendCode.Click += (sender, e) => { 
-                    CallScanner();
+                    ScanClicked();
                 };
 
                 // Rewriting Text from inside TextChanged raises TextChanged again. The editingText
@@ -183,7 +181,7 @@ namespace CaldeTo.Droid.Activities
                     {
                         StartLoading();
 
-                        DataServices.RegisterInteraction(InteractionType.FriendCode);
+                        DataServices.RegisterInteraction(InteractionType.SentFriendRequest);
                         DataServices.MessageResponse frend = await DataServices.AddFriend(friendCodeText.Text.Replace("-", ""));
                         // The caller's callback runs before the result is checked, so it fires for
                         // failed adds as well as successful ones.
@@ -319,12 +317,12 @@ namespace CaldeTo.Droid.Activities
                 {
                     // For per-each random-weight items, "EA" is added for English and "CU" for
                     // other languages. Otherwise the weight type name is added, such as "/Pound".
-                    popupPrice.Text += Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA ? "/" + (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU") : "/" + Helper.LastSelectedMenuItem.WeightType;
+                    popupPrice.Text += Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit ? "/" + (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU") : "/" + Helper.LastSelectedMenuItem.WeightType;
 
-                    unitBtn.Text = Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA ? Resources.GetString(Resource.String.EA) : Resources.GetString(Resource.String.Unit);
+                    unitBtn.Text = Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit ? Resources.GetString(Resource.String.EA) : Resources.GetString(Resource.String.Unit);
 
                     //if it's random weight and weight type is ea
-                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA)
+                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit)
                     {
                         // These handlers are attached each time the sheet opens and are never
                         // removed. Repeated openings add more handlers, and all of them read the
@@ -334,11 +332,11 @@ namespace CaldeTo.Droid.Activities
                         //set use alt price to false
                         _useAltPrice = false;
                         //set view price value to item price
-                        popupPrice.Text = Helper.LastSelectedMenuItem.ItemPricings[0].FormattedPrice + "/" + (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU");
+                        popupPrice.Text = Helper.LastSelectedMenuItem.ItemPricings[0].FormattedPrice + "/" + (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU");
                             // Per-unit amounts are whole numbers of at least 1. For example, a
                             // weight of 2.5 becomes 2, and 0.5 becomes 1.
                             decimal amount = decimal.Parse(amountLbl.Text.Split(' ')[0]);
-                            if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA)
+                            if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit)
                             {
                                 amount = Math.Floor(amount);
                                 if (amount < 1)
@@ -375,14 +373,14 @@ namespace CaldeTo.Droid.Activities
                             // Switching to per-pound resets a count of 1 to MinQuantity. Any other
                             // amount is kept as it is.
                             decimal amount = decimal.Parse(amountLbl.Text.Split(' ')[0]);
-                            if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && amount == 1)
+                            if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && amount == 1)
                             {
                                 amountLbl.Text = ((decimal)Helper.LastSelectedMenuItem.MinQuantity).ToString("0.#####");
                             }
                             // Only Price is set to the per-pound price. PriceWithTax keeps
                             // whatever value it already had.
                             Helper.OrderItem.Price = Math.Round(Convert.ToDecimal(Helper.LastSelectedMenuItem.ItemPricings[0].AltPrice), 2, MidpointRounding.AwayFromZero);
-                            Helper.OrderItem.WeightType = RandomWeightType.Pound;
+                            Helper.OrderItem.WeightType = RandomWeightType.LB;
                             //set weight descriptor as weight type as string
                             if (Helper.LastSelectedMenuItem.HasRandomWeight)
                             {
@@ -434,7 +432,7 @@ namespace CaldeTo.Droid.Activities
                     var toofewitems = false;
                     // A per-unit random-weight item steps by 1 with a floor of 1. Every other case
                     // steps by StepAmount with a floor of MinQuantity.
-                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                     {
                         amount -= 1;
                         toofewitems = amount < 1;
@@ -450,7 +448,7 @@ namespace CaldeTo.Droid.Activities
                         // the toast, then put back. This way the stored item's limit never
                         // changes.
                         decimal minQ = Helper.LastSelectedMenuItem.MinQuantity;
-                        if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                        if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                         {
                             Helper.LastSelectedMenuItem.MinQuantity = 1;
                         }
@@ -477,7 +475,7 @@ namespace CaldeTo.Droid.Activities
                     Clicked = true;
                     decimal amount = decimal.Parse(amountLbl.Text.Split(' ')[0]);
                     var toomanyitems = false;
-                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                    if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                     {
                         // Per-unit counts are capped at the whole part of MaxQuantity. For
                         // example, a max of 5.5 lb allows at most 5 units.
@@ -494,7 +492,7 @@ namespace CaldeTo.Droid.Activities
                         // Same pattern as the minus button: MaxQuantity is floored only for the
                         // clamp and the message, then restored.
                         decimal maxQ = Helper.LastSelectedMenuItem.MaxQuantity;
-                        if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                        if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                         {
                             Helper.LastSelectedMenuItem.MaxQuantity = Math.Floor(Helper.LastSelectedMenuItem.MaxQuantity);
                         }

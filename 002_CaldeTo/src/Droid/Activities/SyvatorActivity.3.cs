@@ -11,14 +11,13 @@ using AndroidX.SwipeRefreshLayout.Widget;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Http;
 using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Client.Models.MenuItem;
+using static CaldeTo.Core.Client.Models.MenuItem;
 using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Client.Responses;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Activities.Shared;
 using CaldeTo.Droid.Activities.User;
-using CaldeTo.Droid.Adapters;
 using CaldeTo.Droid.Helpers;
 using FFImageLoading;
 using FFImageLoading.Transformations;
@@ -120,7 +119,7 @@ namespace CaldeTo.Droid.Activities
             {
                 if (Helper._fenvolixService.IsAuthenticated)
                 {
-                    if (Helper._fenvolixService.CurrentState.Profile.Roles.Contains(UserRole.SuperUser.ToString()))
+                    if (Helper._fenvolixService.CurrentState.Profile.Roles.Contains(UserRole.SuperAdmin.ToString()))
                     {
                         var urlLbl = FindViewById<TextView>(Resource.Id.apiUrlLabel);
                         urlLbl.Text = Core.Helpers.Helper.ApiUrl;
@@ -475,7 +474,7 @@ namespace CaldeTo.Droid.Activities
             {
                 // Each handler offers to switch to the other of Pickup and Delivery, and only
                 // while the service picker is shown.
-                if (Core.Helpers.Helper.finalOrder.Type == OrderType.DeliveryMenu && Core.Helpers.Helper.finalOrder.Type == OrderType.Delivery)
+                if (Core.Helpers.Helper.finalOrder.Type == OrderType.DeliDelivery && Core.Helpers.Helper.finalOrder.Type == OrderType.Delivery)
                 {
                     return;
                 }
@@ -489,7 +488,7 @@ namespace CaldeTo.Droid.Activities
             };
             CartDeliveryBtn.Click += (sender, e) =>
             {
-                if (Core.Helpers.Helper.finalOrder.Type == OrderType.PickupMenu && Core.Helpers.Helper.finalOrder.Type == OrderType.Pickup)
+                if (Core.Helpers.Helper.finalOrder.Type == OrderType.DeliPickup && Core.Helpers.Helper.finalOrder.Type == OrderType.Pickup)
                 {
                     return;
                 }
@@ -548,7 +547,7 @@ namespace CaldeTo.Droid.Activities
                 // Menu-type orders return to the deli menu and all other orders return to the
                 // departments screen. The loading indicator is stopped before either screen
                 // starts.
-                if (Core.Helpers.Helper.finalOrder.Type == OrderType.DeliveryMenu || Core.Helpers.Helper.finalOrder.Type == OrderType.PickupMenu)
+                if (Core.Helpers.Helper.finalOrder.Type == OrderType.DeliDelivery || Core.Helpers.Helper.finalOrder.Type == OrderType.DeliPickup)
                 {
                     var request = await DataServices.LoadDeliMenu(Core.Helpers.Helper.LastSelectedBusiness.Id);
 
@@ -744,7 +743,7 @@ namespace CaldeTo.Droid.Activities
 
                 // The starting amount is 1 for items sold by weight but counted each, and
                 // MinQuantity for everything else.
-                if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA)
+                if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit)
                 {
                     amountLbl.Text = 1.ToString("0.#####");
                 }
@@ -783,7 +782,7 @@ namespace CaldeTo.Droid.Activities
                     // with StepAmount 0.25 and MinQuantity 0.5, going from 0.75 gives 0.5, and one
                     // more press gives 0.25, which is below the minimum and is clamped back to
                     // 0.5.
-                    if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                    if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                     {
                         amountNum -= 1;
                         hitMinQuantityLimit = amountNum < 1;
@@ -801,7 +800,7 @@ namespace CaldeTo.Droid.Activities
                         // changing the item's stored minimum.
                         var actualQuantity = Core.Helpers.Helper.LastSelectedMenuItem.MinQuantity;
 
-                        if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                        if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                         {
                             Core.Helpers.Helper.LastSelectedMenuItem.MinQuantity = 1;
                         }
@@ -836,7 +835,7 @@ namespace CaldeTo.Droid.Activities
                     var amountNum = decimal.Parse(amountLbl.Text.Split(' ')[0]);
                     var hitMaxQuantityLimit = false;
 
-                    if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                    if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                     {
                         amountNum += 1;
                         // For EA items the ceiling is the whole part of MaxQuantity. With
@@ -854,7 +853,7 @@ namespace CaldeTo.Droid.Activities
                     {
                         var actualQuantity = Core.Helpers.Helper.LastSelectedMenuItem.MaxQuantity;
 
-                        if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EA && !_useAltPrice)
+                        if (Core.Helpers.Helper.LastSelectedMenuItem.HasRandomWeight && Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && !_useAltPrice)
                         {
                             // MaxQuantity is floored only while clamping and building the toast
                             // text, then restored on the line after the toast.

@@ -20,8 +20,6 @@ using CaldeTo.Core.Client.Responses;
 using CaldeTo.Core.Client.Services;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
-using CaldeTo.Core.Pojos;
-using CaldeTo.Droid.Activities.Payments;
 using CaldeTo.Droid.Activities.User;
 using CaldeTo.Droid.Helpers;
 using FFImageLoading;
@@ -124,7 +122,7 @@ namespace CaldeTo.Droid.Activities
                     HideCart();
                     if (_toType == OrderType.Delivery)
                     {
-                        DataServices.RegisterInteraction(CaldeTo.Core.Client.Enums.InteractionType.ChangedLocationOrderDelivery);
+                        DataServices.RegisterInteraction(CaldeTo.Core.Client.Enums.InteractionType.ChangeOrderToDelivery);
                         StartLoading();
                         // User locations for the business's first location are fetched before
                         // LocationsActivity opens, and the loading indicator covers the wait.
@@ -139,7 +137,7 @@ namespace CaldeTo.Droid.Activities
                     }
                     else
                     {
-                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.ChangedLocationOrderPickup);
+                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.ChangeOrderToPickup);
                         //UpdateCart
                         Helper.finalOrder.Type = _toType;
                         Helper.finalOrder.DeliveryTotal = 0;
@@ -264,18 +262,18 @@ namespace CaldeTo.Droid.Activities
                 // the line with the same ItemId, and only a new line gets tax computed.
                 if (existingItem == null || Helper.LastSelectedMenuItem.HasRandomWeight)
                 {
-                    if (Helper.OrderItem.TaxRule == ApplicableTax.BothTaxes)
+                    if (Helper.OrderItem.TaxRule == ApplicableTax.Both)
                     {
                         // Tax is amount times price times rate, rounded to cents. For example, 3 ×
                         // 1.99 × 0.07 = 0.4179, which becomes 0.42.
                         Helper.OrderItem.MunicipalTax = Math.Round(Helper.OrderItem.Amount * Helper.OrderItem.Price * (decimal)Helper.OrderItem.MunTaxPct, 2, MidpointRounding.AwayFromZero);
                         Helper.OrderItem.StateTax = Math.Round(Helper.OrderItem.Amount * Helper.OrderItem.Price * (decimal)Helper.OrderItem.StateTaxPct, 2, MidpointRounding.AwayFromZero);
                     }
-                    else if (Helper.OrderItem.TaxRule == ApplicableTax.LocalTax)
+                    else if (Helper.OrderItem.TaxRule == ApplicableTax.Municipal)
                     {
                         Helper.OrderItem.MunicipalTax = Math.Round(Helper.OrderItem.Amount * Helper.OrderItem.Price * (decimal)Helper.OrderItem.MunTaxPct, 2, MidpointRounding.AwayFromZero);
                     }
-                    else if (Helper.OrderItem.TaxRule == ApplicableTax.StateTax)
+                    else if (Helper.OrderItem.TaxRule == ApplicableTax.State)
                     {
                         Helper.OrderItem.StateTax = Math.Round(Helper.OrderItem.Amount * Helper.OrderItem.Price * (decimal)Helper.OrderItem.StateTaxPct, 2, MidpointRounding.AwayFromZero);
                     }
@@ -302,7 +300,7 @@ namespace CaldeTo.Droid.Activities
                     var amount = addedAmount;
                     var i = new MenuItemInteraction
                     {
-                        Type = InteractionType.AddedToCart,
+                        Type = InteractionType.AddToCart,
                         MenuItemId = Helper.LastSelectedMenuItem.Id
                     };
                     try

@@ -403,7 +403,7 @@ namespace CaldeTo.Droid.Activities
             // RunOnUiThread.
             _ = Task.Run(async () =>
             {
-                var result = await DataServices.SearchArticlesByUPCinStore(upc, Helper._fenvolixService.CurrentState.CurrentBusiness.Id);
+                var result = await DataServices.BarcodeScan(upc, Helper.LastSelectedBusiness.Id);
 
                 RunOnUiThread(async () =>
                 {
@@ -433,7 +433,7 @@ namespace CaldeTo.Droid.Activities
                     // One item with no age restriction offers a direct add-to-cart. An
                     // age-restricted single match only shows a notice. Several matches offer a
                     // full search.
-                    if (result.Count == 1 && result[0].HasAgeRestriction == false)
+                    if (result.Count == 1 && result[0].CheckId == false)
                     {
                         try
                         {
@@ -446,26 +446,23 @@ namespace CaldeTo.Droid.Activities
                                         var orderItem = new Core.Client.Models.OrderItemModel()
                                         {
                                             ItemId = result[0].Id,
-                                            Cost = result[0].Cost,
                                             Amount = 1,
                                             HasRandomWeight = result[0].HasRandomWeight,
-                                            RandomWeightType = (Core.Client.Enums.RandomWeightType)result[0].RandomWeightType,
-                                            Type = (Core.Client.Enums.ItemType)result[0].Type,
+                                            WeightType = (Core.Client.Enums.RandomWeightType)result[0].WeightType,
+                                            Type = Core.Client.Enums.MenuItemType.regular,
                                             Name = result[0].Name,
-                                            Price = result[0].Price
+                                            Price = result[0].ItemPricings[0].Price
                                         };
 
                                         var cartItem = new Core.Client.Models.OrderItemModel
                                         {
                                             ItemId = orderItem.ItemId,
-                                            Cost = orderItem.Cost,
                                             Amount = orderItem.Amount,
                                             HasRandomWeight = orderItem.HasRandomWeight,
-                                            RandomWeightType = orderItem.RandomWeightType,
+                                            WeightType = orderItem.WeightType,
                                             Type = orderItem.Type,
                                             Name = orderItem.Name,
                                             Price = orderItem.Price,
-                                            PostTime = DateTime.UtcNow
                                         };
 
                                         // A product already in the cart has its amount set back to
@@ -499,7 +496,7 @@ namespace CaldeTo.Droid.Activities
                         }
                         catch (Exception) { Toast(Resource.String.StrUpcItemFoundInStoreSingle, ToastType.Info, 5000); }
                     }
-                    else if (result.Count == 1 && result[0].HasAgeRestriction == true)
+                    else if (result.Count == 1 && result[0].CheckId == true)
                     {
                         Toast(Resource.String.StrUpcItemFoundInStoreSingleAgeRestriction, ToastType.Info);
                     }
@@ -511,7 +508,7 @@ namespace CaldeTo.Droid.Activities
                                 {
                                     StartLoading();
 
-                                    var resultSearch = await DataServices.SearchArticlesByStore(upc, Helper._fenvolixService.CurrentState.CurrentBusiness.Id);
+                                    var resultSearch = await DataServices.BarcodeScan(upc, Helper.LastSelectedBusiness.Id);
 
                                     // Search results and the scanned code pass to the search
                                     // screen through shared preferences, not intent extras.
@@ -581,7 +578,7 @@ namespace CaldeTo.Droid.Activities
                         // Only the first store returned is offered, even when several carry the
                         // item.
                         FFImageLoading.ImageService.Instance
-                                .LoadUrl(GitHubUrls.LOGO_PATH + result[0].LogoFile)
+                                .LoadUrl(GitHubUrls.LOGO_PATH + result[0].LogoImage)
                                 .Transform(new CircleTransformation())
                                 .Into(FindViewById<CustomImageViewAsync>(Resource.Id.store_finder_image));
 
@@ -591,7 +588,7 @@ namespace CaldeTo.Droid.Activities
                         FindViewById<LinearLayout>(Resource.Id.store_red_layout).Visibility = ViewStates.Visible;
                         FindViewById<TextView>(Resource.Id.store_finder_title).Visibility = ViewStates.Gone;
                         FindViewById<TextView>(Resource.Id.store_finder_franchise).Text = result[0].Name;
-                        FindViewById<TextView>(Resource.Id.store_finder_location).Text = result[0].Address;
+                        FindViewById<TextView>(Resource.Id.store_finder_location).Text = result[0].Locations[0].Address1;
 
                         RelativeLayout CartView = FindViewById<RelativeLayout>(Resource.Id.store_finder_cart);
 
@@ -603,10 +600,10 @@ namespace CaldeTo.Droid.Activities
                             CartView.Visibility = ViewStates.Gone;
                             ServicePickerActivity.ServicePickerResult = Core.Client.Enums.ServicePickerResult.Success;
                             Helper.LastSelectedBusiness = result[0];
-                            Helper._fenvolixService.CurrentState.CurrentBusiness = result[0];
+                            Helper.LastSelectedBusiness = result[0];
 
-                            Helper.PickupExists = Helper._fenvolixService.CurrentState.CurrentBusiness.IsPickUp;
-                            Helper.DeliveryExists = Helper._fenvolixService.CurrentState.CurrentBusiness.IsDelivery;
+                            Helper.PickupExists = Helper.LastSelectedBusiness.AllowPickUp;
+                            Helper.DeliveryExists = Helper.LastSelectedBusiness.AllowDelivery;
 
                             if (!Helper.PickupExists && !Helper.DeliveryExists)
                             {
@@ -931,7 +928,7 @@ namespace CaldeTo.Droid.Activities
                     return;
                 }
 
-                DataServices.RegisterInteraction(InteractionType.ShowCart, null);
+                DataServices.RegisterInteraction(InteractionType.OpenedCart, null);
 
                 CartServiceLabel.Text = Helper.finalOrder.Type.ToString();
 

@@ -66,12 +66,12 @@ namespace CaldeTo.Droid.Activities {
                 // the cart.
                 checkId = checkId || cartItem.IsAlcoholicBeverage || cartItem.RequiresId;
 
-                if (cartItem.TaxRule == ApplicableTax.TaxRule3) {
+                if (cartItem.TaxRule == ApplicableTax.Both) {
                     totalTaxAmount2 = Math.Round(price * (decimal)cartItem.MunTaxPct, 2, MidpointRounding.AwayFromZero);
                     totalTaxAmount3 = Math.Round(price * (decimal)cartItem.StateTaxPct, 2, MidpointRounding.AwayFromZero);
-                } else if (cartItem.TaxRule == ApplicableTax.TaxRule1) {
+                } else if (cartItem.TaxRule == ApplicableTax.Municipal) {
                     totalTaxAmount2 = Math.Round(price * (decimal)cartItem.MunTaxPct, 2, MidpointRounding.AwayFromZero);
-                } else if (cartItem.TaxRule == ApplicableTax.TaxRule2) {
+                } else if (cartItem.TaxRule == ApplicableTax.State) {
                     totalTaxAmount3 = Math.Round(price * (decimal)cartItem.StateTaxPct, 2, MidpointRounding.AwayFromZero);
                 }
             }
@@ -194,12 +194,12 @@ namespace CaldeTo.Droid.Activities {
                 return;
             }
 
-            if (!Helper.finalOrder.BypassMinimum && Helper.finalOrder.Type == OrderType.DailyMenuPickup && subtotal < Helper.LastSelectedBusiness.MinimumDeliPickupOrderAmount) {
+            if (!Helper.finalOrder.BypassMinimum && Helper.finalOrder.Type == OrderType.DeliPickup && subtotal < Helper.LastSelectedBusiness.MinimumDeliPickupOrderAmount) {
                 Toast(string.Format(Resources.GetString(Resource.String.MinimumDeliPickupAmount), (Helper.LastSelectedBusiness.MinimumDeliPickupOrderAmount - subtotal).ToString("c")), ToastType.Error);
                 return;
             }
 
-            if (!Helper.finalOrder.BypassMinimum && Helper.finalOrder.Type == OrderType.DailyMenuDelivery && subtotal < Helper.LastSelectedBusiness.MinimumDeliDeliveryOrderAmount) {
+            if (!Helper.finalOrder.BypassMinimum && Helper.finalOrder.Type == OrderType.DeliDelivery && subtotal < Helper.LastSelectedBusiness.MinimumDeliDeliveryOrderAmount) {
                 Toast(string.Format(Resources.GetString(Resource.String.MinimumDeliDeliveryAmount), (Helper.LastSelectedBusiness.MinimumDeliDeliveryOrderAmount - subtotal).ToString("c")), ToastType.Error);
                 return;
             }
@@ -224,7 +224,7 @@ namespace CaldeTo.Droid.Activities {
             Helper.finalOrder.LocationId = Helper.LastSelectedBusiness.Locations[0].Id;
 
             // Daily Menu orders bypass the substitutes page
-            if (Helper.finalOrder.Type == OrderType.DailyMenuDelivery || Helper.finalOrder.Type == OrderType.DailyMenuPickup) {
+            if (Helper.finalOrder.Type == OrderType.DeliDelivery || Helper.finalOrder.Type == OrderType.DeliPickup) {
                 var intent = new Intent(this, typeof(ServiceTimeActivityV2));
                 StartActivity(intent);
             } else {
@@ -375,7 +375,7 @@ namespace CaldeTo.Droid.Activities {
 
                     // The attempt is recorded before the server answers, so failed and invalid
                     // codes are logged too.
-                    DataServices.RegisterInteraction(InteractionType.UserAppliesCoupon, new Dictionary<string, string>() { { "Promo Code", couponCode } });
+                    DataServices.RegisterInteraction(InteractionType.AppliedCoupon, new Dictionary<string, string>() { { "Promo Code", couponCode } });
 
                     var layoutInflater = LayoutInflater.From(this);
                     var view = layoutInflater.Inflate(Resource.Layout.fakes_coupon, null);
@@ -523,7 +523,7 @@ namespace CaldeTo.Droid.Activities {
                     // Picking a reward replaces any reward chosen earlier on the same order.
                     Helper.finalOrder.RewardsAmount = reward;
 
-                    DataServices.RegisterInteraction(InteractionType.LoyaltyRedeemed);
+                    DataServices.RegisterInteraction(InteractionType.AppliedRewards);
                 };
 
                 RewardsOptionsLayout.AddView(button);

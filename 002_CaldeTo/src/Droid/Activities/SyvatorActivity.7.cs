@@ -8,7 +8,6 @@ using Android.Widget;
 using AndroidX.AppCompat.App;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Droid.Helpers;
-using CaldeTo.Droid.Helpers.TabsConfig;
 using Android.Content;
 using Android.App;
 using Android.Runtime;
@@ -22,7 +21,6 @@ using CaldeTo.Core.Client.Enums;
 using Newtonsoft.Json;
 using Android.Util;
 using FFImageLoading.Transformations;
-using CaldeTo.Droid.Adapters;
 
 namespace CaldeTo.Droid.Activities
 {

@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using CaldeTo.Core.Client.Requests;
-using CaldeTo.Core.Client.ViewModels;
 using CaldeTo.Droid.Helpers;
 using Newtonsoft.Json;
 using ZXing.Mobile;

@@ -22,7 +22,6 @@ using CaldeTo;
 using CaldeTo.Core;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Client.Models.ViewModels;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid;
@@ -52,7 +51,7 @@ namespace CaldeTo.Droid.Activities
         private CustomImageView evenImage,  oddImage, bothImage;
         private CardView EvenButton, OddButton, BothButton;
          
-        private LicensePlateType SelectedLicensePlateType = LicensePlateType.Normal;
+        private LicensePlateType SelectedLicensePlateType = LicensePlateType.NotSet;
         #endregion
 
         public void ShowLicensePlatePopup()
@@ -85,33 +84,33 @@ namespace CaldeTo.Droid.Activities
                     // A profile still at Normal has never chosen a parity, so any option may be
                     // picked; once chosen, only the saved option is accepted silently and the
                     // others send the shopper to store support.
-                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.Normal)
+                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
                     {
-                        LicensePlateButtonClicked(LicensePlateType.Even);
+                        LicensePlateButtonClicked(LicensePlateType.EndsOnEven);
                     }
-                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.Even)
+                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.EndsOnEven)
                     {
                         Alert(Helper.AppName, string.Format(Resources.GetString(Resource.String.contact_store_alert), Helper._fenvolixService.CurrentState.SupportPhone, Helper._fenvolixService.CurrentState.SupportEmail), "ok");
                     }
                 };
                 OddButton.Click += delegate
                 {
-                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.Normal)
+                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
                     {
-                        LicensePlateButtonClicked(LicensePlateType.Odd);
+                        LicensePlateButtonClicked(LicensePlateType.EndsOnOdd);
                     }
-                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.Odd)
+                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.EndsOnOdd)
                     {
                         Alert(Helper.AppName, string.Format(Resources.GetString(Resource.String.contact_store_alert), Helper._fenvolixService.CurrentState.SupportPhone, Helper._fenvolixService.CurrentState.SupportEmail), "ok");
                     }
                 };
                 BothButton.Click += delegate
                 {
-                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.Normal)
+                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
                     {
-                        LicensePlateButtonClicked(LicensePlateType.EvenOrOdd);
+                        LicensePlateButtonClicked(LicensePlateType.Both);
                     }
-                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.EvenOrOdd)
+                    else if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType != LicensePlateType.Both)
                     {
                         Alert(Helper.AppName, string.Format(Resources.GetString(Resource.String.contact_store_alert), Helper._fenvolixService.CurrentState.SupportPhone, Helper._fenvolixService.CurrentState.SupportEmail), "ok");
                     }
@@ -123,12 +122,12 @@ namespace CaldeTo.Droid.Activities
                 {
                     // Only a Normal profile submits to the server; for a profile that already has
                     // a parity the button reads "ok" and just closes the popup.
-                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.Normal)
+                    if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
                     {
                         // SelectedLicensePlateType starts as Normal and is also reset to the
                         // profile value on every showing, so an unchanged selection means nothing
                         // was picked.
-                        if (SelectedLicensePlateType == LicensePlateType.Normal)
+                        if (SelectedLicensePlateType == LicensePlateType.NotSet)
                         {
                             Alert(Helper.AppName, Resources.GetString(Resource.String.must_choose_license_plate_type_error), "ok");
                             return;
@@ -168,7 +167,7 @@ namespace CaldeTo.Droid.Activities
             LicensePlatePopupDescription.SetText(Resource.String.license_plate_requirement_desc);
             // Button label mirrors the submit handler: "update" when a choice is still required,
             // "ok" when the popup is only informative.
-            if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.Normal)
+            if (Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
             {
                 LicensPlateSubmitButton.SetText(Resource.String.update_label);
             }
@@ -184,7 +183,7 @@ namespace CaldeTo.Droid.Activities
 
             // Spanish profiles get localized plate artwork; every other language falls back to the
             // default icons.
-            if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.Spanish)
+            if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.es)
             {
                 evenRes = Resource.Drawable.even_icon_spanish;
                 oddRes = Resource.Drawable.odd_icon_spanish;
@@ -235,15 +234,15 @@ namespace CaldeTo.Droid.Activities
                 OddButton.SetBackgroundColor(Color.White);
                 BothButton.SetBackgroundColor(Color.White);
 
-                if (type == LicensePlateType.Even)
+                if (type == LicensePlateType.EndsOnEven)
                 {
                     EvenButton.SetBackgroundResource(Resource.Color.metropolis_color);
                 }
-                else if (type == LicensePlateType.Odd)
+                else if (type == LicensePlateType.EndsOnOdd)
                 {
                     OddButton.SetBackgroundResource(Resource.Color.metropolis_color);
                 }
-                else if (type == LicensePlateType.EvenOrOdd)
+                else if (type == LicensePlateType.Both)
                 {
                     BothButton.SetBackgroundResource(Resource.Color.metropolis_color);
                 }

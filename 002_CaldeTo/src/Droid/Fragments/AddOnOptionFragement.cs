@@ -5,7 +5,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Client.Models.MenuItem;
+using static CaldeTo.Core.Client.Models.MenuItem;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Helpers;
 using FFImageLoading;
@@ -76,7 +76,7 @@ namespace CaldeTo.Droid.Fragments
                     {
                         Name = this._option.Name,
                         ItemId = this._option.MenuItemId,
-                        Type = MenuItemType.AddOns,
+                        Type = MenuItemType.addon,
                         IsAddOn = true,
                         Price = this._option.Price,
                         Amount = 1,

@@ -5,7 +5,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Client.Models.MenuItem;
+using static CaldeTo.Core.Client.Models.MenuItem;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Activities.User;
 using CaldeTo.Droid.Helpers;
@@ -124,7 +124,7 @@ namespace CaldeTo.Droid.Fragments
                         {
                             Name = option.Name,
                             ItemId = option.MenuItemId,
-                            Type = MenuItemType.AddOns,
+                            Type = MenuItemType.addon,
                             IsAddOn = true,
                             Price = option.Price,
                             Amount = 1,

@@ -60,7 +60,7 @@ namespace CaldeTo.Droid.Fragments
                 payment.Text = "ATH Movil";
                 paymentIco.Text = FontAwesome.FACreditCard;
             }
-            else if (Helper.finalOrder.PaymentType == PaymentType.PayPal)
+            else if (Helper.finalOrder.PaymentType == PaymentType.Paypal)
             {
                 payment.Text = "PayPal";
                 paymentIco.Text = FontAwesome.FACcPaypal;
@@ -137,7 +137,7 @@ namespace CaldeTo.Droid.Fragments
                 case OrderStatus.Error:
                     label.Text = Resources.GetString(Resource.String.ORD_ERROR);
                     break;
-                case OrderStatus.Canceled:
+                case OrderStatus.Cancelled:
                     label.Text = Resources.GetString(Resource.String.ORD_CANCELED);
                     break;
                 case OrderStatus.CanceledFee:
@@ -179,7 +179,7 @@ namespace CaldeTo.Droid.Fragments
                 case OrderStatus.PendingPARTTransfer:
                     label.Text = Resources.GetString(Resource.String.ERR_PART_TRANSFER);
                     break;
-                case OrderStatus.Refund:
+                case OrderStatus.Refunded:
                     label.Text = Resources.GetString(Resource.String.ERR_CANCELED_REFUND);
                     break;
 

@@ -110,7 +110,7 @@ namespace CaldeTo.Droid.Fragments
                     label.Text = Resources.GetString(Resource.String.preparing);
                     label.SetTextColor(Resources.GetColor(Resource.Color.primaryColor));
                     break;
-                case Core.Client.Enums.OrderStatus.OnRoute:
+                case Core.Client.Enums.OrderStatus.EnRoute:
                     label.Text = Resources.GetString(Resource.String.on_the_way);
                     label.SetTextColor(Resources.GetColor(Resource.Color.primaryColor));
                     break;
@@ -126,11 +126,11 @@ namespace CaldeTo.Droid.Fragments
                     label.Text = Resources.GetString(Resource.String.collected);
                     label.SetTextColor(Resources.GetColor(Resource.Color.primaryColor));
                     break;
-                case Core.Client.Enums.OrderStatus.ClientCanceled:
+                case Core.Client.Enums.OrderStatus.UserCancelled:
                     label.Text = Resources.GetString(Resource.String.canceled_by_you);
                     label.SetTextColor(Resources.GetColor(Resource.Color.darkRedButton));
                     break;
-                case Core.Client.Enums.OrderStatus.BusinessCanceled:
+                case Core.Client.Enums.OrderStatus.BusinessCancelled:
                     label.Text = Resources.GetString(Resource.String.canceled_by_business);
                     label.SetTextColor(Resources.GetColor(Resource.Color.darkRedButton));
                     break;

@@ -72,7 +72,7 @@ namespace CaldeTo.Droid.Fragments
                 mainLayout.LayoutParameters = newLayoutParameters;
 
                 // Any preferred language other than English falls back to the Spanish texts.
-                if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English)
+                if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en)
                 {
                     titleLbl.Text = _card.TitleEng;
                     descriptionLbl.Text = _card.DescriptionEng;
@@ -83,7 +83,7 @@ namespace CaldeTo.Droid.Fragments
                         properties.Add("InfoCardId", _card.Id);
                         // The interaction is logged without awaiting it, so the popup opens right
                         // away.
-                        var t = DataServices.RegisterInteraction(InteractionType.InfoCardClicked, properties);
+                        DataServices.RegisterInteraction(InteractionType.DynamicCardClicked, properties);
                         _context.ShowFullPagePopup(_card.ImageUrl, _card.TitleEng, _card.DescriptionEng, _card.BodyEng, _card.Opacity, _card.ActionName, _card.Action);
                     };
 
@@ -97,7 +97,7 @@ namespace CaldeTo.Droid.Fragments
                     {
                         Dictionary<string, string> properties = new Dictionary<string, string>();
                         properties.Add("InfoCardId", _card.Id);
-                        var t = DataServices.RegisterInteraction(InteractionType.InfoCardClicked, properties);
+                        DataServices.RegisterInteraction(InteractionType.DynamicCardClicked, properties);
                         _context.ShowFullPagePopup(_card.ImageUrl, _card.TitleSpa, _card.DescriptionSpa, _card.BodySpa, _card.Opacity, _card.ActionName, _card.Action);
                     };
                 }
@@ -170,7 +170,7 @@ namespace CaldeTo.Droid.Fragments
                     // Example: 2.345 becomes 2.35.
                     Helper.finalOrder.DeliveryTotal = Math.Round((decimal)_location.DeliveryCost, 2, MidpointRounding.AwayFromZero);
                     Helper.LastSelectedLocation = _location;
-                    DataServices.RegisterInteraction(InteractionType.ChooseLocationForDelivery);
+                    DataServices.RegisterInteraction(InteractionType.DeliveryLocationSelected);
                     if (_redirect == LocationsActivity.Redirect.Payments)
                     {
                         var intent = new Intent(_context, typeof(Activities.User.PaymentMethodsActivity));
@@ -286,11 +286,11 @@ namespace CaldeTo.Droid.Fragments
                 {
                     string weight = _item.WeightType.ToString();
 
-                    if (_item.WeightType == RandomWeightType.CDUDS)
+                    if (_item.WeightType == RandomWeightType.Unit)
                     {
                         // For the CDUDS weight type, the unit suffix shows in the shopper's
                         // language. Every other weight type shows the enum name as it is.
-                        weight = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU";
+                        weight = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                     }
 
                     // The unit is appended after the price text is set. This means it also lands
@@ -440,9 +440,9 @@ namespace CaldeTo.Droid.Fragments
                 {
                     string weight = Items[position].WeightType.ToString();
 
-                    if (Items[position].WeightType == RandomWeightType.CDUDS)
+                    if (Items[position].WeightType == RandomWeightType.Unit)
                     {
-                        weight = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU";
+                        weight = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                     }
 
                     holder.promoPriceLbl.Text += "/" + weight;
@@ -612,7 +612,7 @@ namespace CaldeTo.Droid.Fragments
                 Helper.OrderItem.PriceDesc = _option.Description;
                 Helper.OrderItem.BusinessId = Helper.LastSelectedBusiness.Id;
                 Helper.OrderItem.ItemImage = Helper.LastSelectedMenuItem.ImageUrl;
-                Helper.OrderItem.Type = MenuItemType.Default;
+                Helper.OrderItem.Type = MenuItemType.regular;
                 Helper.OrderItem.IsAddOn = false;
                 Helper.OrderItem.Amount = 1;
                 Helper.OrderItem.MunTaxPct = Helper.LastSelectedMenuItem.MunTaxPct;

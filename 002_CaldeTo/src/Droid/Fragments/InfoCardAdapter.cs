@@ -102,7 +102,7 @@ namespace CaldeTo.Droid.Fragments
             if (vh.clickHandler != null)
                 vh.cont.Click -= vh.clickHandler;
 
-            if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.Eng)
+            if (Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en)
             {
                 vh.title.Text = _card.TitleEng;
                 vh.desc.Text = _card.DescriptionEng;
@@ -111,7 +111,7 @@ namespace CaldeTo.Droid.Fragments
                 {
                     // Every tap logs an InfoCardView interaction carrying the card id before the
                     // popup opens.
-                    var interactionType = InteractionType.InfoCardView;
+                    var interactionType = InteractionType.DynamicCardClicked;
                     Dictionary<string, string> data = new Dictionary<string, string>();
                     data.Add("InfoCardId", _card.Id);
                     DataServices.RegisterInteraction(interactionType, data, null);
@@ -152,7 +152,7 @@ namespace CaldeTo.Droid.Fragments
 
             vh.clickHandler = (object sender, EventArgs e) =>
             {
-                var interactionType = InteractionType.InfoCardView;
+                var interactionType = InteractionType.DynamicCardClicked;
                 
                 Dictionary<string, string> data = new Dictionary<string, string>();
                 data.Add("InfoCardId", _card.Id);

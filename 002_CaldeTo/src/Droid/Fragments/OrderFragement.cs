@@ -9,7 +9,7 @@ using CaldeTo.Droid.Helpers;
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using CaldeTo.Core.Helpers;
-using CaldeTo.Core.Client.Servicios;
+using CaldeTo.Core.Client.Services;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Droid.Activities.User;
 using Android.Graphics;

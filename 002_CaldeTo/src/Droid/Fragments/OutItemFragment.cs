@@ -9,7 +9,7 @@ using CaldeTo.Core.Client.Models;
 using CaldeTo.Droid.Helpers;
 using CaldeTo.Droid.Activities.User;
 using CaldeTo.Core.Client.Enums;
-using CaldeTo.Core.Client.Servicios;
+using CaldeTo.Core.Client.Services;
 
 namespace CaldeTo.Droid.Fragments
 {

@@ -112,7 +112,7 @@ namespace CaldeTo.Droid.Fragments
                         {
                             Name = option.Name,
                             ItemId = option.MenuItemId,
-                            Type = MenuItemType.ExtraMenu,
+                            Type = MenuItemType.side,
                             IsAddOn = true,
                             Price = option.Price,
                             Amount = 1,

@@ -735,6 +735,27 @@ namespace CaldeTo.Core.Data
             }
         }
 
+        /// <summary>
+        /// The stores that carry a scanned product: the barcode search over all stores, matched
+        /// to the loaded store list by each found item's BusinessId. Empty when nothing matches.
+        /// </summary>
+        public static async Task<ObservableCollection<PlainBusiness>> SearchBusinessesWithItem(string upc)
+        {
+            try
+            {
+                var items = await BarcodeScan(upc);
+                if (items.Count > 0 && Helper.globalBusinessList.Count == 0)
+                    await LoadFastBusinesses();
+
+                return new ObservableCollection<PlainBusiness>(Helper.globalBusinessList.Where(b => items.Any(i => i.BusinessId == b.Id)));
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                return new ObservableCollection<PlainBusiness>();
+            }
+        }
+
         public static async Task<ObservableCollection<MenuItem>> GetItems(List<string> itemList)
         {
             try

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using AndroidX.Core.App;
-using CaldeTo.Core.Client.Calls;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;

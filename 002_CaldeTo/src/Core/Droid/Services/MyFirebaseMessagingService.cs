@@ -14,7 +14,6 @@ using Android.Util;
 using Android.Widget;
 using Firebase.Messaging;
 using AndroidX.Core.App;
-using CaldeTo.Core.Client.Calls;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
@@ -43,8 +42,8 @@ namespace CaldeTo.Core.Droid.Services
 					PushReceiver.Id = "";
 					Task.Run(async () =>
 					{
-						var interaction = new GenericInteraction { Type = InteractionType.PushReceived, Data = message.GetNotification().Body };
-						DataServices.RegisterInteraction(InteractionType.PushReceived, new Dictionary<string, string> { { "PushMessage", message.GetNotification().Body } });
+						var interaction = new GenericInteraction { Type = InteractionType.PushPresented, Data = message.GetNotification().Body };
+						DataServices.RegisterInteraction(InteractionType.PushPresented, new Dictionary<string, string> { { "PushMessage", message.GetNotification().Body } });
 
 						if (Helper.HasInternetConnectivity)
 						{

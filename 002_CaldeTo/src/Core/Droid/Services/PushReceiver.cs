@@ -11,7 +11,6 @@ using Android.Media;
 using Android.OS;
 using Android.Util;
 using AndroidX.Core.App;
-using CaldeTo.Core.Client.Calls;
 using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
@@ -38,10 +37,10 @@ namespace CaldeTo.Core.Droid.Services
 			// Failures only go to crash reporting.
 			Task.Run(async () =>
 			{
-				var interaction = new GenericInteraction { Type = InteractionType.PushReceived, Data = Id };
+				var interaction = new GenericInteraction { Type = InteractionType.PushPresented, Data = Id };
 				// Stored locally whether or not the device is online; only the server send depends
 				// on connectivity.
-				DataServices.RegisterInteraction(InteractionType.PushReceived, new Dictionary<string, string> { { "PushId", Id } });
+				DataServices.RegisterInteraction(InteractionType.PushPresented, new Dictionary<string, string> { { "PushId", Id } });
 
 				if (Helper.HasInternetConnectivity)
 				{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Content;
-using CaldeTo.Core.Client.Calls;
 using CaldeTo.Core.Client.Services;
 using CaldeTo.Core.Client.Utilities;
 using CaldeTo.Droid;
@@ -23,7 +22,7 @@ namespace CaldeTo.Core.Droid.Utilities
 		/// <summary>
 		/// The strategy argument is ignored in every method here; one local settings store is used.
 		/// </summary>
-		public bool Exists(string key, SettingsStrategy strategy = SettingsStrategy.SyncBetweenDevices)
+		public bool Exists(string key, SettingsStrategy strategy = SettingsStrategy.Roam)
 		{
 			var o = MainApplication._settingsService.GetValueOrDefault(key, (string)null);
 			return o != null;
@@ -34,7 +33,7 @@ namespace CaldeTo.Core.Droid.Utilities
 		/// as a direct cast of the stored string; when that cast fails, the string is parsed as
 		/// JSON instead, so "5" still reads as int 5.
 		/// </summary>
-		public T Read<T>(string key, T otherwise, SettingsStrategy strategy = SettingsStrategy.SyncBetweenDevices)
+		public T Read<T>(string key, T otherwise, SettingsStrategy strategy = SettingsStrategy.Roam)
 		{
 			try
 			{
@@ -66,7 +65,7 @@ namespace CaldeTo.Core.Droid.Utilities
 			}
 		}
 
-		public void Remove(string key, SettingsStrategy strategy = SettingsStrategy.SyncBetweenDevices)
+		public void Remove(string key, SettingsStrategy strategy = SettingsStrategy.Roam)
 		{
 			MainApplication._settingsService.Remove(key);
 		}
@@ -76,7 +75,7 @@ namespace CaldeTo.Core.Droid.Utilities
 		/// Primitives are stored with ToString, everything else as JSON; a null primitive value
 		/// throws inside the try and is not stored.
 		/// </summary>
-		public void Write<T>(string key, T value, SettingsStrategy strategy = SettingsStrategy.SyncBetweenDevices)
+		public void Write<T>(string key, T value, SettingsStrategy strategy = SettingsStrategy.Roam)
 		{
 			if (IsPrimitive(typeof(T)))
 			{

@@ -12,10 +12,8 @@ using CaldeTo.Core.Client.Responses;
 using Xamarin.Essentials;
 using CaldeTo.Core.Helpers;
 using static CaldeTo.Core.Helpers.Helper;
-using CaldeTo.Core.Constants;
 using CaldeTo.Core.Data;
 using Android.Widget;
-using CaldeTo.Core.ActionBarButtons;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using static CaldeTo.Droid.Activities.User.LocationsActivity;
@@ -46,7 +44,7 @@ namespace CaldeTo.Droid.Activities.User
 
         private bool _isEdit;
 
-        private Redirect _redirect;
+        private LocationsActivity.Redirect _redirect;
 
         private string _storeId;
         private bool _includeCost;
@@ -205,22 +203,22 @@ namespace CaldeTo.Droid.Activities.User
             var redirectValue = Intent.GetStringExtra("Redirect");
             // The redirect is matched by the enum's name. If the extra is missing or unknown,
             // _redirect keeps its default value.
-            if (redirectValue == Redirect.Payments.ToString())
+            if (redirectValue == LocationsActivity.Redirect.Payments.ToString())
             {
-                _redirect = Redirect.Payments;
+                _redirect = LocationsActivity.Redirect.Payments;
             }
-            if (redirectValue == Redirect.Stores.ToString())
+            if (redirectValue == LocationsActivity.Redirect.Stores.ToString())
             {
-                _redirect = Redirect.Stores;
+                _redirect = LocationsActivity.Redirect.Stores;
             }
-            if (redirectValue == Redirect.Store.ToString())
+            if (redirectValue == LocationsActivity.Redirect.Store.ToString())
             {
-                _redirect = Redirect.Store;
+                _redirect = LocationsActivity.Redirect.Store;
             }
 
             // Only when opened for a particular store is the location refresh tied to that store's
             // id with cost included; otherwise the list is refreshed without a store.
-            if (_redirect == Redirect.Store)
+            if (_redirect == LocationsActivity.Redirect.Store)
             {
                 _storeId = Helper.LastSelectedBusiness.Id;
                 _includeCost = true;
@@ -283,7 +281,7 @@ namespace CaldeTo.Droid.Activities.User
                     {
                         // The interaction is registered once validation passes, before the
                         // request, so it is counted even when the save fails.
-                        DataServices.RegisterInteraction(InteractionType.AddDeliveryLocation);
+                        DataServices.RegisterInteraction(InteractionType.AddedDeliveryLocation);
 
                         StartLoading();
 

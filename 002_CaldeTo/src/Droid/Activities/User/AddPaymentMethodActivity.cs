@@ -194,7 +194,7 @@ namespace CaldeTo.Droid.Activities.User
                     try
                     {
                         StartLoading();
-                        Core.Data.DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.Click_btn_done_to_save_Debit_card_details, null, null);
+                        Core.Data.DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.AddedPayment, null, null);
                         UserCard userCard = new Core.Client.Models.UserCard();
                         // Last4 is the final four characters of the digits-only number. For
                         // example, "4111-1111-1111-1111" becomes "4111111111111111", which gives

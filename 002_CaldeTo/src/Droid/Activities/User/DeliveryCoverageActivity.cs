@@ -15,13 +15,11 @@ using AndroidX.RecyclerView.Widget;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
-using CaldeTo.Core.Services.Authentication;
 using CaldeTo.Droid.Adapters;
 using CaldeTo.Droid.Helpers;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Geolocator;
 using TimeSpan = System.TimeSpan;
-using CaldeTo.Core.Services.Messaging;
 using System.Collections.ObjectModel;
 
 namespace CaldeTo.Droid.Activities.User

@@ -76,7 +76,7 @@ namespace CaldeTo.Droid.Activities.User
                 viewHolder.CountLbl.Text = _context.Resources.GetString(Resource.String.view_all) + " " + Helpers.FontAwesome.FAChevronRight;
 
                 // Sections whose key matches nothing below are opened with SearchType.All.
-                SearchType searchType = SearchType.All;
+                SearchType searchType = SearchType.all;
 
                 // Keys are matched by exact string equality against the current locale's resource
                 // strings, so a key built in another language or casing falls through to All. The
@@ -87,7 +87,7 @@ namespace CaldeTo.Droid.Activities.User
                 }
                 else if (_context.Resources.GetString(Resource.String.favorites) == dept.Key)
                 {
-                    searchType = SearchType.Favorites;
+                    searchType = SearchType.favorites;
                 }
                 else if (_context.Resources.GetString(Resource.String.top_selling) == dept.Key)
                 {
@@ -111,35 +111,35 @@ namespace CaldeTo.Droid.Activities.User
                 }
                 else if (_context.Resources.GetString(Resource.String.categories) == dept.Key || Helper.LastSelectedBusiness.Locations[0].SyvatorCatalogName == dept.Key)
                 {
-                    searchType = SearchType.Category;
+                    searchType = SearchType.category;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment01Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup1;
+                    searchType = SearchType.customDepartment01;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment02Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup2;
+                    searchType = SearchType.customDepartment02;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment03Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup3;
+                    searchType = SearchType.customDepartment03;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment04Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup4;
+                    searchType = SearchType.customDepartment04;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment05Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup5;
+                    searchType = SearchType.customDepartment05;
                 }
                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment06Name == dept.Key)
                 {
-                    searchType = SearchType.CustomGroup6;
+                    searchType = SearchType.customDepartment06;
                 }
                 else if (_context.Resources.GetString(Resource.String.offers) == dept.Key)
                 {
-                    searchType = SearchType.Offers;
+                    searchType = SearchType.offers;
                 }
                 else if (_context.Resources.GetString(Resource.String.popular_item_categories) == dept.Key)
                 {
@@ -262,7 +262,7 @@ namespace CaldeTo.Droid.Activities.User
                 properties.Add("BusinessId", Helper.LastSelectedBusiness.Id);
                 properties.Add("BusinessName", Helper.LastSelectedBusiness.Name);
                 properties.Add("DepartmentName", departmentName);
-                DataServices.RegisterInteraction(InteractionType.ViewDepartment, properties, null);
+                DataServices.RegisterInteraction(InteractionType.DynamicDepartmentClicked, properties, null);
 
                 var intent = new Intent(_context, typeof(MenuActivity));
                 // The search is passed as JSON under "menuSearch", so the receiving activity must

@@ -134,7 +134,7 @@ namespace CaldeTo.Droid.Activities.User
                         // language instead of the enum name.
                         if (_item.WeightType == RandomWeightType.Foot)
                         {
-                            weightName = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU";
+                            weightName = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                         }
                         // The unit suffix is added to both labels. For example, "$2.99" becomes
                         // "$2.99/Pound" when the weight type is named Pound.
@@ -145,7 +145,7 @@ namespace CaldeTo.Droid.Activities.User
                     vh.QuickAddBtn.Text = FontAwesome.FAPlus;
                     vh.QuickAddBtn.Click += (sender, e) =>
                     {
-                        var type = InteractionType.PlusOneClicked;
+                        var type = InteractionType.ClickedOnQuickAddButton;
                         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
                         dictionary.Add("BusinessName", Helper.LastSelectedBusiness.Name);
                         dictionary.Add("BusinessId", Helper.LastSelectedBusiness.Id);
@@ -211,7 +211,7 @@ namespace CaldeTo.Droid.Activities.User
                                 // Branches are tried in order, so the first match wins. For
                                 // example, a custom department named like a built-in string (such
                                 // as Beverages) resolves to the built-in type.
-                                SearchType st = SearchType.All;
+                                SearchType st = SearchType.all;
                                 if (_context.Resources.GetString(Resource.String.Beverages) == key)
                                 {
                                     st = SearchType.Beverages;
@@ -226,7 +226,7 @@ namespace CaldeTo.Droid.Activities.User
                                 }
                                 else if (_context.Resources.GetString(Resource.String.HealthyItems) == key)
                                 {
-                                    st = SearchType.Healthy;
+                                    st = SearchType.healthy;
                                 }
                                 else if (_context.Resources.GetString(Resource.String.Hygiene) == key)
                                 {
@@ -247,27 +247,27 @@ namespace CaldeTo.Droid.Activities.User
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment01Name == key)
                                 {
-                                    st = SearchType.CD1;
+                                    st = SearchType.customDepartment01;
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment02Name == key)
                                 {
-                                    st = SearchType.CD2;
+                                    st = SearchType.customDepartment02;
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment03Name == key)
                                 {
-                                    st = SearchType.CD3;
+                                    st = SearchType.customDepartment03;
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment04Name == key)
                                 {
-                                    st = SearchType.CD4;
+                                    st = SearchType.customDepartment04;
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment05Name == key)
                                 {
-                                    st = SearchType.CD5;
+                                    st = SearchType.customDepartment05;
                                 }
                                 else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment06Name == key)
                                 {
-                                    st = SearchType.CD6;
+                                    st = SearchType.customDepartment06;
                                 } 
                                 else if (_context.Resources.GetString(Resource.String.Bakery) == key)
                                 {
@@ -314,7 +314,7 @@ namespace CaldeTo.Droid.Activities.User
                                     st = SearchType.GlutenFree;
                                 }
 
-                                var type = InteractionType.DepartmentSelected;
+                                var type = InteractionType.DepartmentClicked;
                                 System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
                                 dictionary.Add("BusinessId", Helper.LastSelectedBusiness.Id);
                                 dictionary.Add("BusinessName", Helper.LastSelectedBusiness.Name);

@@ -553,7 +553,7 @@ namespace CaldeTo.Droid.Activities.User
 
                                     bool allowedByDB = false;
                                     bool allowedByDBLocation = false;
-                                    allowedByDB = Helper._fenvolixService.IsAuthenticated && Helper._fenvolixService.CurrentState.Profile.Roles.Contains(UserRole.Superadmin.ToString());
+                                    allowedByDB = Helper._fenvolixService.IsAuthenticated && Helper._fenvolixService.CurrentState.Profile.Roles.Contains(UserRole.SuperAdmin.ToString());
 
                                     if (Helper.globalBusinessProfiles != null)
                                     {
@@ -694,15 +694,15 @@ namespace CaldeTo.Droid.Activities.User
             // earlier branch wins. Any key that matches nothing stays a SearchType.Text search.
             if (Resources.GetString(Resource.String.recentlyAdded) == section.Key)
             {
-                searchType = SearchType.RecentlyAdded;
+                searchType = SearchType.recentlyadded;
             }
             else if (Resources.GetString(Resource.String.isFavorite) == section.Key)
             {
-                searchType = SearchType.Favorites;
+                searchType = SearchType.favorites;
             }
             else if (Resources.GetString(Resource.String.your_wishlist) == section.Key)
             {
-                searchType = SearchType.Wishlist;
+                searchType = SearchType.wishlist;
             }
             else if (Resources.GetString(Resource.String.recentlyBought) == section.Key)
             {
@@ -710,15 +710,15 @@ namespace CaldeTo.Droid.Activities.User
             }
             else if (Resources.GetString(Resource.String.offers) == section.Key)
             {
-                searchType = SearchType.Promos;
+                searchType = SearchType.offers;
             }
             else if (Resources.GetString(Resource.String.sponsored) == section.Key)
             {
-                searchType = SearchType.Sponsored;
+                searchType = SearchType.sponsored;
             }
             else if (Resources.GetString(Resource.String.madeLocally) == section.Key)
             {
-                searchType = SearchType.MadeLocal;
+                searchType = SearchType.madeLocally;
             }
             else if (Resources.GetString(Resource.String.toggle_syvator_catalog) == section.Key || Helper.LastSelectedBusiness.Locations[0].SyvatorCatalogName == section.Key)
             {
@@ -726,27 +726,27 @@ namespace CaldeTo.Droid.Activities.User
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment01Name == section.Key)
             {
-                searchType = SearchType.Custom01Boolean;
+                searchType = SearchType.customDepartment01;
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment02Name == section.Key)
             {
-                searchType = SearchType.Custom02Boolean;
+                searchType = SearchType.customDepartment02;
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment03Name == section.Key)
             {
-                searchType = SearchType.Custom03Boolean;
+                searchType = SearchType.customDepartment03;
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment04Name == section.Key)
             {
-                searchType = SearchType.Custom04Boolean;
+                searchType = SearchType.customDepartment04;
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment05Name == section.Key)
             {
-                searchType = SearchType.Custom05Boolean;
+                searchType = SearchType.customDepartment05;
             }
             else if (Helper.LastSelectedBusiness.Locations[0].CustomDepartment06Name == section.Key)
             {
-                searchType = SearchType.Custom06Boolean;
+                searchType = SearchType.customDepartment06;
             }
             else if (Resources.GetString(Resource.String.dietary) == section.Key)
             {
@@ -762,11 +762,11 @@ namespace CaldeTo.Droid.Activities.User
             }
             else if (Resources.GetString(Resource.String.gluten) == section.Key)
             {
-                searchType = SearchType.Gluten;
+                searchType = SearchType.GlutenFree;
             }
             else if (Resources.GetString(Resource.String.vedan) == section.Key)
             {
-                searchType = SearchType.Vedan;
+                searchType = SearchType.Vegan;
             }
             else if (Resources.GetString(Resource.String.eggs) == section.Key)
             {
@@ -774,7 +774,7 @@ namespace CaldeTo.Droid.Activities.User
             }
             else if (Resources.GetString(Resource.String.sugar) == section.Key)
             {
-                searchType = SearchType.Sugar;
+                searchType = SearchType.SugarFree;
             }
             else if (Resources.GetString(Resource.String.spice) == section.Key)
             {
@@ -834,7 +834,7 @@ namespace CaldeTo.Droid.Activities.User
                         Toast(Resources.GetString(Resource.String.new_version_available_to_update), ToastType.Error);
                     }
 
-                    var interactionType = InteractionType.ClickedDepartmentLabel;
+                    var interactionType = InteractionType.DynamicDepartmentClicked;
 
                     var dictionary = new Dictionary<string, string>();
                     dictionary.Add("BusinessId", Helper.LastSelectedBusiness.Id);

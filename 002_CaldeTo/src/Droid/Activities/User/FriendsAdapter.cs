@@ -144,7 +144,7 @@ namespace CaldeTo.Droid.Activities.User
                             // counted even when the request fails.
                             if (e.Which == 1)
                             {
-                                DataServices.RegisterInteraction(InteractionType.RemoveFriend);
+                                DataServices.RegisterInteraction(InteractionType.RemovedFriend);
                                 // StopLoading runs after the try/catch. The loader is therefore
                                 // cleared on success, on a failure response and on an exception,
                                 // and an exception shows no toast.
@@ -207,7 +207,7 @@ namespace CaldeTo.Droid.Activities.User
                                 {
                                     // Here the interaction is recorded inside the try, after the
                                     // loader has started. The remove path records it before.
-                                    DataServices.RegisterInteraction(InteractionType.AcceptFriendRequest);
+                                    DataServices.RegisterInteraction(InteractionType.AcceptedFriendRequest);
                                     // Accepting and rejecting use the same call and differ only in
                                     // the status passed: Accepted here, Denied below.
                                     var response = await DataServices.UpdateFriendRequest(friend.Id, FriendStatus.Accepted);
@@ -252,7 +252,7 @@ namespace CaldeTo.Droid.Activities.User
                         {
                             if (e.Which == 1)
                             {
-                                DataServices.RegisterInteraction(InteractionType.RejectFriendRequest);
+                                DataServices.RegisterInteraction(InteractionType.DeniedFriendRequest);
                                 _context.StartLoading();
                                 try
                                 {
@@ -303,7 +303,7 @@ namespace CaldeTo.Droid.Activities.User
                                 _context.StartLoading();
                                 try
                                 {
-                                    DataServices.RegisterInteraction(InteractionType.CancelSentFriendRequest);
+                                    DataServices.RegisterInteraction(InteractionType.CanceledFriendRequest);
                                     var response = await DataServices.RemoveFriend(friend.Id);
 
                                     if (response.IsSuccess)

@@ -16,7 +16,6 @@ using Android.Graphics.Drawables;
 using System.Globalization;
 using System.Threading.Tasks;
 using Android.Widget;
-using CaldeTo.Droid.LocalViews;
 using CaldeTo.Droid.Fragments;
 using Android.Icu.Text;
 using CaldeTo.Core.Helpers;

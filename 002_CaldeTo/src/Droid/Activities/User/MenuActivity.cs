@@ -20,7 +20,6 @@ using System.Net.Http;
 using System.Threading;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
-using CaldeTo.Core.Models;
 using CaldeTo.Droid.Helpers;
 using Microsoft.AppCenter.Crashes;
 using AndroidX.CursorAdapter.Widget;
@@ -120,25 +119,25 @@ namespace CaldeTo.Droid.Activities.User {
 
 				// The stored sort order is reset to None before it is read, so every check below
 				// sees None and only the default label and check mark apply on opening.
-				Core.Helpers.Helper.PreferredMenuItemOrder = SortType.None;
+				Core.Helpers.Helper.PreferredMenuItemOrder = SortType.Default;
 
 				sortText.Visibility = ViewStates.Gone;
 
 				sortText.Typeface = FontAwesomeFont;
-				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.None)
+				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.Default)
 				{
 					sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_Default);
 				}
-				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.BrandName)
+				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.Brand)
 				{
 					sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_Brand);
 				}
 
-				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphabeticalAsc)
+				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphaAsc)
 				{
 					sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_ItemTitle) + FontAwesome.FASortAlphaAsc;
 				}
-				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphabeticalDesc)
+				if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphaDesc)
 				{
 					sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_ItemTitle) + FontAwesome.FASortAlphaDesc;
 				}
@@ -338,20 +337,20 @@ namespace CaldeTo.Droid.Activities.User {
 					priceAscFilterCheck.Visibility = ViewStates.Invisible;
 					priceDescFilterCheck.Visibility = ViewStates.Invisible;
 
-					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.None)
+					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.Default)
 					{
 						defaultFilterCheck.Visibility = ViewStates.Visible;
 					}
-					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.BrandName)
+					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.Brand)
 					{
 						brandFilterCheck.Visibility = ViewStates.Visible;
 					}
 
-					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphabeticalAsc)
+					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphaAsc)
 					{
 						alphaAscFilterCheck.Visibility = ViewStates.Visible;
 					}
-					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphabeticalDesc)
+					if (Core.Helpers.Helper.PreferredMenuItemOrder == SortType.AlphaDesc)
 					{
 						alphaDescFilterCheck.Visibility = ViewStates.Visible;
 					}
@@ -366,12 +365,12 @@ namespace CaldeTo.Droid.Activities.User {
 
 					defaultSort.Click += async (sender, e) =>
 					{
-						await SortBy(SortType.None);
+						await SortBy(SortType.Default);
 					};
 
 					brandSort.Click += async (sender, e) =>
 					{
-						await SortBy(SortType.BrandName);
+						await SortBy(SortType.Brand);
 					};
 
 					priceAscSort.Click += async (sender, e) =>
@@ -386,12 +385,12 @@ namespace CaldeTo.Droid.Activities.User {
 
 					alphaAscSort.Click += async (sender, e) =>
 					{
-						await SortBy(SortType.AlphabeticalAsc);
+						await SortBy(SortType.AlphaAsc);
 					};
 
 					alphaDescSort.Click += async (sender, e) =>
 					{
-						await SortBy(SortType.AlphabeticalDesc);
+						await SortBy(SortType.AlphaDesc);
 					};
 
 					_searchBar.QueryHint = Resources.GetString(Resource.String.Menu_Search_Location_Text) + " " + title + "...";
@@ -536,20 +535,20 @@ namespace CaldeTo.Droid.Activities.User {
 			priceAscFilterCheck.Visibility = ViewStates.Invisible;
 			priceDescFilterCheck.Visibility = ViewStates.Invisible;
 
-			if (type == SortType.None)
+			if (type == SortType.Default)
 			{
 				defaultFilterCheck.Visibility = ViewStates.Visible;
 			}
-			if (type == SortType.BrandName)
+			if (type == SortType.Brand)
 			{
 				brandFilterCheck.Visibility = ViewStates.Visible;
 			}
 
-			if (type == SortType.AlphabeticalAsc)
+			if (type == SortType.AlphaAsc)
 			{
 				alphaAscFilterCheck.Visibility = ViewStates.Visible;
 			}
-			if (type == SortType.AlphabeticalDesc)
+			if (type == SortType.AlphaDesc)
 			{
 				alphaDescFilterCheck.Visibility = ViewStates.Visible;
 			}
@@ -562,20 +561,20 @@ namespace CaldeTo.Droid.Activities.User {
 				priceDescFilterCheck.Visibility = ViewStates.Visible;
 			}
 
-			if (type == SortType.None)
+			if (type == SortType.Default)
 			{
 				sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_Default);
 			}
-			if (type == SortType.BrandName)
+			if (type == SortType.Brand)
 			{
 				sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_Brand);
 			}
 
-			if (type == SortType.AlphabeticalAsc)
+			if (type == SortType.AlphaAsc)
 			{
 				sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_ItemTitle) + FontAwesome.FASortAlphaAsc;
 			}
-			if (type == SortType.AlphabeticalDesc)
+			if (type == SortType.AlphaDesc)
 			{
 				sortText.Text = Resources.GetString(Resource.String.Menu_SortOption_ItemTitle) + FontAwesome.FASortAlphaDesc;
 			}
@@ -697,7 +696,7 @@ namespace CaldeTo.Droid.Activities.User {
 				_search.Page = 0;
 				ItemsRecycler.RequestFocusFromTouch();
 				_search.SearchString = _searchBar.Query.ToUpper().Trim();
-				DataServices.RegisterInteraction(InteractionType.SearchButtonPressed, new Dictionary<string, string>() { { "BusinessName", Helper.LastSelectedBusiness.Name }, { "BusinessId", Helper.LastSelectedBusiness.Id }, { "SearchTerm", _search.SearchString.Trim().ToUpper() } });
+				DataServices.RegisterInteraction(InteractionType.Searched, new Dictionary<string, string>() { { "BusinessName", Helper.LastSelectedBusiness.Name }, { "BusinessId", Helper.LastSelectedBusiness.Id }, { "SearchTerm", _search.SearchString.Trim().ToUpper() } });
 				// The page size of 26 here must match the value passed in LoadMore and the count
 				// checked below, or paging stops early or repeats.
 				var timedResult = await DataServices.TimedSearchItems(Core.Helpers.Helper.LastSelectedBusiness.Id, _search, 26);

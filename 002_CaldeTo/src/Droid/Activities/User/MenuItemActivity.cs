@@ -157,8 +157,8 @@ namespace CaldeTo.Droid.Activities.User {
                             string scale = weight.ToString();
                             // EachCUS is shown as "EA" for English users and "CU" otherwise. Every
                             // other weight type uses its enum name, for example "$3.99/LB".
-                            if (CaldeTo.Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.EachCUS) {
-                                scale = CaldeTo.Core.Helpers.Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.EN ? "EA" : "CU";
+                            if (CaldeTo.Core.Helpers.Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit) {
+                                scale = CaldeTo.Core.Helpers.Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                             }
                             priceLbl.Text += "/" + scale;
                         }

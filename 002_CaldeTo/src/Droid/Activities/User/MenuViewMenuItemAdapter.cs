@@ -18,7 +18,6 @@ using RoundedCornersTransformation = FFImageLoading.Transformations.RoundedCorne
 using FFImageLoading;
 using static CaldeTo.Droid.TabPagerAdapter;
 using CaldeTo.Core.Client.Enums;
-using CaldeTo.Core.Web.Models.Request;
 using CaldeTo.Core.Client.Services;
 using CaldeTo.Core.Client;
 
@@ -130,8 +129,8 @@ namespace CaldeTo.Droid.Activities.User {
 
                 if (item.HasRandomWeight) {
                     string weight = item.WeightType.ToString();
-                    if (item.WeightType == RandomWeightType.EachCUS) {
-                        weight = CaldeTo.Core.Helpers.Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.EN ? "EA" : "CU";
+                    if (item.WeightType == RandomWeightType.Unit) {
+                        weight = CaldeTo.Core.Helpers.Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                     }
                     // The unit suffix is appended to both labels, including the hidden promo
                     // label.

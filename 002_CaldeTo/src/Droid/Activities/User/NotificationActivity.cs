@@ -100,7 +100,7 @@ namespace CaldeTo.Droid.Activities.User
                             vh.typeImage.SetImageResource(Resource.Mipmap.iconmonstr_circle_certificate_of_reversement_1);
                             title = _context.Resources.GetString(Resource.String.NotificationNewGiftCertificate);
                             break;
-                        case UserNotificationType.Discount:
+                        case UserNotificationType.Discountcode:
                             vh.typeImage.SetImageResource(Resource.Mipmap.iconmonstr_secretary_3_1_2);
                             title = _context.Resources.GetString(Resource.String.NotificationNewDiscount);
                             break;

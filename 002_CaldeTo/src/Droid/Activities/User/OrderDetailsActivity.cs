@@ -204,7 +204,7 @@ namespace CaldeTo.Droid.Activities.User
                 case OrderStatus.TotalRefund:
                     label.Text = Resources.GetString(Resource.String.order_status_cancelled);
                     break;
-                case OrderStatus.AwaitingPayment:
+                case OrderStatus.WaitingForPayment:
                     label.Text = Resources.GetString(Resource.String.status_awaiting_payment);
                     break;
                 case OrderStatus.AppliedCreditRefund:
@@ -228,7 +228,7 @@ namespace CaldeTo.Droid.Activities.User
                 case OrderStatus.Preauthorized:
                     label.Text = Resources.GetString(Resource.String.status_preauthorized);
                     break;
-                case OrderStatus.AwaitingPayPalPayment:
+                case OrderStatus.PendingPaypalPayment:
                     label.Text = Resources.GetString(Resource.String.status_awaiting_paypal_payment);
                     break;
                 default:
@@ -397,7 +397,7 @@ namespace CaldeTo.Droid.Activities.User
                                         Toast(err.Message, ToastType.Error);
                                     }
                                 }
-                                else if (Helper.LastSelectedCard.Type == PaymentType.PayPalApp)
+                                else if (Helper.LastSelectedCard.Type == PaymentType.Paypal)
                                 {
                                     // Set before the tab opens, so that the resume after the
                                     // browser closes takes the launchedPaypal branch. Loading is
@@ -528,11 +528,11 @@ namespace CaldeTo.Droid.Activities.User
                                     // WaitingAutomaticChargeApproval from the initializer.
                                     if (Helper.LastSelectedCard.Type == PaymentType.ATHMovil)
                                     {
-                                        apr.Status = OrderStatus.AwaitingPayment;
+                                        apr.Status = OrderStatus.WaitingForPayment;
                                     }
-                                    else if (Helper.LastSelectedCard.Type == PaymentType.PayPalApp)
+                                    else if (Helper.LastSelectedCard.Type == PaymentType.Paypal)
                                     {
-                                        apr.Status = OrderStatus.AwaitingPayPalPayment;
+                                        apr.Status = OrderStatus.PendingPaypalPayment;
                                     }
 
                                     break;
@@ -584,7 +584,7 @@ namespace CaldeTo.Droid.Activities.User
             {
                 // A plain resume on an order still waiting for an external payment offers to start
                 // that payment, every time the screen comes back to the foreground.
-                if (_order.Status == OrderStatus.AwaitingPayment)
+                if (_order.Status == OrderStatus.WaitingForPayment)
                 {
                     ShowQuestionPopup(
                         Resource.String.OrderDetailsActivity_PopupTitleReorder,
@@ -594,7 +594,7 @@ namespace CaldeTo.Droid.Activities.User
                         Resource.String.button_ok,
                         Resource.String.button_cancel);
                 }
-                else if (_order.Status == OrderStatus.AwaitingPayPalPayment)
+                else if (_order.Status == OrderStatus.PendingPaypalPayment)
                 {
                     ShowQuestionPopup(
                         Resource.String.OrderDetailsActivity_PopupTitleReorder,
@@ -730,7 +730,7 @@ namespace CaldeTo.Droid.Activities.User
             // and a repeated plain item is folded into one row with Amount counted up.
             foreach (var item in _order.Items)
             {
-                if (item.Type == MenuItemType.MenuItem)
+                if (item.Type == MenuItemType.regular)
                 {
                     // Random-weight items are never merged, because each one keeps its own weighed
                     // Amount.
@@ -763,7 +763,7 @@ namespace CaldeTo.Droid.Activities.User
                         }
                     }
                 }
-                else if (item.Type == MenuItemType.Side)
+                else if (item.Type == MenuItemType.side)
                 {
                     // A side or add-on that comes before any menu item leaves `last` null and
                     // throws here.
@@ -774,7 +774,7 @@ namespace CaldeTo.Droid.Activities.User
 
                     last.Sides.Add(item);
                 }
-                else if (item.Type == MenuItemType.AddOn)
+                else if (item.Type == MenuItemType.addon)
                 {
                     if (last.AddOns == null)
                     {
@@ -1184,7 +1184,7 @@ namespace CaldeTo.Droid.Activities.User
                         {
                             if (e2.Which == 1)
                             {
-                                Core.Client.Enums.InteractionType fin = Core.Client.Enums.InteractionType.ReloadOrder;
+                                Core.Client.Enums.InteractionType fin = Core.Client.Enums.InteractionType.Reorder;
                                 Dictionary<string, string> args2 = new Dictionary<string, string>();
                                 args2.Add("OrderId", Helper.LastSelectedOrder.Id);
                                 DataServices.RegisterInteraction(fin, args2);
@@ -1297,7 +1297,7 @@ namespace CaldeTo.Droid.Activities.User
 
             // An order still waiting for a wallet payment can always change its payment method,
             // whatever the server flag says.
-            if (_order.Status == OrderStatus.AwaitingPayment)
+            if (_order.Status == OrderStatus.WaitingForPayment)
             {
                 _order.CanChangePaymentMethod = true;
             }
@@ -1344,7 +1344,7 @@ namespace CaldeTo.Droid.Activities.User
                 paymentImage.SetImageResource(Resource.Drawable.ath_cash_logo);
                 paymentText.Text = "ATH";
             }
-            else if (_order.PaymentType == PaymentType.PayPalApp)
+            else if (_order.PaymentType == PaymentType.Paypal)
             {
                 paymentImage.SetImageResource(Resource.Drawable.paypal_logo);
                 paymentText.Text = "PayPal";
@@ -1537,7 +1537,7 @@ namespace CaldeTo.Droid.Activities.User
                 ReferenceOrderId = _order.Id,
                 LocationId = _order.BusinessId,
                 CustomerId = Helper._fenvolixService.CurrentState.Profile.Id,
-                Type = OrderType.PickUp,
+                Type = OrderType.Pickup,
                 ForceBypassMinimum = true,
                 DesiredDateTime = _order.DesiredDateTime,
                 TimePref =
@@ -1693,7 +1693,7 @@ namespace CaldeTo.Droid.Activities.User
 
                             MenuItemInteraction interaction = new MenuItemInteraction()
                             {
-                                Type = Core.Client.Enums.InteractionType.OrderReload,
+                                Type = Core.Client.Enums.InteractionType.Reorder,
                                 MenuItemId = ordItem.ItemId
                             };
 

@@ -62,7 +62,7 @@ namespace CaldeTo.Droid.Activities.User
                 productHolder.orderStatusLbl.Text = OrderStatusString(order.Status);
 
                 // Any type other than Takeout gets the delivery icon.
-                productHolder.serviceImage.SetImageResource(order.Type == OrderType.Takeout ? Resource.Drawable.thumb_takeout : Resource.Drawable.thumb_delivery);
+                productHolder.serviceImage.SetImageResource(order.Type == OrderType.Pickup ? Resource.Drawable.thumb_takeout : Resource.Drawable.thumb_delivery);
 
                 // The date and the time are converted separately, and only the time is shifted by
                 // one hour. A value of 23:30 after ToAstTime therefore shows that day's date with
@@ -163,7 +163,7 @@ namespace CaldeTo.Droid.Activities.User
                     return _context.Resources.GetString(Resource.String.order_settled);
                 case OrderStatus.Delivered:
                     return _context.Resources.GetString(Resource.String.order_delivered);
-                case OrderStatus.Complete:
+                case OrderStatus.Completed:
                     return _context.Resources.GetString(Resource.String.order_completed);
                 case OrderStatus.Submitted:
                     return _context.Resources.GetString(Resource.String.order_submitted);
@@ -181,7 +181,7 @@ namespace CaldeTo.Droid.Activities.User
                     return _context.Resources.GetString(Resource.String.order_on_its_way);
                 case OrderStatus.Ready:
                     return _context.Resources.GetString(Resource.String.order_ready);
-                case OrderStatus.CancelledByCustomer:
+                case OrderStatus.UserCancelled:
                     return _context.Resources.GetString(Resource.String.order_canceled);
                 case OrderStatus.OutOfStock:
                     return _context.Resources.GetString(Resource.String.order_out_of_stock);
@@ -201,7 +201,7 @@ namespace CaldeTo.Droid.Activities.User
                     return _context.Resources.GetString(Resource.String.order_delayed);
                 case OrderStatus.Paid:
                     return _context.Resources.GetString(Resource.String.order_paid);
-                case OrderStatus.WaitPayment:
+                case OrderStatus.WaitingForPayment:
                     return _context.Resources.GetString(Resource.String.order_on_hold);
                 case OrderStatus.PaymentDeclined:
                     return _context.Resources.GetString(Resource.String.order_payment_declined);

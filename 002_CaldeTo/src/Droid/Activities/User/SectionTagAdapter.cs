@@ -9,7 +9,6 @@ namespace CaldeTo.Droid.Activities.User
     using Android.Views;
     using Android.App;
     using CaldeTo.Core.Client.Models;
-    using CaldeTo.Core.Client.Models.Views;
     using CaldeTo.Core.Client.Enums;
     using CaldeTo.Core.Client.Requests;
     using CaldeTo.Core.Data;

@@ -12,7 +12,6 @@ namespace CaldeTo.Droid.Activities.User
     using Android.Views;
     using Android.App;
     using CaldeTo.Core.Client.Models;
-    using CaldeTo.Core.Client.Models.Views;
     using CaldeTo.Core.Client.Enums;
     using CaldeTo.Core.Client.Requests;
     using CaldeTo.Core.Data;
@@ -213,11 +212,11 @@ namespace CaldeTo.Droid.Activities.User
                     if (_item.HasRandomWeight) 
                     {
                         var unit = _item.WeightType.ToString();
-                        if(_item.WeightType == RandomWeightType.ByCount)
+                        if(_item.WeightType == RandomWeightType.Unit)
                         {
                             // Items sold by count show "EA" for English and "CU" for any other
                             // preferred language instead of the enum name.
-                            unit = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.English ? "EA" : "CU";
+                            unit = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? "EA" : "CU";
                         }
                         // The suffix is appended even when no promotion applies, giving " /unit"
                         // in the second label.
@@ -235,7 +234,7 @@ namespace CaldeTo.Droid.Activities.User
                         {
                             DataServices.RegisterInteraction(InteractionType.MenuSearchItemDetailsClicked, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessName", Helper.LastSelectedBusiness.Name}, {"BusinessId", Helper.LastSelectedBusiness.Id}, {"SearchTerm", SearchTerm.Trim().ToUpper()}}, _item.Id);
                         }
-                        DataServices.RegisterInteraction(InteractionType.MenuItemQuickAdd, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessName", Helper.LastSelectedBusiness.Name}, {"BusinessId", Helper.LastSelectedBusiness.Id}, {"ItemId", _item.Id}}, null);
+                        DataServices.RegisterInteraction(InteractionType.ClickedOnQuickAddButton, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessName", Helper.LastSelectedBusiness.Name}, {"BusinessId", Helper.LastSelectedBusiness.Id}, {"ItemId", _item.Id}}, null);
                         _context.ShowItemAddPopup(_item);
                     };
 
@@ -270,7 +269,7 @@ namespace CaldeTo.Droid.Activities.User
                                 var view = _context.LayoutInflater.Inflate(Resource.Layout.update_available_toast, null);
                                 _context.Toast(_context.Resources.GetString(Resource.String.noItemOnVersion), ToastType.Error);
                             }
-                            DataServices.RegisterInteraction(InteractionType.CategoryAllItemsClicked, new System.Collections.Generic.Dictionary<string, string>{ { "BusinessId", Helper.LastSelectedBusiness.Id}, { "BusinessName", Helper.LastSelectedBusiness.Name}, {"SectionName", _item.SectionName}}, null);
+                            DataServices.RegisterInteraction(InteractionType.SectionClicked, new System.Collections.Generic.Dictionary<string, string>{ { "BusinessId", Helper.LastSelectedBusiness.Id}, { "BusinessName", Helper.LastSelectedBusiness.Name}, {"SectionName", _item.SectionName}}, null);
                             var intent = new Intent(_context, typeof(MenuActivity));
                             // The target screen reads the section query as JSON from the
                             // "menuSearch" extra.
@@ -318,7 +317,7 @@ namespace CaldeTo.Droid.Activities.User
 
                             var interaction = new MenuItemInteraction
                             {
-                                Type = Core.Client.Enums.InteractionType.Tapped,
+                                Type = Core.Client.Enums.InteractionType.Click,
                                 MenuItemId = Helper.LastSelectedMenuItem.Id
                             };
 
@@ -429,7 +428,7 @@ namespace CaldeTo.Droid.Activities.User
                             var view = _context.LayoutInflater.Inflate(Resource.Layout.update_available_toast, null);
                             _context.Toast(_context.Resources.GetString(Resource.String.noItemOnVersion), ToastType.Error);
                         }
-                        DataServices.RegisterInteraction(InteractionType.CategoryAllItemsClicked, new System.Collections.Generic.Dictionary<string, string>{ { "BusinessId", Helper.LastSelectedBusiness.Id}, { "BusinessName", Helper.LastSelectedBusiness.Name}, { "SectionName", dept.Key}}, null);
+                        DataServices.RegisterInteraction(InteractionType.SectionClicked, new System.Collections.Generic.Dictionary<string, string>{ { "BusinessId", Helper.LastSelectedBusiness.Id}, { "BusinessName", Helper.LastSelectedBusiness.Name}, { "SectionName", dept.Key}}, null);
                         var intent = new Intent(_context, typeof(MenuActivity));
                         intent.PutExtra("menuSearch", JsonConvert.SerializeObject(new MenuSearch
                         {
@@ -457,7 +456,7 @@ namespace CaldeTo.Droid.Activities.User
                         }
                         // This handler logs the business name under the key "Business Name", while
                         // the title handler uses "BusinessName".
-                        DataServices.RegisterInteraction(InteractionType.CategoryAllItemsClicked, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessId", Helper.LastSelectedBusiness.Id}, {"Business Name", Helper.LastSelectedBusiness.Name}, {"SectionName", dept.Key}}, null);
+                        DataServices.RegisterInteraction(InteractionType.SectionClicked, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessId", Helper.LastSelectedBusiness.Id}, {"Business Name", Helper.LastSelectedBusiness.Name}, {"SectionName", dept.Key}}, null);
                         var intent = new Intent(_context, typeof(MenuActivity));
                         intent.PutExtra("menuSearch", JsonConvert.SerializeObject(new MenuSearch
                         {

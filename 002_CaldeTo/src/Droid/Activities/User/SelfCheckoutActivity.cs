@@ -307,7 +307,7 @@ namespace CaldeTo.Droid.Activities.User
                     {
                         if (option.AllowedInSelfCheckoutService || (_order.Type != OrderType.SelfCheckout))
                         {
-                            if (option.AllowedInRegularService || ((_order.Type != OrderType.DineIn) && (_order.Type != OrderType.Pickup)))
+                            if (option.AllowedInRegularService || ((_order.Type != OrderType.EatIn) && (_order.Type != OrderType.Pickup)))
                             {
                                 UserCard paymentOption = new UserCard
                                 {
@@ -353,7 +353,7 @@ namespace CaldeTo.Droid.Activities.User
 
 			if (card.Id == "-1")
 			{
-                _order.PaymentType = PaymentType.AthMovil;
+                _order.PaymentType = PaymentType.ATHMovil;
 				RunOnUiThread(async () =>
                 {
                     await ContinueOrder();
@@ -591,7 +591,7 @@ namespace CaldeTo.Droid.Activities.User
                             break;
                         case PaymentSelector.GiftCard:
                         case PaymentSelector.StoreCredit:
-                            if (Helper.LastSelectedCard.Type == PaymentType.AthMovil)
+                            if (Helper.LastSelectedCard.Type == PaymentType.ATHMovil)
                             {
                                 apprObj.Status = OrderStatus.PreauthorizedGiftCardPayment;
                             }

@@ -113,7 +113,7 @@ namespace CaldeTo.Droid.Activities.User
                             {
                                 await Helper._fenvolixService.SendAsync(new SendUserLogRequest(new UserLog()
                                 {
-                                    Type = UserLogType.Error,
+                                    Type = UserLogType.CloudCartIssue,
                                     Description = "Cloud Cart General Issue",
                                     Message = "Problem with ItemId " + cloudItem.MenuItemId
                                 }));
@@ -183,7 +183,7 @@ namespace CaldeTo.Droid.Activities.User
                                             {
                                                 await Helper._fenvolixService.SendAsync(new SendUserLogRequest(new UserLog()
                                                 {
-                                                    Type = UserLogType.Error,
+                                                    Type = UserLogType.CloudCartIssue,
                                                     Description = "Cloud Cart General Issue",
                                                     Message = "Problem with ItemId " + cloudItem.MenuItemId
                                                 }));
@@ -228,7 +228,7 @@ namespace CaldeTo.Droid.Activities.User
                         Helper.HasCloudCart = false; //it was a problem, mark at clear on global, don't go ahead for call cloud cart service
                         await Helper._fenvolixService.SendAsync(new SendUserLogRequest(new UserLog()
                         {
-                            Type = UserLogType.Error,
+                            Type = UserLogType.CloudCartIssue,
                             Description = "Cloud Cart General Issue",
                             Message = "Unknown Cloud Cart Issue"
                         }));
@@ -459,7 +459,7 @@ namespace CaldeTo.Droid.Activities.User
                 // it and whose profile has no plate type yet.
                 if (Helper._fenvolixService.IsAuthenticated 
                     && Helper._fenvolixService.CurrentState.QuarantineLicensePlatePopup
-                    && Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.None)
+                    && Helper._fenvolixService.CurrentState.Profile.LicensePlateType == LicensePlateType.NotSet)
                 {
                     ShowLicensePlatePopup();
                 }
@@ -517,11 +517,11 @@ namespace CaldeTo.Droid.Activities.User
                         // its Id.
                         Helper.LastSelectedOrder = pendingOrder;
 
-                        DataServices.RegisterInteraction(InteractionType.ViewSpecificOrder, new Dictionary<string, string>() { { "OrderId", Helper.LastSelectedOrder.Id } });
+                        DataServices.RegisterInteraction(InteractionType.ClickedCompletePendingOrder, new Dictionary<string, string>() { { "OrderId", Helper.LastSelectedOrder.Id } });
 
                         // A dine-in order still awaiting payment goes to self checkout. Every
                         // other pending order opens its details.
-                        if (pendingOrder.Type == OrderType.DineIn && pendingOrder.Status == OrderStatus.PendingPayment)
+                        if (pendingOrder.Type == OrderType.EatIn && pendingOrder.Status == OrderStatus.PendingPayment)
                         {
                             var intent = new Intent(this, typeof(SelfCheckoutActivity));
                             intent.PutExtra("orderId", pendingOrder.Id);
@@ -618,12 +618,12 @@ namespace CaldeTo.Droid.Activities.User
 
                     if (Helper.FavoriteStore != null)
                     {
-                        DataServices.RegisterInteraction(InteractionType.StoresSecondView);
+                        DataServices.RegisterInteraction(InteractionType.ClickedOnFavoriteStore);
                         newIntent.PutExtra("ShowFavStore", true);
                     }
                     else
                     {
-                        DataServices.RegisterInteraction(InteractionType.StoresFirstView);
+                        DataServices.RegisterInteraction(InteractionType.ClickedOnAvailableStores);
                     }
 
                     StartActivity(newIntent);
@@ -649,7 +649,7 @@ namespace CaldeTo.Droid.Activities.User
                     await DataServices.LoadFastBusinesses();
                     StopLoading();
 
-                    DataServices.RegisterInteraction(InteractionType.PickupStores);
+                    DataServices.RegisterInteraction(InteractionType.ClickedOnPickupCard);
 
                     Intent newIntent = new Intent(this, typeof(StoresActivity));
                     newIntent.PutExtra("Filter", StoresActivity.StoreFilter.Pickup.ToString());
@@ -662,7 +662,7 @@ namespace CaldeTo.Droid.Activities.User
                     await DataServices.GetUserLocations();
                     StopLoading();
 
-                    DataServices.RegisterInteraction(InteractionType.Delivery);
+                    DataServices.RegisterInteraction(InteractionType.ClickedOnDeliveryCard);
 
                     Intent newIntent = new Intent(this, typeof(LocationsActivity));
                     newIntent.PutExtra("PartOfOrder", true);
@@ -676,7 +676,7 @@ namespace CaldeTo.Droid.Activities.User
                     await DataServices.LoadFastBusinesses();
                     StopLoading();
 
-                    DataServices.RegisterInteraction(InteractionType.PickupStores);
+                    DataServices.RegisterInteraction(InteractionType.ClickedOnPickupCard);
 
                     Intent newIntent = new Intent(this, typeof(StoresActivity));
                     newIntent.PutExtra("Filter", StoresActivity.StoreFilter.Deli.ToString());
@@ -695,7 +695,7 @@ namespace CaldeTo.Droid.Activities.User
                         return;
                     }
 
-                    DataServices.RegisterInteraction(InteractionType.Coverage);
+                    DataServices.RegisterInteraction(InteractionType.DeliveryCoverageClicked);
 
                     Intent intent = new Intent(this, typeof(DeliveryCoverageActivity));
                     this.StartActivity(intent);
@@ -703,7 +703,7 @@ namespace CaldeTo.Droid.Activities.User
 
                 profileCard.Click += (sender, e) =>
                 {
-                    DataServices.RegisterInteraction(InteractionType.Profile);
+                    DataServices.RegisterInteraction(InteractionType.EnteredProfile);
 
                     Intent newIntent = new Intent(this, typeof(ProfileActivity));
                     this.StartActivity(newIntent);

@@ -15,7 +15,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using CaldeTo.Droid.Factories;
 using CaldeTo.Droid.Fragments;
 using CaldeTo.Droid.Helpers;
 using CaldeTo.Core.Client.Enums;
@@ -317,7 +316,7 @@ namespace CaldeTo.Droid.Activities.User
             if (!cocinaItems)
             {
                 StartLoading();
-                var res = await DataServices.LoadBusinessDynamicDepartments(Helper.LastSelectedBusiness.Id, false);
+                var res = await DataServices.LoadBusinessDynamicDepartments(Helper.LastSelectedBusiness.Id);
                 StopLoading();
                 var intent = new Intent(this, typeof(DynamicDepartmentsActivity));
                 StartActivity(intent);
@@ -353,7 +352,7 @@ namespace CaldeTo.Droid.Activities.User
                     return;
                 }
 
-                DataServices.RegisterInteraction(InteractionType.SelectStore,
+                DataServices.RegisterInteraction(InteractionType.EnteredStore,
                     new Dictionary<string, string>()
                     {
                         {"BusinessId", _selectedStore.Id},
@@ -370,8 +369,8 @@ namespace CaldeTo.Droid.Activities.User
                      Helper.globalCartItemsList.Count > 0) ||
                     (Helper.LastSelectedBusiness != null && Helper.LastSelectedBusiness.Id == _selectedStore.Id &&
                      Helper.globalCartItemsList.Count > 0 &&
-                     (Helper.finalOrder != null && (Helper.finalOrder.Type == OrderType.Deli ||
-                                                    Helper.finalOrder.Type == OrderType.PreOrderDelivery) &&
+                     (Helper.finalOrder != null && (Helper.finalOrder.Type == OrderType.DeliPickup ||
+                                                    Helper.finalOrder.Type == OrderType.DeliDelivery) &&
                       service != "deli")) ||
                     (Helper.LastSelectedBusiness != null && Helper.LastSelectedBusiness.Id == _selectedStore.Id &&
                      Helper.globalCartItemsList.Count > 0 &&
@@ -430,7 +429,7 @@ namespace CaldeTo.Droid.Activities.User
 
                                     if (service == "pickup")
                                     {
-                                        DataServices.RegisterInteraction(InteractionType.SelectPickAndGo);
+                                        DataServices.RegisterInteraction(InteractionType.ClickOnPickupButton);
                                         Helper.finalOrder.Type = OrderType.Pickup;
                                         Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
                                             b.Id == _selectedStore.Id);
@@ -438,15 +437,15 @@ namespace CaldeTo.Droid.Activities.User
                                     }
                                     else if (service == "deli")
                                     {
-                                        DataServices.RegisterInteraction(InteractionType.SelectDeli);
-                                        Helper.finalOrder.Type = OrderType.Deli;
+                                        DataServices.RegisterInteraction(InteractionType.ClickOnDeliButton);
+                                        Helper.finalOrder.Type = OrderType.DeliPickup;
                                         Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
                                             b.Id == _selectedStore.Id);
                                         await LoadItems(true);
                                     }
                                     else if (_filter == StoreFilter.Delivery)
                                     {
-                                        DataServices.RegisterInteraction(InteractionType.SelectDelivery);
+                                        DataServices.RegisterInteraction(InteractionType.ClickOnDeliveryButton);
                                         StartLoading();
 
                                         Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
@@ -523,7 +522,7 @@ namespace CaldeTo.Droid.Activities.User
                         {
                             if (service == "pickup")
                             {
-                                DataServices.RegisterInteraction(InteractionType.SelectPickAndGo);
+                                DataServices.RegisterInteraction(InteractionType.ClickOnPickupButton);
                                 Helper.finalOrder.Type = OrderType.Pickup;
                                 Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
                                     b.Id == _selectedStore.Id);
@@ -531,15 +530,15 @@ namespace CaldeTo.Droid.Activities.User
                             }
                             else if (service == "deli")
                             {
-                                DataServices.RegisterInteraction(InteractionType.SelectDeli);
-                                Helper.finalOrder.Type = OrderType.Deli;
+                                DataServices.RegisterInteraction(InteractionType.ClickOnDeliButton);
+                                Helper.finalOrder.Type = OrderType.DeliPickup;
                                 Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
                                     b.Id == _selectedStore.Id);
                                 await LoadItems(true);
                             }
                             else if (_filter == StoreFilter.Delivery)
                             {
-                                DataServices.RegisterInteraction(InteractionType.SelectDelivery);
+                                DataServices.RegisterInteraction(InteractionType.ClickOnDeliveryButton);
                                 StartLoading();
                                 Helper.LastSelectedBusiness = Helper.globalBusinessList.First(b =>
                                     b.Id == _selectedStore.Id);
@@ -783,7 +782,7 @@ namespace CaldeTo.Droid.Activities.User
                     // so it is reachable only from the All view.
                     StoreDeliveryCoverageButton.Click += (sender, e) =>
                     {
-                        DataServices.RegisterInteraction(InteractionType.GoToNewDeliveryCoverage);
+                        DataServices.RegisterInteraction(InteractionType.DeliveryCoverageClicked);
                         var intent = new Intent(this, typeof(DeliveryCoverageActivity));
                         intent.PutExtra("businessId", _selectedStore.Id);
                         StartActivity(intent);

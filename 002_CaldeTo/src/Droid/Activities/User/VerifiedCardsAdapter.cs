@@ -103,11 +103,11 @@ namespace CaldeTo.Droid.Activities.User
                         isExpired = true;
                     }
                     string funType = "";
-                    if (item.Funding == CardFundingType.CREDIT)
+                    if (item.Funding == CardFundingType.credit)
                         funType = _context.Resources.GetString(Resource.String.card_funding_credit);
-                    else if (item.Funding == CardFundingType.DEBIT)
+                    else if (item.Funding == CardFundingType.debit)
                         funType = _context.Resources.GetString(Resource.String.card_funding_debit);
-                    else if (item.Funding == CardFundingType.PREPAID)
+                    else if (item.Funding == CardFundingType.prepaid)
                         funType = _context.Resources.GetString(Resource.String.card_funding_prepaid);
                     viewHolder.fundingLbl.Text = funType;
                 }
@@ -205,7 +205,7 @@ namespace CaldeTo.Droid.Activities.User
                             _context.Toast(_context.Resources.GetString(Resource.String.card_expired), ToastType.Error);
                             return;
                         }
-                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.ClickPayment);
+                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.PaymentSelected);
                         _checkoutContext.SelectedPayment(item);
                     };
                 }
@@ -220,13 +220,13 @@ namespace CaldeTo.Droid.Activities.User
                             return;
                         }
 
-                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.ClickPayment);
+                        DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.PaymentSelected);
                         // Cash entry.
                         if (item.Id == "-1")
                         {
                             // The minimum is enforced only for a for-here order picked on the way
                             // to checkout, not when returning to the overview.
-                            if (!_returnToOverView && Helper.finalOrder.Type == OrderType.ForHere)
+                            if (!_returnToOverView && Helper.finalOrder.Type == OrderType.EatIn)
                             {
                                 // Each line and each tax part is rounded to cents on its own, with
                                 // halves away from zero. For example, 2 × 0.49 = 0.98, plus a
@@ -235,12 +235,12 @@ namespace CaldeTo.Droid.Activities.User
                                 foreach (var i in Helper.globalCartItemsList)
                                 {
                                     total += Math.Round((i.Amount * i.Price), 2, MidpointRounding.AwayFromZero);
-                                    if (i.TaxRule == ApplicableTax.StateAndCity)
+                                    if (i.TaxRule == ApplicableTax.Both)
                                     {
                                         total += Math.Round((i.Amount * i.Price * (decimal)i.StateTaxPct), 2, MidpointRounding.AwayFromZero);
                                         total += Math.Round((i.Amount * i.Price * (decimal)i.MunTaxPct), 2, MidpointRounding.AwayFromZero);
                                     }
-                                    else if (i.TaxRule == ApplicableTax.City)
+                                    else if (i.TaxRule == ApplicableTax.Municipal)
                                     {
                                         total += Math.Round((i.Amount * i.Price * (decimal)i.MunTaxPct), 2, MidpointRounding.AwayFromZero);
                                     }
@@ -318,7 +318,7 @@ namespace CaldeTo.Droid.Activities.User
                                     {
                                         Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
                                     }
-                                    Helper.finalOrder.PaymentType = PaymentType.EBT;
+                                    Helper.finalOrder.PaymentType = PaymentType.Ebt;
                                 }
                                 else
                                 {
@@ -465,7 +465,7 @@ namespace CaldeTo.Droid.Activities.User
                                                                         // The payment fields are set only once the popup
                                                                         // finishes, so leaving the popup early leaves the
                                                                         // order unchanged.
-                                                                        Helper.finalOrder.PaymentType = PaymentType.EBT;
+                                                                        Helper.finalOrder.PaymentType = PaymentType.Ebt;
                                                                         Helper.LastSelectedCard = item;
                                                                         Helper.finalOrder.CardId = item.Id;
                                                                         if (!_returnToOverView)
@@ -502,7 +502,7 @@ namespace CaldeTo.Droid.Activities.User
                                                                                 // The benefit payment is applied whichever entry is
                                                                                 // picked. The answer only decides whether to ask
                                                                                 // again.
-                                                                                Helper.finalOrder.PaymentType = PaymentType.EBT;
+                                                                                Helper.finalOrder.PaymentType = PaymentType.Ebt;
                                                                                 Helper.LastSelectedCard = item;
                                                                                 Helper.finalOrder.CardId = item.Id;
                                                                                 if (dontAskAgainE.Which == 1)
@@ -525,7 +525,7 @@ namespace CaldeTo.Droid.Activities.User
                                                 }
                                                 else
                                                 {
-                                                    Helper.finalOrder.PaymentType = PaymentType.EBT;
+                                                    Helper.finalOrder.PaymentType = PaymentType.Ebt;
                                                     Helper.LastSelectedCard = item;
                                                     Helper.finalOrder.CardId = item.Id;
                                                     if (!_returnToOverView)
@@ -555,7 +555,7 @@ namespace CaldeTo.Droid.Activities.User
                         }
                         else if (item.Id == "-4")
                         {
-                            Helper.finalOrder.PaymentType = PaymentType.COD;
+                            Helper.finalOrder.PaymentType = PaymentType.CashOnDelivery;
                             Helper.LastSelectedCard = item;
                             Helper.finalOrder.CardId = item.Id;
                             if (!_returnToOverView)
@@ -620,7 +620,7 @@ namespace CaldeTo.Droid.Activities.User
                                 // runs the delete.
                                 if (e2.Which == 1)
                                 {
-                                    DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.RemovePaymentOption);
+                                    DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.RemovedPayment);
                                     await DeleteCard(item.Id);
                                 }
                             });
