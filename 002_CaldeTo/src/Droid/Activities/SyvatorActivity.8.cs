@@ -38,7 +38,7 @@ namespace CaldeTo.Droid.Activities
                 // storeNames[e2.Which] must name a group that exists; if none matches, First()
                 // throws.
                 IGrouping<string, MenuItem> group = itemsGrouped.Where(g => g.First().BusinessName == storeNames[e2.Which]).First();
-                Context context = arc.aqw.aqm;
+                Context context = activity;
 
                 // The warning only shows when the cart already holds items from a different
                 // business. With no business chosen yet, the same one, or an empty cart, the code

@@ -50,7 +50,7 @@ namespace CaldeTo.Droid.Activities.User
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.dynamic_departments_list_item, parent, false);
 
-            var vh = new DynamicDepartmentViewHolder(itemView);
+            var vh = new SectionViewHolder(itemView);
 
             return vh;
         }
@@ -59,7 +59,7 @@ namespace CaldeTo.Droid.Activities.User
         {
             try
             {
-                var viewHolder = holder as DynamicDepartmentViewHolder;
+                var viewHolder = holder as SectionViewHolder;
                 // Indexing happens before the null checks, so an out-of-range position throws and
                 // ends up in the catch below rather than returning early.
                 var dept = _superSections[position];

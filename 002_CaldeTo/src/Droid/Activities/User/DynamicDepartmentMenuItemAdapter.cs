@@ -60,7 +60,7 @@ namespace CaldeTo.Droid.Activities.User
         {
             var v = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.DepartmentMenuItemView, parent, false);
 
-            var vh = new DynamicDepartmentMenuItemViewHolder(v);
+            var vh = new SectionMenuItemViewHolder(v);
             return vh;
         }
 
@@ -68,7 +68,7 @@ namespace CaldeTo.Droid.Activities.User
         {
             try
             {
-                var vh = holder as DynamicDepartmentMenuItemViewHolder;
+                var vh = holder as SectionMenuItemViewHolder;
                 // Position indexes the grouping directly, so ItemCount and this index both include
                 // the appended "VIEWALL" tile as the last position.
                 var _item = _department[position];

@@ -395,19 +395,19 @@ namespace CaldeTo.Droid.Activities.User
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.menu_section_items_home_holder, parent, false);
-            DepartmentViewHolder vh = new DepartmentViewHolder(itemView);
+            SectionViewHolder vh = new SectionViewHolder(itemView);
             return vh;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             MenuViewViewModel.Grouping<string, MenuItem> dept;
-            DepartmentViewHolder vh;
+            SectionViewHolder vh;
             try
             {
                 // A holder of another type makes vh null; the resulting exception is caught and
                 // reported below.
-                vh = holder as DepartmentViewHolder;
+                vh = holder as SectionViewHolder;
                 dept = _superSections[position];
                 // Ids come from the first product, so an empty section throws here and the row
                 // stays unbound.
