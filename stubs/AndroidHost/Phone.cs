@@ -24,36 +24,25 @@ namespace AndroidHost
         public const string Help =
             "tap ID[:N] | hold ID | row [LIST] N | type ID|_ TEXT[\\n] | scroll ID [PIXELS] | pick N | button TEXT | back | scan TEXT | card NUMBER [MM/YY [CVV]] | wait | screen | quit";
 
-        Phone(Assembly app)
-        {
-            App = app;
-        }
-
-        /// <summary>
-        /// The app's assembly.
-        /// </summary>
-        public Assembly App { get; }
-
         /// <summary>
         /// Boots the phone with the app: its Resource class and res folder (found beside the app's
         /// assembly or the host, else in the source tree), settings kept in dataDirectory, the app's
         /// Application created; then the app's API-URL setting is set to apiUrl (when given) and the
         /// launcher screen is started and run until idle.
         /// </summary>
-        public static Phone Start(Assembly app, string apiUrl, string dataDirectory, string resDirectory = null)
+        public static Phone Start(Assembly app, string apiUrl, string dataDirectory)
         {
             var resource = app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null)
                 ?? throw new InvalidOperationException(app.GetName().Name + " has no generated Resource class.");
-            Device.Boot(resource, resDirectory ?? FindRes(app), dataDirectory);
+            Device.Boot(resource, FindRes(app), dataDirectory);
             if (apiUrl != null)
             {
                 Device.OnUiThread(() => Helper.ApiUrl = apiUrl);
             }
 
-            var phone = new Phone(app);
             Device.StartLauncher();
             Device.RunUntilIdle();
-            return phone;
+            return new Phone();
         }
 
         /// <summary>

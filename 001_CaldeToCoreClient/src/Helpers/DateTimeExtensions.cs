@@ -12,7 +12,7 @@ namespace CaldeTo.Core.Helpers
         /// </summary>
         public static DateTime ToAstTime(this DateTime utc)
         {
-            return DateTime.SpecifyKind(utc, DateTimeKind.Unspecified).AddHours(-4);
+            return utc == DateTime.MinValue ? utc : DateTime.SpecifyKind(utc, DateTimeKind.Unspecified).AddHours(-4);
         }
     }
 

@@ -29,20 +29,6 @@ namespace Android.Runtime
     {
     }
 
-    /// <summary>
-    /// Maps a managed member to its Java name; kept for completeness of the binding attributes.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-    }
-
     public static class Extensions
     {
         /// <summary>

@@ -88,7 +88,11 @@ namespace Android.Views
         public ViewStates Visibility
         {
             get => _visibility;
-            set => _visibility = value;
+            set
+            {
+                CheckThread();
+                _visibility = value;
+            }
         }
 
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -96,6 +100,17 @@ namespace Android.Views
         public Drawable Background { get; set; }
 
         public IBinder WindowToken => IsAttached ? Device.WindowToken : null;
+
+        /// <summary>
+        /// A view in a screen's window may only be changed on the UI thread, as on Android.
+        /// </summary>
+        internal void CheckThread()
+        {
+            if (!Device.Loop.IsOnThread && IsAttached)
+            {
+                throw new InvalidOperationException("Only the original thread that created a view hierarchy can touch its views.");
+            }
+        }
 
         internal bool IsAttached
         {

@@ -40,6 +40,7 @@ namespace Android.Views
 
         public virtual void AddView(View child, int index)
         {
+            CheckThread();
             if (child.Parent != null)
             {
                 throw new System.InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
@@ -65,6 +66,7 @@ namespace Android.Views
 
         public virtual void RemoveView(View view)
         {
+            CheckThread();
             if (_children.Remove(view))
             {
                 view.Parent = null;
@@ -73,6 +75,7 @@ namespace Android.Views
 
         public virtual void RemoveAllViews()
         {
+            CheckThread();
             foreach (var child in _children)
             {
                 child.Parent = null;

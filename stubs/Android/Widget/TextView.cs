@@ -28,6 +28,7 @@ namespace Android.Widget
             get => _text;
             set
             {
+                CheckThread();
                 var old = _text;
                 _text = value ?? "";
                 if (old != _text)

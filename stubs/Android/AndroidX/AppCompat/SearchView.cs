@@ -3,7 +3,6 @@
 // submitting raises QueryTextSubmit. The suggestions adapter's rows are the box's children, so the stand-in
 // device lists them as rows, and a tap on one raises SuggestionClick.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
