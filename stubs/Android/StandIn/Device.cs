@@ -35,6 +35,12 @@ namespace AndroidStandIn
         static readonly ConcurrentDictionary<string, SharedPreferencesFile> Preferences = new ConcurrentDictionary<string, SharedPreferencesFile>();
         static readonly object Lock = new object();
         static int _eventMark;
+
+        /// <summary>
+        /// Thread-pool workers that were already blocked before the app started (a test runner's
+        /// own channels, say); idle detection does not wait for them.
+        /// </summary>
+        static int _backgroundWorkers;
         static Dictionary<string, Java.Lang.Object> _services;
 
         internal static UiLoop Loop { get; } = new UiLoop();
@@ -233,6 +239,10 @@ namespace AndroidStandIn
         /// </summary>
         public static Type StartLauncher()
         {
+            NetworkActivity.Start();
+            ThreadPool.GetMaxThreads(out var maxWorkers, out _);
+            ThreadPool.GetAvailableThreads(out var freeWorkers, out _);
+            _backgroundWorkers = Math.Max(0, maxWorkers - freeWorkers - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0));
             var launcher = AppAssembly.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
                 ?? throw new InvalidOperationException("The app has no [Activity(MainLauncher = true)].");
             var intent = new Intent(Application, launcher) { Action = Intent.ActionMain };
@@ -242,8 +252,8 @@ namespace AndroidStandIn
         }
 
         /// <summary>
-        /// Runs the UI thread until it is idle: no work queued or running on it and none on the thread
-        /// pool for a short quiet spell (150 ms); while an async handler of the app is unfinished the spell
+        /// Runs the UI thread until it is idle: no work queued or running on it, none on the thread
+        /// pool and no HTTP request in flight for a short quiet spell (150 ms); while an async handler of the app is unfinished the spell
         /// is 1 s, so a handler that waits for the user (a scan, a dialog) counts as idle. Returns false
         /// when the timeout (default 15 s) passes first.
         /// </summary>
@@ -251,16 +261,13 @@ namespace AndroidStandIn
         {
             var deadline = DateTime.UtcNow + (timeout ?? TimeSpan.FromSeconds(15));
             var ownThread = Thread.CurrentThread.IsThreadPoolThread ? 1 : 0;
-            long completed = -1;
             var quietSince = DateTime.UtcNow;
             while (DateTime.UtcNow < deadline)
             {
                 ThreadPool.GetMaxThreads(out var maxWorkers, out _);
                 ThreadPool.GetAvailableThreads(out var freeWorkers, out _);
-                var busyWorkers = maxWorkers - freeWorkers - ownThread;
-                var done = ThreadPool.CompletedWorkItemCount;
-                var busy = Loop.Pending > 0 || busyWorkers > 0 || ThreadPool.PendingWorkItemCount > 0 || done != completed;
-                completed = done;
+                var busyWorkers = maxWorkers - freeWorkers - ownThread - _backgroundWorkers;
+                var busy = Loop.Pending > 0 || busyWorkers > 0 || ThreadPool.PendingWorkItemCount > 0 || NetworkActivity.InFlight > 0;
                 var quiet = TimeSpan.FromMilliseconds(Loop.AsyncOperations > 0 ? 1000 : 150);
                 if (busy)
                 {

@@ -258,10 +258,10 @@ namespace CaldeTo.Droid.Activities
                     switch (e2.Which)
                     {
 
-                        // Item 1 of this dialog runs the logout branch, so the item order in the
+                        // Item 0 ("yes") runs the logout branch, so the item order in the
                         // array above decides what each choice does. Logout clears the global cart
                         // and count before signing out, then clears the back stack to reach login.
-                        case 1:
+                        case 0:
                             Helper.globalCartItemsList = new System.Collections.ObjectModel.ObservableCollection<OrderItemModel>();
                             Helper.ItemsInCart = Decimal.Zero;
                             Helper._fenvolixService.Logout();

@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Threading.Tasks;
+using AndroidHost;
+using StubServer;
+using Xunit;
+
+namespace CaldeTo.Tests
+{
+    /// <summary>
+    /// The app's start on the host: sign-in, the home screen, the stored session, logout and the
+    /// shared chrome.
+    /// </summary>
+    [Collection("Backend")]
+    public class AppStartTests
+    {
+        [Fact]
+        public async Task SignInShowsTheServersErrorThenLandsOnTheHomeScreen()
+        {
+            await using var phone = await PhoneSession.StartAsync();
+            Assert.StartsWith("== HomeActivity ==", phone.Shown);
+
+            phone.SignIn("ana@example.com", "wrong");
+            Assert.Contains("#errorText \"The user name or password is incorrect.\"", phone.Shown);
+            Assert.StartsWith("== HomeActivity ==", phone.Shown);
+
+            phone.SignIn("ana@example.com", "ana-pass-1");
+            Assert.StartsWith("== StartActivity ==", phone.Shown);
+            Assert.Contains("#storeName \"Mercado Central\"", phone.Shown);
+            Assert.Contains("#titleLbl \"Free delivery over $50\"", phone.Shown);
+            Assert.Contains("#titleLbl \"Deli is open\"", phone.Shown);
+        }
+
+        [Fact]
+        public async Task StoredSessionSkipsSignInUntilLogout()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            Assert.StartsWith("== StartActivity ==", phone.Restart());
+
+            phone.Do("tap btnMenu", "tap profsignout");
+            Assert.Contains("\"Are you sure you want to log out?\"", phone.Shown);
+            phone.Do("pick 0");
+            Assert.StartsWith("== LoginActivity ==", phone.Shown);
+            Assert.StartsWith("== HomeActivity ==", phone.Restart());
+        }
+
+        [Fact]
+        public async Task SideMenuAndBottomBarStartTheirScreens()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            Assert.StartsWith("== PaymentMethodsActivity ==", phone.Do("tap btnMenu", "tap profpayment"));
+            phone.Restart();
+            Assert.StartsWith("== LocationsActivity ==", phone.Do("tap btnMenu", "tap proflocations"));
+            phone.Restart();
+            Assert.StartsWith("== NotificationActivity ==", phone.Do("tap notifyButton"));
+            Assert.StartsWith("== StartActivity ==", phone.Do("tap homeButton"));
+        }
+
+        [Fact]
+        public async Task SuperUserSwitchesTheApiAddressForTheNextStart()
+        {
+            await using var phone = await PhoneSession.StartAsync("admin@example.com", "admin-pass-1");
+            await using var other = await BackendServer.StartAsync(0);
+
+            phone.Do("tap btnMenu", "tap apiUrlLabel", "type _ " + other.ApiUrl, "button Ok");
+            Phone.Start(Phone.LoadApp(), null, phone.DataDirectory);
+
+            Assert.Contains(other.Requests, r => r.Path.Contains("/apps/"));
+        }
+    }
+}
