@@ -2,6 +2,7 @@
 // the app, points the app's API-URL setting at the server stand-in, starts the launcher screen and turns
 // typed commands into touches, keys and sensor readings. Tests drive the same class in-process.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,8 @@ using System.Text;
 using AndroidStandIn;
 using CaldeTo.Core.Helpers;
 using MobileStandIn.Devices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace AndroidHost
 {
@@ -19,10 +22,15 @@ namespace AndroidHost
     public sealed class Phone
     {
         /// <summary>
+        /// ATH Movil's count of the day's approved payments.
+        /// </summary>
+        static int _athMovilTransactions;
+
+        /// <summary>
         /// The commands, as the help text prints them.
         /// </summary>
         public const string Help =
-            "tap ID[:N] | hold ID | row [LIST] N | type ID|_ TEXT[\\n] | scroll ID [PIXELS] | pick N | button TEXT | back | scan TEXT | card NUMBER [MM/YY [CVV]] | wait | screen | quit";
+            "tap ID[:N] | hold ID | row [LIST] N | type ID|_ TEXT[\\n] | scroll ID [PIXELS] | pick N | button TEXT | back | scan TEXT | card NUMBER [MM/YY [CVV]] | push KEY=VALUE[|KEY=VALUE...] | notification [ID] | athm approve|decline | wait | screen | quit";
 
         /// <summary>
         /// Boots the phone with the app: its Resource class and res folder (found beside the app's
@@ -118,6 +126,15 @@ namespace AndroidHost
                     case "card":
                         Card(Required(rest, "card NUMBER [MM/YY [CVV]]"), output);
                         break;
+                    case "athm":
+                        AthMovil(Required(rest, "athm approve|decline"), output);
+                        break;
+                    case "push":
+                        DeliverPush(Required(rest, "push KEY=VALUE[|KEY=VALUE...]"));
+                        break;
+                    case "notification":
+                        Device.TapNotification(rest.Length > 0 ? Number(rest) : (int?)null);
+                        break;
                     case "wait":
                         break;
                     case "help":
@@ -158,6 +175,63 @@ namespace AndroidHost
             {
                 output.AppendLine("! no card screen is open");
             }
+        }
+
+        /// <summary>
+        /// A push message arrives from the push service: its data are the KEY=VALUE pairs (message,
+        /// redirect, image, sound, push-id, ...); a "notification" pair makes it a notification push
+        /// with that body instead.
+        /// </summary>
+        static void DeliverPush(string text)
+        {
+            var data = new Dictionary<string, string>();
+            foreach (var pair in text.Split('|'))
+            {
+                var equals = pair.IndexOf('=');
+                if (equals <= 0)
+                {
+                    throw new FormatException("not KEY=VALUE: " + pair);
+                }
+
+                data[pair.Substring(0, equals).Trim()] = pair.Substring(equals + 1);
+            }
+
+            data.Remove("notification", out var body);
+            Push.Deliver(data, body).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// ATH Movil's app (another app on the phone) answers the payment the app handed it last: the
+        /// customer approves or declines it there, and ATH Movil opens the app's launcher screen with the
+        /// result as JSON in the "paymentResult" extra: the cart reference the app gave, the status and,
+        /// for an approved payment, the day's transaction number and a reference.
+        /// </summary>
+        static void AthMovil(string answer, StringBuilder output)
+        {
+            var approve = answer == "approve";
+            if (!approve && answer != "decline")
+            {
+                throw new FormatException("usage: athm approve|decline");
+            }
+
+            var payment = Device.TakeIntentToOtherApp("athm://payment");
+            if (payment == null)
+            {
+                output.AppendLine("! ATH Movil has no payment from the app");
+                return;
+            }
+
+            var purchase = JObject.Parse(payment.GetStringExtra("purchaseJson") ?? "{}");
+            output.AppendLine("ATH Movil: " + (approve ? "approved" : "declined") + " the payment of " + (string)purchase["total"] + " to " + (string)purchase["businessToken"]);
+            var result = new JObject
+            {
+                ["completed"] = approve ? "true" : "false",
+                ["status"] = approve ? "Success" : "Canceled",
+                ["cartReferenceId"] = payment.GetStringExtra("cartReferenceId"),
+                ["dailyTransactionId"] = approve ? (++_athMovilTransactions).ToString(CultureInfo.InvariantCulture) : null,
+                ["transactionReference"] = approve ? Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant() : null
+            };
+            Device.StartLauncherFromOtherApp(new Dictionary<string, string> { ["paymentResult"] = result.ToString(Formatting.None) });
         }
 
         static string Required(string value, string usage)

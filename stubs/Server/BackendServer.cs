@@ -282,7 +282,7 @@ namespace StubServer
                 {
                     return Fail("Authorization has been denied for this request.", 401);
                 }
-                if (route.Access == Access.Staff && !((JArray)call.User["Profile"]["Roles"]).Any(r => (string)r != "User"))
+                if (route.Access == Access.Staff && !IsStaff(call.User))
                 {
                     return Fail("This account has no staff role.", 403);
                 }
@@ -427,7 +427,7 @@ namespace StubServer
             return o;
         }
 
-        static bool IsStaff(JObject user) => user != null && ((JArray)user["Profile"]["Roles"]).Any(r => (string)r != "User");
+        static bool IsStaff(JObject user) => user != null && ((JArray)user["Profile"]["Roles"]).Any(r => (string)r != "User" && (string)r != "Claim");
 
         /// <summary>
         /// A menu item as the caller sees it: a copy with isFavorite/IsWishList and the business name set.

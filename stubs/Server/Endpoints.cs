@@ -19,7 +19,13 @@ namespace StubServer
             "all", "department", "category", "favorites", "wishlist", "offers", "sponsored", "mypantry", "winebot", "recentlyadded",
             "madeLocally", "econocatalog", "customDepartment01", "customDepartment02", "customDepartment03", "healthy", "AllNatural",
             "LactoseFree", "SugarFree", "Keto", "Organic", "Vegan", "Vegetarian", "GlutenFree", "Antioxidant", "NutFree", "NonGmo",
-            "GrassFed", "Grouping", "Disconnected", "customDepartment04", "customDepartment05", "customDepartment06"
+            "GrassFed", "Grouping", "Disconnected", "customDepartment04", "customDepartment05", "customDepartment06", "Text",
+            "CreatedForYou", "TopSelling", "Popular", "RecentlyOrdered", "RecentlyViewed", "PastPurchases", "RecentlyBought",
+            "SyvatorCatalog", "Dietary", "Allergies", "Eggs", "Spice", "Kosher", "LowSodium", "Olo_PopularItems", "Olo_Trending",
+            "Olo_Favorites", "Olo_MostOrdered", "Olo_Recents", "AllergenFreeMenu", "Melrerel_PreviousOrders",
+            "Melrerel_FeaturedPromotions", "Melrerel_RecommendedJustForYou", "Melrerel_TrendingNow", "Melrerel_FavoritesToday",
+            "Beverages", "Dairy", "Frozen", "Hygene", "Produce", "Snacks", "Meat", "Bakery", "Pastry", "Breakfast", "Grocery",
+            "PrintAd", "SpecialOffers", "Pharmacy", "HardwareTools", "AsSeenInTv", "EnEspanol", "Section"
         };
 
         // OrderStatus values the server reasons about.
@@ -115,6 +121,7 @@ namespace StubServer
             Map("GET", "orders/order/{id}", Access.User, c => OrderFor(c, c.Args[0]) is JObject o ? Ok(o) : Fail("Order not found."));
             Map("GET", "orders/order/{id}/checks", Access.User, Checks);
             Map("GET", "orders/trx/history/{id}", Access.User, c => OrderFor(c, c.Args[0]) is JObject o ? Ok(Page(o["Transactions"] ?? new JArray())) : Fail("Order not found."));
+            Map("POST", "orders", Access.User, CreateOrder);
             Map("PUT", "orders", Access.User, UpdateOrder);
             Map("PUT", "orders/changeordername", Access.User, RenameOrder);
             Map("PUT", "orders/reorder/{code}", Access.User, Reorder);
@@ -424,6 +431,8 @@ namespace StubServer
                 return Fail("You can only share orders with friends.");
             }
             order["FriendId"] = friend["UserId"];
+            order["Friend"] = new JObject { ["Id"] = friend["UserId"], ["FirstName"] = friend["FirstName"], ["LastName"] = friend["LastName"], ["Avatar"] = friend["Avatar"] };
+            order["PickUpName"] = (string)friend["FirstName"] + " " + (string)friend["LastName"];
             var me = c.User["Profile"];
             Notify((string)friend["UserId"], (string)me["FirstName"] + " " + (string)me["LastName"] + " shared order " + (string)order["ConfirmationCode"] + " with you.", 2, "order/" + (string)order["Id"]);
             return Ok(null, "Order shared with " + (string)friend["FirstName"] + ".");
@@ -701,7 +710,7 @@ namespace StubServer
             return new string(decomposed.Where(ch => CharUnicodeInfo.GetUnicodeCategory(ch) != UnicodeCategory.NonSpacingMark).ToArray()).ToLowerInvariant();
         }
 
-        static string SearchText(JObject i) => Plain(string.Join(" ", new[] { "brand", "itemName", "description", "SearchTerms", "menuSectionName", "menuSuperSectionName" }.Select(f => (string)i[f])));
+        static string SearchText(JObject i) => Plain(string.Join(" ", new[] { "brand", "itemName", "description", "SearchTerms", "menuSectionName", "menuSuperSectionName", "upc" }.Select(f => (string)i[f])));
 
         /// <summary>
         /// Filters a store's items by a MenuSearch body: search type, words, EBT, then sorts.
@@ -721,15 +730,22 @@ namespace StubServer
                 case "grouping": keep = i => Same((string)i["menuSectionName"], S(s, "SectionName")) || Same((string)i["menuSuperSectionId"], S(s, "DepartmentId")); break;
                 case "favorites": keep = i => me != null && me["Favorites"].Any(f => (string)f == (string)i["objectId"]); break;
                 case "wishlist": keep = i => me != null && me["Wishlist"].Any(f => (string)f == (string)i["objectId"]); break;
-                case "mypantry": keep = i => bought.Contains((string)i["objectId"]); break;
+                case "mypantry":
+                case "recentlybought":
+                case "recentlyordered":
+                case "pastpurchases":
+                case "melrerel_previousorders": keep = i => bought.Contains((string)i["objectId"]); break;
+                case "section": keep = i => Same((string)i["menuSectionId"], S(s, "CategoryId")); break;
                 case "offers": keep = i => B(i, "hasactivepromo"); break;
                 case "sponsored": keep = i => B(i, "IsSponsored"); break;
                 case "winebot": keep = i => B(i, "WineBotRecommended"); break;
                 case "madelocally": keep = i => B(i, "MadeLocally"); break;
-                case "econocatalog": keep = i => B(i, "SyvatorCatalog"); break;
+                case "econocatalog":
+                case "syvatorcatalog": keep = i => B(i, "SyvatorCatalog"); break;
                 case "healthy": keep = i => B(i, "IsHealthy"); break;
                 case "recentlyadded": keep = i => i["assignedAt"] != null && (DateTime)i["assignedAt"] > DateTime.UtcNow.AddMonths(-1); break;
                 case "all":
+                case "text":
                 case "disconnected": break;
                 default:
                     var flag = type.StartsWith("customDepartment", StringComparison.OrdinalIgnoreCase) ? "CustomBooleanProperty" + type.Substring(16) : "Is" + type;
@@ -829,7 +845,7 @@ namespace StubServer
                 {
                     if (t >= earliest)
                     {
-                        times.Add(new JObject { ["Time"] = t, ["EndTime"] = t + step, ["AdditionalCost"] = 0, ["IsAvailable"] = true, ["ActualCost"] = cost });
+                        times.Add(new JObject { ["Time"] = Utc(t), ["EndTime"] = Utc(t + step), ["AdditionalCost"] = 0, ["IsAvailable"] = true, ["ActualCost"] = cost });
                     }
                 }
                 if (times.Count > 0)
@@ -1090,15 +1106,19 @@ namespace StubServer
         }
 
         /// <summary>
-        /// A lane QR scan: the items rung up at the lane become the customer's order, waiting for payment.
+        /// A lane QR scan: the items rung up at the lane become the customer's order, waiting for payment
+        /// (an EatIn order pending payment, which the app's home screen sends to its self checkout).
         /// </summary>
         Reply LaneCheckout(Call c)
         {
+            const int EatIn = 2;
             if (c.Args[1] != c.UserId)
             {
                 return Fail("This code belongs to another customer.");
             }
-            var lane = Arr("Lanes").FirstOrDefault(l => Same((string)l["LaneId"], c.Args[0]));
+            // The app sends the lane code's query as scanned ("lid=LANE").
+            var laneId = c.Args[0].StartsWith("lid=", StringComparison.OrdinalIgnoreCase) ? c.Args[0].Substring(4) : c.Args[0];
+            var lane = Arr("Lanes").FirstOrDefault(l => Same((string)l["LaneId"], laneId));
             if (lane == null || !lane["Items"].Any())
             {
                 return Fail(lane == null ? "Unknown checkout lane." : "Nothing has been scanned at this lane yet.");
@@ -1113,7 +1133,7 @@ namespace StubServer
                 var amount = D(line, "Amount");
                 var extended = Math.Round(price * amount, 2);
                 products += extended;
-                tax += Math.Round(extended * (D(item, "StateTaxPct") + D(item, "MunTaxPct")) / 100, 2);
+                tax += Math.Round(extended * (D(item, "StateTaxPct") + D(item, "MunTaxPct")), 2);
                 items.Add(new JObject
                 {
                     ["Id"] = NewId("oi"), ["MenuItemId"] = item["objectId"], ["Name"] = item["itemName"], ["Brand"] = item["brand"], ["Amount"] = amount,
@@ -1126,7 +1146,7 @@ namespace StubServer
             {
                 ["Id"] = NewId("o"), ["ConfirmationCode"] = NewToken().Substring(0, 6).ToUpperInvariant(), ["CustomerId"] = c.UserId,
                 ["CustomerName"] = (string)profile["FirstName"] + " " + (string)profile["LastName"], ["BusinessId"] = business["Id"],
-                ["BusinessName"] = business["Name"], ["LocationId"] = lane["LocationId"], ["Status"] = WaitingForPayment, ["Type"] = 5,
+                ["BusinessName"] = business["Name"], ["LocationId"] = lane["LocationId"], ["Status"] = PendingPayment, ["Type"] = EatIn,
                 ["PaymentType"] = 15, ["Date"] = DateTime.UtcNow, ["DesiredDateTime"] = DateTime.UtcNow, ["ProductsTotal"] = products, ["TaxTotal"] = tax,
                 ["DeliveryTotal"] = 0, ["OrderTotal"] = products + tax, ["RequiresPaymentCompletion"] = true, ["Items"] = items
             };

@@ -35,6 +35,8 @@ namespace CaldeTo.Tests
         {
             var backend = new Backend { Server = await BackendServer.StartAsync(0) };
             Helper.ApiUrl = backend.Server.ApiUrl;
+            // A fresh start of the app: no session kept in memory by an earlier test.
+            Helper.Credentials = null;
             backend.Service = new FenvolixService(new MemoryCredentials(), new MemorySettings(), new FixedLocation(), "Pixel 7", "device-42", "Android", "Claro", "1.0.0", "02:00:00:00:00:00", "10.0.2.16", "subscription-key");
             Helper._fenvolixService = backend.Service;
             if (user != null)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using CaldeTo.Core.Client.Enums;
 
 namespace CaldeTo.Core.Client.Models
@@ -6,6 +7,7 @@ namespace CaldeTo.Core.Client.Models
     /// <summary>
     /// Line item of an order; sides and add-ons nest as further items.
     /// </summary>
+    [TypeConverter(typeof(OrderItemKeyConverter))]
     public class OrderItem
     {        
         public string Id { get; set; }

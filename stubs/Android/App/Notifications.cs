@@ -23,6 +23,11 @@ namespace Android.App
         public PendingIntent ContentIntent { get; set; }
 
         public Android.Widget.RemoteViews BigContentView { get; set; }
+
+        /// <summary>
+        /// Whether a tap on it takes it off the status bar (Android's FLAG_AUTO_CANCEL).
+        /// </summary>
+        internal bool AutoCancel { get; set; }
     }
 
     /// <summary>

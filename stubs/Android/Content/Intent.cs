@@ -101,6 +101,11 @@ namespace Android.Content
             return Extras.TryGetValue(name, out var value) && value is bool b ? b : defaultValue;
         }
 
+        public int GetIntExtra(string name, int defaultValue)
+        {
+            return Extras.TryGetValue(name, out var value) && value is int i ? i : defaultValue;
+        }
+
         public IParcelable GetParcelableExtra(string name)
         {
             return Extras.TryGetValue(name, out var value) ? value as IParcelable : null;

@@ -32,6 +32,7 @@ namespace AndroidStandIn
             if (type == null)
             {
                 AddEvent("open " + intent.Action + " " + intent.Data);
+                KeepOtherAppIntent(intent);
                 if (from != null && requestCode >= 0)
                 {
                     Guard(() => from.PerformActivityResult(requestCode, Result.Canceled, null), from.GetType().Name + ".OnActivityResult");

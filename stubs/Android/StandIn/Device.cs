@@ -189,6 +189,8 @@ namespace AndroidStandIn
 
                 Preferences.Clear();
                 NotificationChannels.Clear();
+                PostedNotifications.Clear();
+                OtherAppIntents.Clear();
                 Clipboard = null;
                 // The phone's locale is en_US; .NET on Android takes its culture from it when the app starts.
                 var culture = new CultureInfo("en-US");
@@ -399,6 +401,7 @@ namespace AndroidStandIn
                 text += " [" + string.Join(" ", Texts(big)) + "]";
             }
 
+            KeepNotification(id, notification);
             AddEvent("notification " + id + ": " + text);
         }
 

@@ -43,6 +43,7 @@ namespace AndroidStandIn
 
         readonly Dictionary<int, (string Type, string Name)> _byId = new Dictionary<int, (string, string)>();
         readonly Dictionary<(string Type, string Name), int> _byName = new Dictionary<(string, string), int>();
+        readonly Dictionary<(string Type, string Name), int> _byExactName = new Dictionary<(string, string), int>();
         readonly List<(string[] Qualifiers, Dictionary<(string Type, string Name), XElement> Values)> _values = new List<(string[], Dictionary<(string, string), XElement>)>();
         readonly string _resDirectory;
 
@@ -66,6 +67,7 @@ namespace AndroidStandIn
                     var id = (int)field.GetValue(null);
                     _byId[id] = (type, field.Name);
                     _byName[(type, field.Name.ToLowerInvariant())] = id;
+                    _byExactName[(type, field.Name)] = id;
                 }
             }
 
@@ -112,10 +114,16 @@ namespace AndroidStandIn
         }
 
         /// <summary>
-        /// The id of a named resource of a res type, or 0.
+        /// The id of a named resource of a res type, or 0. Names differing only in case (ids ItemList and
+        /// itemList) are different resources, as in aapt's R; file names are matched without case.
         /// </summary>
         public int Find(string type, string name)
         {
+            if (_byExactName.TryGetValue((type, name), out var exact))
+            {
+                return exact;
+            }
+
             return _byName.TryGetValue((type, name.ToLowerInvariant()), out var id) ? id : 0;
         }
 

@@ -256,7 +256,14 @@ namespace Android.Views
         {
             if (Device.ActivityOf(this) is Android.App.Activity activity)
             {
+                var previous = activity.Focus;
                 activity.Focus = this;
+                if (previous != this)
+                {
+                    previous?.FocusMoved(false);
+                    FocusMoved(true);
+                }
+
                 return true;
             }
 
@@ -273,7 +280,15 @@ namespace Android.Views
             if (Device.ActivityOf(this) is Android.App.Activity activity && activity.Focus == this)
             {
                 activity.Focus = null;
+                FocusMoved(false);
             }
+        }
+
+        /// <summary>
+        /// Called when the view gains or loses its screen's input focus; views that report it override this.
+        /// </summary>
+        internal virtual void FocusMoved(bool hasFocus)
+        {
         }
 
         /// <summary>
@@ -384,6 +399,16 @@ namespace Android.Views
         public interface IOnClickListener : Android.Runtime.IJavaObject
         {
             void OnClick(View v);
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus)
+            {
+                HasFocus = hasFocus;
+            }
+
+            public bool HasFocus { get; }
         }
 
         public class LongClickEventArgs : EventArgs

@@ -22,6 +22,11 @@ namespace Android.Widget
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
 
         /// <summary>
+        /// Raised when the query field gains or loses the input focus (typing into the box focuses it).
+        /// </summary>
+        public event EventHandler<Android.Views.View.FocusChangeEventArgs> QueryTextFocusChange;
+
+        /// <summary>
         /// Whether the box starts as an icon; the box is always open here.
         /// </summary>
         public void SetIconifiedByDefault(bool iconified)
@@ -38,6 +43,11 @@ namespace Android.Widget
             {
                 QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, Query));
             }
+        }
+
+        internal override void FocusMoved(bool hasFocus)
+        {
+            QueryTextFocusChange?.Invoke(this, new Android.Views.View.FocusChangeEventArgs(hasFocus));
         }
 
         void AndroidStandIn.ITextInput.Type(string text)

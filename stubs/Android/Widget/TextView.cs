@@ -160,4 +160,14 @@ namespace Android.Widget
         {
         }
     }
+
+    /// <summary>
+    /// A box that is checked or not.
+    /// </summary>
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context)
+        {
+        }
+    }
 }

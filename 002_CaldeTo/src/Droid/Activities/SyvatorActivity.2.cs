@@ -162,7 +162,7 @@ namespace CaldeTo.Droid.Activities
                     // here with a toast.
                     if (friendCodeText.Text.Replace("-", "").Length != 8)
                     {
-                        Toast("InvalidFriendCode", ToastType.Error);
+                        Toast(Resource.String.InvalidFriendCode, ToastType.Error);
                         return;
                     }
 
@@ -415,6 +415,14 @@ namespace CaldeTo.Droid.Activities
                 moveY.SetDuration(200);
                 moveY.Start();
                 AddItemPopup.Visibility = ViewStates.Visible;
+
+                // OnCreate (.3) wires the same three buttons once when an item was already
+                // selected; otherwise they are wired here, on the first opening only.
+                if (_addSheetWired)
+                {
+                    return;
+                }
+                _addSheetWired = true;
 
                 TextView minBtn = FindViewById<TextView>(Resource.Id.MinusBtn);
                 TextView plusBtn = FindViewById<TextView>(Resource.Id.PlusBtn);

@@ -752,8 +752,8 @@ namespace CaldeTo.Droid.Activities
                     amountLbl.Text = Core.Helpers.Helper.LastSelectedMenuItem.MinQuantity.ToString("0.#####");
                 }
 
-                var removeBtn = FindViewById<TextView>(Resource.Id.removeBtn);
-                var addBtn = FindViewById<TextView>(Resource.Id.addBtn);
+                var removeBtn = FindViewById<TextView>(Resource.Id.MinusBtn);
+                var addBtn = FindViewById<TextView>(Resource.Id.PlusBtn);
 
                 removeBtn.Typeface = FontAwesomeFont;
                 addBtn.Typeface = FontAwesomeFont;
@@ -876,7 +876,7 @@ namespace CaldeTo.Droid.Activities
                     timer.Start();
                 };
 
-                Button addToCartBtn = FindViewById<Button>(Resource.Id.addToCartBtn);
+                Button addToCartBtn = FindViewById<Button>(Resource.Id.AddToCartBtn);
                 addToCartBtn.Click += (sender, e) =>
                 {
                     if (Clicked)
@@ -1008,6 +1008,7 @@ namespace CaldeTo.Droid.Activities
                     };
                     timer.Start();
                 };
+                _addSheetWired = true;
             }
             catch (Exception)
             {

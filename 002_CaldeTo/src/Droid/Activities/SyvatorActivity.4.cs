@@ -249,7 +249,7 @@ namespace CaldeTo.Droid.Activities
             }
         }
 
-        void AddToCart()
+        protected void AddToCart()
         {
             try
             {

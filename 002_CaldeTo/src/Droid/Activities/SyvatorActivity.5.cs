@@ -403,7 +403,7 @@ namespace CaldeTo.Droid.Activities
             // RunOnUiThread.
             _ = Task.Run(async () =>
             {
-                var result = await DataServices.BarcodeScan(upc, Helper.LastSelectedBusiness.Id);
+                var result = await DataServices.SearchArticlesByUPCinStore(upc, Helper.LastSelectedBusiness.Id);
 
                 RunOnUiThread(async () =>
                 {
@@ -484,6 +484,8 @@ namespace CaldeTo.Droid.Activities
 
                                         try
                                         {
+                                            // The item screen shows Helper.LastSelectedMenuItem.
+                                            Helper.LastSelectedMenuItem = result[0];
                                             var intent = new Intent(this, typeof(MenuItemActivity));
                                             intent.PutExtra("itemId", result[0].Id);
                                             StartActivity(intent);
@@ -508,7 +510,7 @@ namespace CaldeTo.Droid.Activities
                                 {
                                     StartLoading();
 
-                                    var resultSearch = await DataServices.BarcodeScan(upc, Helper.LastSelectedBusiness.Id);
+                                    var resultSearch = await DataServices.SearchArticlesByStore(upc, Helper.LastSelectedBusiness.Id);
 
                                     // Search results and the scanned code pass to the search
                                     // screen through shared preferences, not intent extras.
@@ -573,10 +575,18 @@ namespace CaldeTo.Droid.Activities
                         if (!this.IsDestroyed && !this.IsFinishing)
                             notFoundDialog.Show();
                     }
+                    else if (result.Count > 1)
+                    {
+                        // Several stores carry the product: its items across the stores, grouped
+                        // by store, are offered in the store choice.
+                        var items = await DataServices.BarcodeScan(upc);
+                        if (!this.IsDestroyed && !this.IsFinishing)
+                            ShowStoreChoice(items);
+                        StopLoading();
+                    }
                     else
                     {
-                        // Only the first store returned is offered, even when several carry the
-                        // item.
+                        // The one store that carries the item is offered in the store finder.
                         FFImageLoading.ImageService.Instance
                                 .LoadUrl(GitHubUrls.LOGO_PATH + result[0].LogoImage)
                                 .Transform(new CircleTransformation())

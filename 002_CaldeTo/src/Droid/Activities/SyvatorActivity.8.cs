@@ -161,7 +161,7 @@ namespace CaldeTo.Droid.Activities
                     // gets an error toast.
                     if (!result.Text.Contains("e2g-fc-"))
                     {
-                        Toast("WarningErrorReadingQRCode", ToastType.Error);
+                        Toast(Resource.String.WarningErrorReadingQRCode, ToastType.Error);
                         return;
                     }
 

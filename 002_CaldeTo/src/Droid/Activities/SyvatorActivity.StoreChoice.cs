@@ -8,6 +8,22 @@ namespace CaldeTo.Droid.Activities
     public partial class SyvatorActivity
     {
         /// <summary>
+        /// Offers the stores that carry a scanned product: its items are grouped by store and the
+        /// store names listed in a dialog; ee.OnStoreSelected goes on with the chosen store's items.
+        /// </summary>
+        void ShowStoreChoice(IEnumerable<MenuItem> items)
+        {
+            var choice = new ee { activity = this };
+            choice.itemsGrouped = items.GroupBy(i => i.BusinessId).ToList();
+            choice.storeNames = choice.itemsGrouped.Select(g => g.First().BusinessName).ToArray();
+            choice.alertDialog1 = new AlertDialog.Builder(this)
+                .SetTitle(Resource.String.choose_store)
+                .SetItems(choice.storeNames, choice.OnStoreSelected)
+                .Create();
+            choice.alertDialog1.Show();
+        }
+
+        /// <summary>
         /// The state of the store choice shown after a scan that found the item in several stores:
         /// the dialog, the found items grouped by store, and the store names in the dialog's order.
         /// </summary>

@@ -6,6 +6,7 @@ using AndroidX.Fragment.App;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Droid.Activities;
 using CaldeTo.Droid.Activities.User;
+using CaldeTo.Droid.Helpers;
 using static CaldeTo.Droid.Activities.User.DeliMenuViewViewModel;
 
 namespace CaldeTo.Droid.Fragments
@@ -35,6 +36,10 @@ namespace CaldeTo.Droid.Fragments
             sectionLbl.Text = _group.Key;
 
             var mainLayout = view.FindViewById<LinearLayout>(Resource.Id.mainLayout);
+            // Each section's layout gets an id of its own, so its items go into it and not into the
+            // first section's.
+            General.IdOffset++;
+            mainLayout.Id = General.IdOffset;
 
             foreach (var item in _group)
             {

@@ -29,5 +29,13 @@ namespace CaldeTo.Droid.Helpers
                 Crashes.TrackError(ex);
             }
         }
+
+        /// <summary>
+        /// The value stored under key, or null when none is.
+        /// </summary>
+        public static string GetObject(string key)
+        {
+            return Application.Context.GetSharedPreferences(PreferencesName, FileCreationMode.Private).GetString(key, null);
+        }
     }
 }

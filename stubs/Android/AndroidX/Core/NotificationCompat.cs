@@ -26,6 +26,7 @@ namespace AndroidX.Core.App
             string _text;
             PendingIntent _contentIntent;
             RemoteViews _bigContentView;
+            bool _autoCancel;
 
             /// <summary>
             /// A builder for a notification of the channel (the channel's settings apply on Android 8+).
@@ -93,6 +94,7 @@ namespace AndroidX.Core.App
             /// </summary>
             public Builder SetAutoCancel(bool autoCancel)
             {
+                _autoCancel = autoCancel;
                 return this;
             }
 
@@ -125,7 +127,7 @@ namespace AndroidX.Core.App
             /// </summary>
             public Notification Build()
             {
-                var notification = new Notification { ContentIntent = _contentIntent, BigContentView = _bigContentView };
+                var notification = new Notification { ContentIntent = _contentIntent, BigContentView = _bigContentView, AutoCancel = _autoCancel };
                 notification.Extras.PutString(Notification.ExtraTitle, _title);
                 notification.Extras.PutString(Notification.ExtraText, _text);
                 return notification;

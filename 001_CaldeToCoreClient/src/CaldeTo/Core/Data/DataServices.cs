@@ -736,6 +736,24 @@ namespace CaldeTo.Core.Data
         }
 
         /// <summary>
+        /// The items of one store that carry a scanned UPC: the barcode search limited to the store.
+        /// Empty when the store has none.
+        /// </summary>
+        public static async Task<ObservableCollection<MenuItem>> SearchArticlesByUPCinStore(string upc, string storeId)
+        {
+            return await BarcodeScan(upc, storeId);
+        }
+
+        /// <summary>
+        /// The store's item search for a scanned code (a text search of the store for it), the
+        /// fuller list behind the in-store scan's "Search" choice. Empty when nothing matches.
+        /// </summary>
+        public static async Task<ObservableCollection<MenuItem>> SearchArticlesByStore(string upc, string storeId)
+        {
+            return await SearchItems(storeId, new MenuSearch { BusinessId = storeId, SearchType = SearchType.Text, SearchString = upc }, 26);
+        }
+
+        /// <summary>
         /// The stores that carry a scanned product: the barcode search over all stores, matched
         /// to the loaded store list by each found item's BusinessId. Empty when nothing matches.
         /// </summary>

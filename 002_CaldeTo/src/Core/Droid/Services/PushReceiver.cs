@@ -24,6 +24,8 @@ using Firebase.Messaging;
 
 namespace CaldeTo.Core.Droid.Services
 {
+	[BroadcastReceiver]
+	[IntentFilter(new[] { "com.google.android.c2dm.intent.RECEIVE" })]
 	public class PushReceiver : BroadcastReceiver
 	{
 		/// <summary>

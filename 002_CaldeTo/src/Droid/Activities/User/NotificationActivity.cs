@@ -327,7 +327,7 @@ namespace CaldeTo.Droid.Activities.User
             {
                 StartLoading();
                 var resultado = await DataServices.FetchUserNotifications(_page, _size);
-                _loadMore = false;
+                _loadMore = resultado.Count == _size;
                 foreach (var item in resultado)
                 {
                     NotificationsAdapter.Notifications.Add(item);

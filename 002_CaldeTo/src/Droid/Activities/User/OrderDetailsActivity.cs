@@ -108,8 +108,8 @@ namespace CaldeTo.Droid.Activities.User
         private ChooseFriendForOrderShareAdapter FriendListAdapter;
 
         /// <summary>
-        /// Chooses which claim OnActivityResult submits: 0 for items, 1 for charges. This class
-        /// never assigns it, so it keeps its default of 0 unless something else sets it.
+        /// Chooses which claim OnActivityResult submits: 0 for items, 1 for charges, as picked in
+        /// the claim popup.
         /// </summary>
         private int claimType;
 
@@ -1092,6 +1092,7 @@ namespace CaldeTo.Droid.Activities.User
                         async delegate
                             {
                                 HideQuestionPopup();
+                                claimType = 0;
 
                                 // The item claim picker gets the grouped items serialized as JSON
                                 // in the "Model" extra. Its result comes back as "vals" in
@@ -1107,6 +1108,7 @@ namespace CaldeTo.Droid.Activities.User
                         async delegate
                             {
                                 HideQuestionPopup();
+                                claimType = 1;
 
                                 StartLoading();
 

@@ -488,7 +488,7 @@ namespace CaldeTo.Droid.Activities.User
 
             var purchaseData = new AthMovil.Checkout.Objects.PurchaseData();
             purchaseData.Context = this;
-            purchaseData.BusinessToken = Helper.LastSelectedBusiness.Locations[0].AthMovilToken;
+            purchaseData.BusinessToken = _store.Locations[0].AthMovilToken;
             purchaseData.CartReferenceId = _order.Id + "," + _order.ConfirmationCode;
             purchaseData.Total = _order.OrderTotal.ToString();
             purchaseData.Subtotal = _order.SubTotal.ToString();

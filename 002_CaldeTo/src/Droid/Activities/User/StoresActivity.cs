@@ -68,6 +68,7 @@ namespace CaldeTo.Droid.Activities.User
         private Button StoreDeliveryCoverageButton;
         private PlainBusiness _selectedStore;
         private LinearLayout StoreServices;
+        private List<ServiceIconFragment> _serviceIcons = new List<ServiceIconFragment>();
         private bool showFavStore = false;
 
         private LinearLayout pickupIcon;
@@ -112,12 +113,11 @@ namespace CaldeTo.Droid.Activities.User
                 StartLoading();
 
                 var list = new ObservableCollection<PlainBusiness>();
+                _tagsLayout.RemoveAllViews();
                 // With no tags every store is copied in unchanged, and the order-type filter below
                 // is the only restriction.
                 if (_tags.Count > 0)
                 {
-                    _tagsLayout.RemoveAllViews();
-
                     foreach (var tag in _tags)
                     {
                         // One TagFragment is added per tag on every call, so each search rebuilds
@@ -126,7 +126,7 @@ namespace CaldeTo.Droid.Activities.User
 
                         var fragment = new TagFragment(tag, this);
 
-                        fragmentTransaction.Add(_storesLayout.Id, fragment);
+                        fragmentTransaction.Add(_tagsLayout.Id, fragment);
                         fragmentTransaction.Commit();
                     }
 
@@ -841,6 +841,14 @@ namespace CaldeTo.Droid.Activities.User
 
                     SearchInput = FindViewById<SearchView>(Resource.Id.inputSearch);
                     SearchInput.SetIconifiedByDefault(false);
+                    // The search panel with the history opens when the search box takes the focus.
+                    SearchInput.QueryTextFocusChange += (sender, e) =>
+                    {
+                        if (e.HasFocus)
+                        {
+                            ShowSearch();
+                        }
+                    };
 
 
                     // Back first closes an open search panel, and only leaves the screen when no
@@ -1059,6 +1067,25 @@ namespace CaldeTo.Droid.Activities.User
             if (store.Locations[0].HasElectricityPayment)
             {
                 electricIcon.Visibility = ViewStates.Visible;
+            }
+
+            // Services with no icon of their own above (DriveThru onwards) get a ServiceIconFragment
+            // each; the ones of the store shown before are removed first.
+            foreach (var icon in _serviceIcons.Where(f => f.View != null))
+            {
+                StoreServices.RemoveView(icon.View);
+            }
+            _serviceIcons.Clear();
+            if (store.Locations[0].Services != null)
+            {
+                foreach (var service in store.Locations[0].Services.Where(s => s >= StoreService.DriveThru))
+                {
+                    var fragment = new ServiceIconFragment(service, this);
+                    _serviceIcons.Add(fragment);
+                    var transaction = SupportFragmentManager.BeginTransaction();
+                    transaction.Add(StoreServices.Id, fragment);
+                    transaction.Commit();
+                }
             }
 
             StoreName.Text = _selectedStore.Name;

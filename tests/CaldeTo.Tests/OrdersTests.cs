@@ -1,0 +1,136 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace CaldeTo.Tests
+{
+    /// <summary>
+    /// Orders on the host from the start: the order list on the profile, a past order's details,
+    /// claims, reorder and sharing, self-checkout from a lane QR code, ATH Movil payments answered
+    /// at the host, and unknown QR codes.
+    /// </summary>
+    [Collection("Backend")]
+    public class OrdersTests
+    {
+        const string LaneQr = "scan https://caldeto.example/selfcheckout?lid=lane-1";
+
+        [Fact]
+        public async Task ProfileListsTheOrdersAndOpensAPastOrder()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap profileCard");
+            Assert.StartsWith("== ProfileActivity ==", phone.Shown);
+            Assert.Contains("#ordersInProgressTitle \"Orders in progress\"", phone.Shown);
+            Assert.Contains("#confirmation_lbl \"G7H8J9\"", phone.Shown);
+            Assert.Contains("RecyclerView #ordersList (3 rows)", phone.Shown);
+            Assert.Contains("#orderNameLbl \"A1B2C3\"", phone.Shown);
+
+            phone.Do("tap orderContainer:2");
+            Assert.StartsWith("== OrderDetailsActivity ==", phone.Shown);
+            Assert.Contains("#barTitle \"A1B2C3\"", phone.Shown);
+            Assert.Contains("#descriptionLbl \"Whole Milk \"", phone.Shown);
+            Assert.Contains("#finalTotal \"$25.32\"", phone.Shown);
+        }
+
+        [Fact]
+        public async Task ClaimForTwoItemsOfAPastOrder()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap profileCard", "tap orderContainer:2", "tap refundLabel", "tap questionPopupPrimaryButton");
+            Assert.StartsWith("== ItemPickerActivity ==", phone.Shown);
+            Assert.Contains("#productTitle_lbl \"Holsum Sliced Bread\"", phone.Shown);
+
+            phone.Do("tap pickerCheck:0", "tap pickerCheck:2", "tap pickerDone");
+            Assert.StartsWith("== OrderDetailsActivity ==", phone.Shown);
+            Assert.Matches("message: \"Claim claim-\\w+ received for order A1B2C3", phone.Shown);
+            Assert.Contains(phone.Server.Requests, r => r.Method == "POST" && r.Path.EndsWith("/businesses/claim/product") && r.Status == 200);
+        }
+
+        [Fact]
+        public async Task ReorderPutsThePastOrderIntoTheCart()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap profileCard", "tap orderContainer:2", "tap reloadOrder", "pick 1");
+            Assert.StartsWith("== StartActivity ==", phone.Shown);
+            Assert.Contains("> toast: The items were added to your cart.", phone.Shown);
+
+            phone.Do("tap cartButton");
+            Assert.Contains("#descriptionLbl \"Whole Milk 1 gallon\"", phone.Shown);
+            Assert.Contains("#descriptionLbl \"Strawberries", phone.Shown);
+            // Sliced Bread is out of stock, so the reorder leaves it out.
+            Assert.DoesNotContain("Sliced Bread", phone.Shown);
+        }
+
+        [Fact]
+        public async Task ShareAnOrderWithAFriend()
+        {
+            await using var phone = await PhoneSession.StartAsync("luis@example.com", "luis-pass-1");
+
+            phone.Do("tap profileCard", "tap orderContainer:1");
+            Assert.Contains("#barTitle \"K1L2M3\"", phone.Shown);
+            phone.Do("tap shareOrder");
+            Assert.Contains("#name \"Marta Colon\"", phone.Shown);
+
+            phone.Do("tap friendContainer");
+            Assert.StartsWith("== ProfileActivity ==", phone.Shown);
+            phone.Do("tap orderContainer:1");
+            Assert.Contains("#friendNameLabel \"Marta Colon\"", phone.Shown);
+            Assert.DoesNotContain("#shareOrder", phone.Shown);
+        }
+
+        [Fact]
+        public async Task LaneQrOrderIsPaidWithASavedCard()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap profileCard", "tap qrPayaButton2", LaneQr);
+            Assert.Contains("> toast: Self checkout QR code scanned successfully.", phone.Shown);
+
+            phone.Do("tap homeButton", "tap orderButton");
+            Assert.StartsWith("== SelfCheckoutActivity ==", phone.Shown);
+            Assert.Contains("#orderTotal \"Total: $16.54\"", phone.Shown);
+            Assert.Contains("#nameLbl \"\\uf111\\uf111\\uf111\\uf111 4242\"", phone.Shown);
+
+            phone.Do("tap cardContainer:2");
+            Assert.Contains("> toast: Payment successful.", phone.Shown);
+            Assert.StartsWith("== StartActivity ==", phone.Shown);
+            Assert.Contains("#orderTotalLabel \"$11.77\"", phone.Shown);
+        }
+
+        [Fact]
+        public async Task AthMovilPaymentDeclinedThenApproved()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            phone.Do("tap profileCard", "tap qrPayaButton2", LaneQr, "tap homeButton", "tap orderButton");
+
+            phone.Do("tap cardContainer:0");
+            Assert.Contains("> open android.intent.action.VIEW athm://payment", phone.Shown);
+            phone.Do("athm decline");
+            Assert.Contains("ATH Movil: declined the payment of 16.54", phone.Shown);
+            Assert.Contains("> toast: Your ATH Movil payment could not be completed.", phone.Shown);
+            Assert.Contains("#orderTotalLabel \"$16.54\"", phone.Shown);
+
+            phone.Do("tap orderButton", "tap cardContainer:0", "athm approve");
+            Assert.Contains("> toast: ATH Movil payment completed.", phone.Shown);
+            Assert.Contains("== StartActivity ==", phone.Shown);
+            Assert.Contains("#orderTotalLabel \"$11.77\"", phone.Shown);
+            Assert.Contains(phone.Server.Requests, r => r.Path.EndsWith("/selfcheckout/sc/complete") && r.Status == 200);
+        }
+
+        [Fact]
+        public async Task UnknownQrCodesAreRefused()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap profileCard", "tap qrPayaButton2", "scan https://shop.example/pay?lid=lane-1");
+            Assert.Contains("> toast: Invalid station QR code.", phone.Shown);
+
+            phone.Do("tap qrPayaButton2", "scan https://caldeto.example/selfcheckout?lid=lane-9");
+            Assert.Contains("> toast: The order could not be placed at this station.", phone.Shown);
+            Assert.DoesNotContain(phone.Server.Requests, r => r.Path.Contains("/selfcheckout/checkout/") && r.Path.Contains("lane-1"));
+        }
+    }
+}
