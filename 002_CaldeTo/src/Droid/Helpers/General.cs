@@ -131,12 +131,15 @@ namespace CaldeTo.Droid.Helpers
         /// <summary>
         /// Restores the saved cart: Helper.Cart from the settings, then its lines reloaded from the
         /// service for the cart's store, with each line's note. The store also becomes the
-        /// selected one when none is selected yet.
+        /// selected one when none is selected yet. The cloud cart is fetched first, so the home
+        /// screen can offer it when it holds more than this phone's cart.
         /// </summary>
         public static async Task LoadCart()
         {
             try
             {
+                await DataServices.GetCloudCart();
+
                 var json = MainApplication._settingsService.GetValueOrDefault(CartKey, (string)null);
 
                 if (string.IsNullOrEmpty(json))
