@@ -34,16 +34,6 @@ namespace CaldeTo.Tests
         }
 
         /// <summary>
-        /// A tap on the add-item sheet: the sheet takes one tap per half second, so the tap waits
-        /// for the previous one's lock to pass.
-        /// </summary>
-        static string Sheet(PhoneSession s, string command)
-        {
-            Thread.Sleep(600);
-            return s.Do(command);
-        }
-
-        /// <summary>
         /// Enters Mercado Central for pickup from the home screen.
         /// </summary>
         static void EnterStore(PhoneSession s)
@@ -61,9 +51,9 @@ namespace CaldeTo.Tests
             s.Do("tap addToCartBtn:" + button);
             for (int i = 0; i < plus; i++)
             {
-                Sheet(s, "tap PlusBtn");
+                s.Do("tap PlusBtn");
             }
-            Assert.Contains("toast: Item added.", Sheet(s, "tap AddToCartBtn"));
+            Assert.Contains("toast: Item added.", s.Do("tap AddToCartBtn"));
         }
 
         /// <summary>
@@ -89,7 +79,7 @@ namespace CaldeTo.Tests
             Assert.StartsWith("== DeliMenuViewActivityV2 ==", s.Shown);
             s.Do("tap relative_deliItem:1");
             Assert.Contains("#popupName \"Cuban Sandwich\"", s.Do("tap addButton"));
-            Sheet(s, "tap AddToCartBtn");
+            s.Do("tap AddToCartBtn");
             Assert.StartsWith("== ProcessExtrasActivity ==", s.Shown);
             Assert.Contains("#extrasTitle \"Bread\"", s.Shown);
             Assert.Contains("#extrasTitle \"Side\"", s.Do("row extrasOptionsLayout 0"));
@@ -99,8 +89,8 @@ namespace CaldeTo.Tests
 
             // The plate has no options: two of them go straight into the cart.
             s.Do("back", "back", "tap relative_deliItem:0", "tap addButton");
-            Sheet(s, "tap PlusBtn");
-            Assert.Contains("toast: Item added.", Sheet(s, "tap AddToCartBtn"));
+            s.Do("tap PlusBtn");
+            Assert.Contains("toast: Item added.", s.Do("tap AddToCartBtn"));
 
             s.Do("tap cartButton");
             Assert.Contains("#nameLbl \"Pan de agua, no pickles\"", s.Shown);
@@ -133,6 +123,9 @@ namespace CaldeTo.Tests
             await DataServices.GetCloudCart();
             Assert.True(Helper.HasCloudCart);
 
+            // The store screen ignores Back until it stops its loading indicator, a second after
+            // it drew the departments.
+            Thread.Sleep(1200);
             s.Do("back", "row 1", "tap enterButton");
             Assert.Contains("\"Your cart has items from Mercado Central. Clear the cart to enter this store?\"", s.Shown);
             s.Do("pick 1");

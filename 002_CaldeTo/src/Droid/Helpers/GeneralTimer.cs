@@ -1,53 +1,32 @@
 using System;
-using System.Threading;
-using System.Threading.Tasks;
+using Android.OS;
 using Microsoft.AppCenter.Crashes;
 
 namespace CaldeTo.Droid.Helpers
 {
     /// <summary>
-    /// A one-shot countdown: Finish is raised once the total time has passed, on the thread that
-    /// called Start when that thread has a dispatcher (the UI thread).
+    /// A one-shot countdown on Android's CountDownTimer: Finish is raised on the UI thread once the
+    /// total time has passed.
     /// </summary>
-    public class GeneralTimer
+    public class GeneralTimer : CountDownTimer
     {
-        readonly int _total;
-
         /// <summary>
         /// Raised when the countdown ends; handlers return true once they are done.
         /// </summary>
         public event Func<bool> Finish;
 
         /// <summary>
-        /// interval and total are in milliseconds; the countdown ends after total. No event is
-        /// raised per interval, so only total matters.
+        /// interval and total are in milliseconds; the countdown ends after total.
         /// </summary>
-        public GeneralTimer(int interval, int total)
+        public GeneralTimer(int interval, int total) : base(total, interval)
         {
-            _total = total;
         }
 
-        /// <summary>
-        /// Starts the countdown.
-        /// </summary>
-        public void Start()
+        public override void OnTick(long millisUntilFinished)
         {
-            var context = SynchronizationContext.Current;
-
-            Task.Delay(_total).ContinueWith(_ =>
-            {
-                if (context != null)
-                {
-                    context.Post(state => OnFinish(), null);
-                }
-                else
-                {
-                    OnFinish();
-                }
-            });
         }
 
-        void OnFinish()
+        public override void OnFinish()
         {
             try
             {
