@@ -356,7 +356,7 @@ namespace CaldeTo.Droid.Activities
                     {
                         if (!Helper.HasInternetConnectivity)
                         {
-                            Toast("WarningNoInternetConnection", ToastType.Error);
+                            Toast(Resource.String.WarningNoInternetConnection, ToastType.Error);
                             return;
                         }
 

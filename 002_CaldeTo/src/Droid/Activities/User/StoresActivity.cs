@@ -307,7 +307,7 @@ namespace CaldeTo.Droid.Activities.User
         {
             if (!Helper.HasInternetConnectivity)
             {
-                Toast("WarningNoInternetConnection", ToastType.Error);
+                Toast(Resource.String.WarningNoInternetConnection, ToastType.Error);
                 return;
             }
 
@@ -477,7 +477,7 @@ namespace CaldeTo.Droid.Activities.User
                                     {
                                         if (!Helper.HasInternetConnectivity)
                                         {
-                                            Toast("WarningNoInternetConnection", ToastType.Error);
+                                            Toast(Resource.String.WarningNoInternetConnection, ToastType.Error);
                                             return;
                                         }
 
@@ -572,7 +572,7 @@ namespace CaldeTo.Droid.Activities.User
                             {
                                 if (!Helper.HasInternetConnectivity)
                                 {
-                                    Toast("WarningNoInternetConnection", ToastType.Error);
+                                    Toast(Resource.String.WarningNoInternetConnection, ToastType.Error);
                                     return;
                                 }
 
