@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using CaldeTo.Core.Client.Models;
@@ -123,9 +122,7 @@ namespace CaldeTo.Tests
             await DataServices.GetCloudCart();
             Assert.True(Helper.HasCloudCart);
 
-            // The store screen ignores Back until it stops its loading indicator, a second after
-            // it drew the departments.
-            Thread.Sleep(1200);
+            s.WaitForStoreScreen();
             s.Do("back", "row 1", "tap enterButton");
             Assert.Contains("\"Your cart has items from Mercado Central. Clear the cart to enter this store?\"", s.Shown);
             s.Do("pick 1");

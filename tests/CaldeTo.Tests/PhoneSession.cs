@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
 using StubServer;
@@ -56,6 +57,16 @@ namespace CaldeTo.Tests
                 Shown = Phone.Execute(command);
             }
             return Shown;
+        }
+
+        /// <summary>
+        /// Waits out the store screen's loading indicator: it stops a second after the screen drew
+        /// its departments, through a delay the host cannot see, and Back is ignored until then.
+        /// </summary>
+        public string WaitForStoreScreen()
+        {
+            Thread.Sleep(1200);
+            return Do("wait");
         }
 
         public string SignIn(string user, string password)

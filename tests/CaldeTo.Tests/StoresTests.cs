@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -13,15 +12,13 @@ namespace CaldeTo.Tests
     public class StoresTests
     {
         /// <summary>
-        /// Enters the store at the given row of the shown store list for pickup; the store screen
-        /// stops its loading indicator a second after it drew the departments.
+        /// Enters the store at the given row of the shown store list for pickup.
         /// </summary>
         static void EnterStore(PhoneSession s, int row)
         {
             s.Do("row StoresLayout " + row, "tap pickupButton");
             Assert.StartsWith("== DynamicDepartmentsActivity ==", s.Shown);
-            Thread.Sleep(1200);
-            s.Do("wait");
+            s.WaitForStoreScreen();
         }
 
         /// <summary>
