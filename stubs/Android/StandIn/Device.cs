@@ -29,9 +29,7 @@ namespace AndroidStandIn
     {
         static readonly List<Activity> Stack = new List<Activity>();
         static readonly List<Dialog> OpenDialogs = new List<Dialog>();
-        static readonly List<string> ToastHistory = new List<string>();
         static readonly List<string> EventLog = new List<string>();
-        static readonly List<Exception> ErrorList = new List<Exception>();
         static readonly ConcurrentDictionary<string, SharedPreferencesFile> Preferences = new ConcurrentDictionary<string, SharedPreferencesFile>();
         static readonly object Lock = new object();
         static int _eventMark;
@@ -119,49 +117,6 @@ namespace AndroidStandIn
         }
 
         /// <summary>
-        /// The text of every toast shown since boot.
-        /// </summary>
-        public static IReadOnlyList<string> Toasts
-        {
-            get
-            {
-                lock (Lock)
-                {
-                    return ToastHistory.ToList();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Everything the phone showed besides screens and dialogs, since boot: toasts, notifications,
-        /// alarms, clipboard, intents to other apps ("open ..."), and the app's uncaught errors.
-        /// </summary>
-        public static IReadOnlyList<string> Events
-        {
-            get
-            {
-                lock (Lock)
-                {
-                    return EventLog.ToList();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Exceptions that escaped the app's code on the UI thread (a crash on Android).
-        /// </summary>
-        public static IReadOnlyList<Exception> Errors
-        {
-            get
-            {
-                lock (Lock)
-                {
-                    return ErrorList.ToList();
-                }
-            }
-        }
-
-        /// <summary>
         /// Boots the phone for the app: reads the id names of its generated Resource class (nested Id,
         /// Layout, String, ... classes of const ints) and the res folder (resDirectory: values*/, layout/,
         /// ...; AndroidManifest.xml beside it gives the package name), keeps settings in dataDirectory, and
@@ -181,9 +136,7 @@ namespace AndroidStandIn
                 {
                     Stack.Clear();
                     OpenDialogs.Clear();
-                    ToastHistory.Clear();
                     EventLog.Clear();
-                    ErrorList.Clear();
                     _eventMark = 0;
                 }
 
@@ -346,7 +299,6 @@ namespace AndroidStandIn
         {
             lock (Lock)
             {
-                ErrorList.Add(e);
                 EventLog.Add("error: " + (where == null ? "" : where + ": ") + e.GetType().Name + ": " + e.Message);
             }
 
@@ -368,7 +320,6 @@ namespace AndroidStandIn
             var text = toast.View != null ? string.Join(" ", Texts(toast.View)) : toast.Text;
             lock (Lock)
             {
-                ToastHistory.Add(text);
                 EventLog.Add("toast: " + text);
             }
         }
