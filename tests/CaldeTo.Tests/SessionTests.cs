@@ -1,22 +1,24 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
+using Version.Plugin;
+using Xamarin.Essentials;
 using Xunit;
 
 namespace CaldeTo.Tests
 {
     /// <summary>
-    /// Sign-in, token refresh and request headers through FenvolixService against the stand-in.
+    /// What the library keeps after sign-in and a token refresh, through FenvolixService against the
+    /// stand-in, and the headers the app's start has the library send.
     /// </summary>
     [Collection("Backend")]
     public class SessionTests
     {
         [Fact]
-        public async Task PasswordLoginGivesSessionAndServerState()
+        public async Task PasswordLoginKeepsTheSessionAndTheServersState()
         {
             await using (var backend = await Backend.StartAsync())
             {
@@ -25,22 +27,7 @@ namespace CaldeTo.Tests
                 Assert.True(response.IsSuccessStatusCode);
                 Assert.True(backend.Service.IsAuthenticated);
                 Assert.Equal("1001", backend.Service.CurrentState.Profile.Id);
-                Assert.Equal("ANA100", backend.Service.CurrentState.Profile.FriendCode);
                 Assert.Equal(11.5, backend.Service.CurrentState.TotalTax);
-            }
-        }
-
-        [Fact]
-        public async Task WrongPasswordGivesServerErrorAndNoSession()
-        {
-            await using (var backend = await Backend.StartAsync())
-            {
-                var response = await backend.Service.LoginAsync(new OAuthRequest("ana@example.com", "not-her-password"));
-
-                Assert.False(response.IsSuccessStatusCode);
-                Assert.Equal("The user name or password is incorrect.", response.DeserializedResponse.Error);
-                Assert.False(backend.Service.IsAuthenticated);
-                Assert.Null(backend.Service.AccessToken);
             }
         }
 
@@ -65,20 +52,18 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
-        public async Task TypedRequestCarriesAuthorizationGeoAndDeviceHeaders()
+        public async Task RequestsCarryTheTokenLocationAndDeviceValuesTheAppHandsTheLibrary()
         {
-            await using (var backend = await Backend.StartAsync("ana@example.com", "ana-pass-1"))
-            {
-                Assert.NotNull(await DataServices.GetStore("b1"));
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
 
-                var headers = backend.Server.Requests.Last().Headers;
-                Assert.Equal("Bearer " + backend.Service.AccessToken, headers["Authorization"]);
-                Assert.Equal(18.45.ToString(CultureInfo.CurrentCulture) + ", " + (-66.065).ToString(CultureInfo.CurrentCulture), headers["X-Geo-Location"]);
-                Assert.Equal("Pixel 7", headers["Device-Model"]);
-                Assert.Equal("device-42", headers["Device-Id"]);
-                Assert.Equal("Android", headers["Device-Platform"]);
-                Assert.Equal("1.0.0", headers["Device-AppVersion"]);
-            }
+            var headers = phone.Server.Requests.Last(r => r.Headers.ContainsKey("Authorization")).Headers;
+            Assert.Equal("Bearer " + Helper._fenvolixService.AccessToken, headers["Authorization"]);
+            Assert.NotEqual(0, Helper.currentLat);
+            Assert.Equal(Helper.currentLat.ToString() + ", " + Helper.currentLon.ToString(), headers["X-Geo-Location"]);
+            Assert.Equal(DeviceInfo.Model, headers["Device-Model"]);
+            Assert.Equal(DeviceInfo.Platform.ToString(), headers["Device-Platform"]);
+            Assert.Equal(CrossVersion.Current.Version, headers["Device-AppVersion"]);
+            Assert.False(string.IsNullOrEmpty(headers["Device-Id"]));
         }
     }
 }

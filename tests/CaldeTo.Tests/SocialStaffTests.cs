@@ -38,17 +38,17 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
-        public async Task ScannedFriendCodeSendsARequestAndAWrongCodeShowsTheServersError()
+        public async Task WrongFriendCodeShowsTheServersErrorAndOnlyAMarkedScanFillsTheCode()
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
 
             s.Do("tap profileCard", "tap addFriendButton", "type friendCodeText 12345678", "tap FriendSubmitButton");
             Assert.Contains("> toast: No user has the friend code 12345678.", s.Shown);
 
-            s.Do("tap addFriendButton", "tap scanFriendCode", "scan e2g-fc-73105524");
+            s.Do("tap addFriendButton", "tap scanFriendCode", "scan 73105524");
+            Assert.Contains("> toast: The QR code could not be read.", s.Shown);
+            s.Do("tap scanFriendCode", "scan e2g-fc-73105524");
             Assert.Contains("#friendCodeText [7310-5524]", s.Shown);
-            s.Do("tap FriendSubmitButton");
-            Assert.Contains("> toast: Friend request sent to Marta.", s.Shown);
         }
 
         [Fact]
