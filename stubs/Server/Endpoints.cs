@@ -45,6 +45,8 @@ namespace StubServer
             // Session and profile
             Map("POST", "oauth/token", Access.Public, Token);
             Map("GET", "users/refreshstate", Access.User, c => Ok(StateFor(c.User)));
+            Map("PUT", "users/me", Access.User, UpdateProfile);
+            Map("POST", "users/ticket/create", Access.User, CreateTicket);
             Map("GET", "users/isphoneconfirmed", Access.User, c => Ok(c.User["Profile"]["PhoneNumberConfirmed"]));
             Map("GET", "users/me/phone/verify", Access.User, SendPhoneCode);
             Map("POST", "users/me/phone/verify", Access.User, VerifyPhoneCode);
@@ -127,6 +129,7 @@ namespace StubServer
             Map("PUT", "orders/reorder/{code}", Access.User, Reorder);
             Map("PUT", "orders/updatecardidimage/{id}", Access.User, CardIdImage);
             Map("GET", "orders/pendingfeedback", Access.User, PendingFeedback);
+            Map("POST", "orders/feedback", Access.User, OrderFeedback);
             Map("POST", "selfcheckout/checkout/{lane}/{customer}", Access.User, LaneCheckout);
             Map("POST", "selfcheckout/sc/complete", Access.User, CompletePayment);
             Map("POST", "deliveries/pucheckin/{station}/{customer}", Access.User, c => StationCheckIn(c, false));
@@ -225,6 +228,58 @@ namespace StubServer
         {
             c.User["Profile"][field] = value;
             return Ok(null, message);
+        }
+
+        /// <summary>
+        /// users/me (PUT): takes the editable fields of the sent MeUser. A first name is required, and a
+        /// birth date where the profile requires one. Replies the saved profile.
+        /// </summary>
+        Reply UpdateProfile(Call c)
+        {
+            var profile = (JObject)c.User["Profile"];
+            var body = c.Body as JObject ?? new JObject();
+            if (string.IsNullOrWhiteSpace(S(body, "FirstName")))
+            {
+                return Fail("A first name is required.");
+            }
+            var birthDate = body.GetValue("BirthDate", StringComparison.OrdinalIgnoreCase);
+            if ((birthDate == null || birthDate.Type == JTokenType.Null) && B(profile, "IsBirthDateRequired"))
+            {
+                return Fail("A birth date is required.");
+            }
+            foreach (var field in new[] { "FirstName", "LastName", "BirthDate", "PushChannel" })
+            {
+                profile[field] = body.GetValue(field, StringComparison.OrdinalIgnoreCase)?.DeepClone();
+            }
+            return Ok(profile.DeepClone(), "Your profile was saved.");
+        }
+
+        /// <summary>
+        /// users/ticket/create: a message to a store's support (the service's when no store is named).
+        /// Subject, message and email are required; an order ticket names one of the caller's orders.
+        /// </summary>
+        Reply CreateTicket(Call c)
+        {
+            const int OrderTicket = 1;
+            var business = Business(S(c.Body, "BusinessId"));
+            var orderId = S(c.Body, "OrderId");
+            var order = Order(orderId ?? "");
+            if (new[] { "Subject", "Message", "Email" }.Any(f => string.IsNullOrWhiteSpace(S(c.Body, f))))
+            {
+                return Fail("A subject, a message and an email address are required.");
+            }
+            if ((!string.IsNullOrEmpty(orderId) || (int)D(c.Body, "Type") == OrderTicket) && (string)order?["CustomerId"] != c.UserId)
+            {
+                return Fail(string.IsNullOrEmpty(orderId) ? "An order ticket needs the code of one of your orders." : "No order of yours has the code " + orderId + ".");
+            }
+            var id = NewId("tk");
+            if (db["Tickets"] == null)
+            {
+                db["Tickets"] = new JArray();
+            }
+            ((JArray)db["Tickets"]).Add(new JObject { ["Id"] = id, ["CustomerId"] = c.UserId, ["BusinessId"] = business?["Id"], ["OrderId"] = order?["Id"], ["Type"] = (int)D(c.Body, "Type"), ["Email"] = S(c.Body, "Email"), ["Subject"] = S(c.Body, "Subject"), ["Message"] = S(c.Body, "Message"), ["Date"] = DateTime.UtcNow });
+            var to = business == null ? (string)db["State"]["SupportEmail"] : (string)business["Name"] + " support";
+            return Ok(null, "Ticket " + id + " was sent to " + to + ". The answer will go to " + S(c.Body, "Email") + ".");
         }
 
         Reply SendPhoneCode(Call c)
@@ -1103,6 +1158,34 @@ namespace StubServer
             var list = MyOrders(c).Where(o => Completed(Status(o)) && !B(o, "IsFeedbackSubmitted") && (DateTime)o["Date"] > DateTime.UtcNow.AddDays(-30))
                 .OrderByDescending(o => (DateTime)o["Date"]);
             return Ok(Page(list));
+        }
+
+        /// <summary>
+        /// orders/feedback: a rating and comment on one of the caller's completed orders, once per order.
+        /// </summary>
+        Reply OrderFeedback(Call c)
+        {
+            var order = Order(S(c.Body, "OrderId") ?? "");
+            if (order == null || (string)order["CustomerId"] != c.UserId)
+            {
+                return Fail("Order not found.");
+            }
+            var code = (string)order["ConfirmationCode"];
+            if (!Completed(Status(order)))
+            {
+                return Fail("Order " + code + " is not completed yet.");
+            }
+            if (B(order, "IsFeedbackSubmitted"))
+            {
+                return Fail("Feedback on order " + code + " was already sent.");
+            }
+            if (string.IsNullOrWhiteSpace(S(c.Body, "Comment")))
+            {
+                return Fail("Please write a comment about order " + code + ".");
+            }
+            order["IsFeedbackSubmitted"] = true;
+            order["Feedback"] = new JObject { ["Rating"] = (int)D(c.Body, "Rating"), ["Comment"] = S(c.Body, "Comment"), ["Date"] = DateTime.UtcNow };
+            return Ok(null, "Thank you! Your feedback on order " + code + " was sent.");
         }
 
         /// <summary>

@@ -58,6 +58,36 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task EditProfileShowsTheRefusalThenSavesTheNameTheSideMenuGreets()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap btnMenu", "tap editProfile");
+            Assert.StartsWith("== EditProfileActivity ==", phone.Shown);
+            Assert.Contains("#birthDate [04/12/1990]", phone.Shown);
+
+            phone.Do("type firstName ", "tap saveProfileButton");
+            Assert.Contains("> toast: A first name is required.", phone.Shown);
+
+            phone.Do("type firstName Anabel", "tap saveProfileButton");
+            Assert.Contains("> toast: Your profile was saved.", phone.Shown);
+            Assert.Matches("#profileName \"Good \\w+, Anabel!\"", phone.Do("tap homeButton", "tap btnMenu"));
+        }
+
+        [Fact]
+        public async Task ContactShowsTheRefusalThenSendsATicketToTheStoresSupport()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("tap btnMenu", "tap profcontact", "tap sendTicketButton");
+            Assert.StartsWith("== ContactActivity ==", phone.Shown);
+            Assert.Contains("> toast: A subject, a message and an email address are required.", phone.Shown);
+
+            phone.Do("type ticketSubject Late order", "type ticketMessage My order has not arrived.", "tap sendTicketButton");
+            Assert.Matches("> toast: Ticket tk-\\w+ was sent to Mercado Central support. The answer will go to ana@example.com.", phone.Shown);
+        }
+
+        [Fact]
         public async Task SuperUserSwitchesTheApiAddressForTheNextStart()
         {
             await using var phone = await PhoneSession.StartAsync("admin@example.com", "admin-pass-1");

@@ -121,6 +121,19 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task FeedbackRedirectShowsTheRefusalThenRatesTheOrder()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+
+            phone.Do("push message=How was your order?|redirect=deli/letusknow/o-1|push-id=push-8", "notification", "tap sendFeedbackButton");
+            Assert.StartsWith("== LetUsKnowActivity ==", phone.Shown);
+            Assert.Contains("> toast: Please write a comment about order A1B2C3.", phone.Shown);
+
+            phone.Do("type feedbackComment Fresh and on time", "tap feedbackRating", "pick 4", "tap sendFeedbackButton");
+            Assert.Contains("> toast: Thank you! Your feedback on order A1B2C3 was sent.", phone.Shown);
+        }
+
+        [Fact]
         public async Task UnknownQrCodesAreRefused()
         {
             await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
