@@ -65,7 +65,40 @@ namespace CaldeTo.Tests
             Assert.Contains("> notification 0: Syvator ToGo: Your strawberries expire tomorrow", pushed);
             Assert.Contains(s.Server.Requests, r => r.Method == "POST" && r.Path.EndsWith("users/interactions/push"));
             Assert.StartsWith("== PerishablesActivity ==", opened);
+            // Among Ana's perishables: strawberries, bought 10 days ago with 5 days of shelf life (the
+            // only item that expired 5 days ago), and milk.
+            var expired = DateTime.UtcNow.AddDays(-5).AddHours(-4).ToString("d", CultureInfo.GetCultureInfo("en-US"));
+            Assert.Contains("#perishableName \"Driscoll's Strawberries\"", opened);
+            Assert.Contains("#perishableExpiration \"Expires " + expired + "\"", opened);
+            Assert.Contains("#perishableName \"Suiza Whole Milk\"", opened);
             Assert.Contains("! no notification is shown", s.Do("notification"));
+        }
+
+        [Fact]
+        public async Task PickerCardListsTheStoresOrdersWaitingToBePickedAndPagesOnScroll()
+        {
+            await using var s = await PhoneSession.StartAsync("admin@example.com", "admin-pass-1");
+
+            s.Do("tap pickerCard");
+            Assert.Contains("#pickerOrdersList (2 rows)", s.Shown);
+            // Newest first: o-3 of today before o-6.
+            Assert.InRange(s.Shown.IndexOf("#orderNameLbl \"G7H8J9\""), 0, s.Shown.IndexOf("#orderNameLbl \"R2S3T4\""));
+
+            s.Do("scroll pickerOrdersList");
+            Assert.Contains(s.Server.Requests, r => r.Path.Contains("/businesses/V2/b1/orders/fast/200/1/") && r.Status == 200);
+            Assert.Contains("#pickerOrdersList (2 rows)", s.Shown);
+        }
+
+        [Fact]
+        public async Task PushNotificationsCardOfTheTestAccountListsTheMarketingPushes()
+        {
+            await using var s = await PhoneSession.StartAsync("qa.tester@company.example", "qa-pass-1");
+
+            s.Do("tap pushNotificationsCard");
+            Assert.Contains("#message \"Weekend produce sale\"", s.Shown);
+            // Delivered 2025-03-01 12:00 UTC, shown in AST.
+            Assert.Contains("#timeLbl \"3/1/2025 " + new DateTime(2025, 3, 1, 8, 0, 0).ToString("t", CultureInfo.GetCultureInfo("en-US")) + " - Approved\"", s.Shown);
+            Assert.Contains("#message \"Fresh bread every morning\"", s.Shown);
         }
 
         [Fact]

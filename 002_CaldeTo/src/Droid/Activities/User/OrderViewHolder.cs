@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
+using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Helpers;
 using Microsoft.AppCenter.Crashes;
@@ -10,8 +12,8 @@ using Microsoft.AppCenter.Crashes;
 namespace CaldeTo.Droid.Activities.User
 {
     /// <summary>
-    /// Holds one order-history row (cell_order). A tap on the row opens the details of the order
-    /// at the row's position in Helper.globalOrdersList.
+    /// Holds one order row (cell_order). A tap on the row opens the details of the order at the
+    /// row's position in the adapter's list.
     /// </summary>
     public class OrderViewHolder : RecyclerView.ViewHolder
     {
@@ -35,6 +37,11 @@ namespace CaldeTo.Droid.Activities.User
         /// </summary>
         public SyvatorActivity _context;
 
+        /// <summary>
+        /// The adapter's list of orders; set by the adapter on bind.
+        /// </summary>
+        public IList<Order> orders;
+
         public OrderViewHolder(View view) : base(view)
         {
             orderContainer = view.FindViewById<RelativeLayout>(Resource.Id.orderContainer);
@@ -53,11 +60,11 @@ namespace CaldeTo.Droid.Activities.User
             {
                 try
                 {
-                    if (_context == null || position >= Helper.globalOrdersList.Count)
+                    if (_context == null || orders == null || position >= orders.Count)
                         return;
 
                     // The details screen reads the order from this static.
-                    Helper.LastSelectedOrder = Helper.globalOrdersList[position];
+                    Helper.LastSelectedOrder = orders[position];
                     _context.StartActivity(new Intent(_context, typeof(OrderDetailsActivity)));
                 }
                 catch (Exception ex)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using Android.Graphics;
@@ -16,17 +18,33 @@ using Microsoft.AppCenter.Crashes;
 namespace CaldeTo.Droid.Activities.User
 {
     /// <summary>
-    /// Binds each row of the order list to Helper.globalOrdersList. The list is read at bind time,
-    /// so the owner must call a notify method after changing it, or rows and ItemCount will
-    /// disagree.
+    /// Binds each row of the order list to Helper.globalOrdersList, or to the list the screen gives.
+    /// The list is read at bind time, so the owner must call a notify method after changing it, or
+    /// rows and ItemCount will disagree.
     /// </summary>
     public class OrdersAdapter : RecyclerView.Adapter
     {
         SyvatorActivity _context;
+        ObservableCollection<Order> _orders;
         public OrdersAdapter(SyvatorActivity context)
         {
             this._context = context;
         }
+
+        /// <summary>
+        /// Shows the given orders instead of Helper.globalOrdersList.
+        /// </summary>
+        public OrdersAdapter(SyvatorActivity context, ObservableCollection<Order> orders) : this(context)
+        {
+            _orders = orders;
+        }
+
+        /// <summary>
+        /// The orders the rows show; Helper.globalOrdersList is read anew each time, as it can be
+        /// replaced.
+        /// </summary>
+        IList<Order> Orders => _orders ?? Helper.globalOrdersList;
+
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_order, parent, false);
@@ -50,9 +68,9 @@ namespace CaldeTo.Droid.Activities.User
                 // throwing. This can happen when the list shrinks between ItemCount and binding.
                 Order order = new Order();
 
-                if (position < Helper.globalOrdersList.Count)
+                if (position < Orders.Count)
                 {
-                    order = Helper.globalOrdersList[position];
+                    order = Orders[position];
                 }
 
                 // A friendly name is shown when it is set. Otherwise the row falls back to the
@@ -143,6 +161,7 @@ namespace CaldeTo.Droid.Activities.User
                 productHolder.orderContainer.Clickable = true;
                 productHolder.position = position;
                 productHolder._context = _context;
+                productHolder.orders = Orders;
             }
             catch (Exception e)
             {
@@ -224,9 +243,8 @@ namespace CaldeTo.Droid.Activities.User
             }
         }
         /// <summary>
-        /// Reads the shared global list on every call, so its count must match what was last
-        /// notified.
+        /// Reads the list on every call, so its count must match what was last notified.
         /// </summary>
-        public override int ItemCount { get { return Helper.globalOrdersList.Count; } }
+        public override int ItemCount { get { return Orders.Count; } }
     }
 }
