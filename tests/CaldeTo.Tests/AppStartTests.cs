@@ -45,6 +45,18 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task AStoredSessionThatTheServerRefusesEndsOnTheSignInScreen()
+        {
+            await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            await using var fresh = await BackendServer.StartAsync(0);
+
+            // The fresh server knows neither token: the cart request and the refresh are refused.
+            var shown = Phone.Start(Phone.LoadApp(), fresh.ApiUrl, phone.DataDirectory).Screen();
+            Assert.StartsWith("== LoginActivity ==", shown);
+            Assert.DoesNotContain("error:", shown);
+        }
+
+        [Fact]
         public async Task SideMenuAndBottomBarStartTheirScreens()
         {
             await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");

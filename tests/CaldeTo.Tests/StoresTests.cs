@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using CaldeTo.Core.Helpers;
 using Xunit;
 
 namespace CaldeTo.Tests
@@ -65,6 +66,13 @@ namespace CaldeTo.Tests
             Assert.Contains("#sectionLbl \"Produce\"", s.Do("row recyclerViewTags 1"));
             Assert.StartsWith("== DepartmentsActivity ==", s.Shown);
             Assert.Contains("#sectionLbl \"Dairy\"", s.Shown);
+
+            // A department lists its own items only.
+            s.Do("tap sectionLbl:1");
+            Assert.StartsWith("== MenuActivity ==", s.Shown);
+            Assert.Equal(3, Rows(s.Shown, "ItemList"));
+            Assert.Contains("\"Cheddar Cheese 8 oz block\"", s.Shown);
+            s.Do("back");
 
             // Healthy choices: the produce department's sections, then one section's items.
             s.Do("back", "row recyclerViewTags 5");
@@ -184,16 +192,22 @@ namespace CaldeTo.Tests
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
             s.Do("tap storesCard", "tap StoreClose");
             EnterStore(s, 0);
-            s.Do("back");
+            s.Do("tap addToCartBtn:0", "tap AddToCartBtn", "back");
             Assert.StartsWith("== StoresActivity ==", s.Shown);
 
-            // Milk is in both stores: the store choice opens the chosen store's item.
+            // Milk is in both stores: the other store than the cart's asks to clear the cart,
+            // then opens its item.
             Scan(s, "0070852993002");
             Assert.Contains("title: \"Choose a store\"", s.Shown);
             Assert.Contains("item 1: \"Supermercado Del Valle\"", s.Shown);
             s.Do("pick 1");
+            Assert.Contains("\"Your cart has items from Mercado Central. Clear the cart to enter this store?\"", s.Shown);
+            Assert.Contains("item 1: \"Clear cart and enter\"", s.Shown);
+            s.Do("pick 1");
             Assert.StartsWith("== MenuItemActivity ==", s.Shown);
+            Assert.Contains("#barTitle \"Del Valle\"", s.Shown);
             Assert.Contains("#priceLbl \"$4.19\"", s.Shown);
+            Assert.Empty(Helper.globalCartItemsList);
 
             // Coffee beans are in one store: the store finder offers it.
             s.Do("back");

@@ -4,6 +4,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Runtime;
 using Android.Telephony;
 using CaldeTo.Core.Client.Models;
@@ -11,6 +12,7 @@ using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Client.Services;
 using CaldeTo.Core.Droid.Utilities;
 using CaldeTo.Core.Helpers;
+using CaldeTo.Droid.Activities.Shared;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
@@ -94,6 +96,11 @@ namespace CaldeTo.Droid
                 ReadDeviceValue(GetMacAddress),
                 ReadDeviceValue(GetIpAddress),
                 SubscriptionKey);
+
+            // A refused token refresh has already signed the user out: the sign-in screen replaces
+            // whatever screen is open.
+            Helper._fenvolixService.RefreshTokenExpired += (sender, e) =>
+                StartActivity(new Intent(this, typeof(LoginActivity)).AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
         }
 
         /// <summary>

@@ -417,6 +417,13 @@ namespace CaldeTo.Droid
                         {
                             await General.LoadCart();
 
+                            // A stored session that the service refused ends in the cart load:
+                            // MainApplication has opened the sign-in screen, which takes over.
+                            if (!Helper._fenvolixService.IsAuthenticated)
+                            {
+                                return;
+                            }
+
                             var isConnected = (CrossConnectivity.Current != null && CrossConnectivity.Current.IsConnected) || Helper.HasInternetConnectivity;
 
                             if (!isConnected)

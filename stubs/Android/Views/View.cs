@@ -91,7 +91,13 @@ namespace Android.Views
             set
             {
                 CheckThread();
+                var changed = _visibility != value;
                 _visibility = value;
+                if (changed && IsAttached)
+                {
+                    // Showing or hiding a view lays its window out again after the current work.
+                    Device.Loop.Post(ViewTreeObserver.RaiseGlobalLayout);
+                }
             }
         }
 
@@ -468,7 +474,8 @@ namespace Android.Views
     }
 
     /// <summary>
-    /// Notifies global changes of the view tree; here the scroll of a view.
+    /// Notifies global changes of the view tree; here the scroll of a view and the layout after a
+    /// view was shown or hidden.
     /// </summary>
     public sealed class ViewTreeObserver : Java.Lang.Object
     {
@@ -477,6 +484,13 @@ namespace Android.Views
         }
 
         public event EventHandler ScrollChanged;
+
+        public event EventHandler GlobalLayout;
+
+        internal void RaiseGlobalLayout()
+        {
+            GlobalLayout?.Invoke(this, EventArgs.Empty);
+        }
 
         internal void RaiseScrollChanged()
         {

@@ -95,12 +95,15 @@ namespace CaldeTo.Droid.Activities
                 }
                 else if (group.Count() > 1)
                 {
+                    // The chosen store becomes the current one, as in the cart prompt's switch.
+                    Helper.LastSelectedBusiness = Helper.globalBusinessList.FirstOrDefault(s => s.Id == group.Key);
                     Intent menuIntent = new Intent(context, typeof(MenuActivity));
                     menuIntent.PutExtra("Items", JsonConvert.SerializeObject(new ObservableCollection<MenuItem>(group.ToList())));
                     context.StartActivity(menuIntent);
                 }
                 else
                 {
+                    Helper.LastSelectedBusiness = Helper.globalBusinessList.FirstOrDefault(s => s.Id == group.Key);
                     Helper.LastSelectedMenuItem = group.First();
                     Intent itemIntent = new Intent(context, typeof(MenuItemActivity));
                     itemIntent.AddFlags(ActivityFlags.SingleTop);

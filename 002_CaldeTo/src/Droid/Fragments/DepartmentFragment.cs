@@ -12,6 +12,7 @@ using CaldeTo.Droid.Activities;
 using CaldeTo.Droid.Activities.User;
 using CaldeTo.Droid.Helpers;
 using FFImageLoading;
+using Newtonsoft.Json;
 
 namespace CaldeTo.Droid.Fragments
 {
@@ -61,11 +62,11 @@ namespace CaldeTo.Droid.Fragments
                     _context.Toast(Resources.GetString(Resource.String.update_device_message), ToastType.Error);
                 }
 
-                // MenuActivity receives the group through a static field, which must be set before
-                // it starts.
+                // MenuActivity lists the group's items, handed over in the "Items" extra.
                 Core.Helpers.Helper.LastSelectedGroup = _group;
                 _progressBar.Visibility = ViewStates.Visible;
                 Intent intent = new Intent(Activity, typeof(MenuActivity));
+                intent.PutExtra("Items", JsonConvert.SerializeObject(_group));
                 StartActivity(intent);
             };
 
@@ -80,6 +81,7 @@ namespace CaldeTo.Droid.Fragments
                 Core.Helpers.Helper.LastSelectedGroup = _group;
                 _progressBar.Visibility = ViewStates.Visible;
                 Intent intent = new Intent(Activity, typeof(MenuActivity));
+                intent.PutExtra("Items", JsonConvert.SerializeObject(_group));
                 StartActivity(intent);
             };
 

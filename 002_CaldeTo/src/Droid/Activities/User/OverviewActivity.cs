@@ -186,24 +186,20 @@ namespace CaldeTo.Droid.Activities.User
 
         /// <summary>
         /// Draws the order again once the popup (coupon or rewards) has closed, since applying one
-        /// changes the totals.
+        /// changes the totals: the window's layout after the popup was hidden.
         /// </summary>
         void DrawWhenClosed(View popup)
         {
-            var timer = new GeneralTimer(500, 500);
-            timer.Finish += () =>
+            EventHandler closed = null;
+            closed = (sender, e) =>
             {
-                if (popup.Visibility == ViewStates.Visible && !IsFinishing)
+                if (popup.Visibility != ViewStates.Visible)
                 {
-                    DrawWhenClosed(popup);
-                }
-                else
-                {
+                    popup.ViewTreeObserver.GlobalLayout -= closed;
                     Draw();
                 }
-                return true;
             };
-            timer.Start();
+            popup.ViewTreeObserver.GlobalLayout += closed;
         }
 
         /// <summary>
