@@ -337,6 +337,10 @@ namespace StubServer
             return new Reply { Body = new JObject { ["Error"] = null, ["Message"] = message, ["Data"] = data } };
         }
 
+        /// <summary>
+        /// A refusal carrying its Error text. It answers 200 unless a status is given: endpoints
+        /// whose app caller reads only the HTTP status give an error status.
+        /// </summary>
         static Reply Fail(string error, int status = 200)
         {
             return new Reply { Status = status, Body = new JObject { ["Error"] = error, ["Message"] = null, ["Data"] = null } };

@@ -240,7 +240,7 @@ namespace StubServer
             var expected = (string)c.User["PhoneCode"];
             if (expected == null || c["code"] != expected)
             {
-                return Fail("The verification code is not valid.");
+                return Fail("Invalid token.");
             }
             c.User.Remove("PhoneCode");
             return SetProfile(c, "PhoneNumberConfirmed", true, "Your phone number is confirmed.");
@@ -1040,12 +1040,12 @@ namespace StubServer
             var order = OrderFor(c, S(c.Body, "OrderId")) ?? OrderFor(c, S(c.Body, "ConfirmationCode"));
             if (order == null)
             {
-                return Fail("Order not found.");
+                return Fail("Order not found.", 404);
             }
             var status = (int)D(c.Body, "Status");
             if (!IsStaff(c.User) && !B(order, "CanChangePaymentMethod"))
             {
-                return Fail("Order " + (string)order["ConfirmationCode"] + " can no longer be changed.");
+                return Fail("Order " + (string)order["ConfirmationCode"] + " can no longer be changed.", 409);
             }
             ApplyPayment(c, order);
             order["Status"] = status;
@@ -1064,11 +1064,11 @@ namespace StubServer
             var order = OrderFor(c, S(c.Body, "OrderId")) ?? OrderFor(c, S(c.Body, "ConfirmationCode"));
             if (order == null)
             {
-                return Fail("Order not found.");
+                return Fail("Order not found.", 404);
             }
             if (string.IsNullOrWhiteSpace(S(c.Body, "FriendlyName")))
             {
-                return Fail("Give the order a name.");
+                return Fail("Give the order a name.", 400);
             }
             order["FriendlyName"] = S(c.Body, "FriendlyName");
             return Ok(order, "Order renamed.");
@@ -1162,11 +1162,11 @@ namespace StubServer
             var order = OrderFor(c, S(c.Body, "OrderId")) ?? OrderFor(c, S(c.Body, "ConfirmationCode"));
             if (order == null)
             {
-                return Fail("Order not found.");
+                return Fail("Order not found.", 404);
             }
             if (!B(order, "RequiresPaymentCompletion"))
             {
-                return Fail("Order " + (string)order["ConfirmationCode"] + " is already paid.");
+                return Fail("Order " + (string)order["ConfirmationCode"] + " is already paid.", 409);
             }
             ApplyPayment(c, order);
             AddTransaction(order, D(order, "OrderTotal"), (int)order["PaymentType"], "Reference " + (S(c.Body, "ReferenceNumber") ?? S(c.Body, "TransactionId") ?? "app"));

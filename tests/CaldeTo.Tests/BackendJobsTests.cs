@@ -111,7 +111,7 @@ namespace CaldeTo.Tests
                 Assert.Equal(new[] { "o-3", "o-5", "o-1" }, Helper.globalOrdersList.Select(o => o.Id));
 
                 var order = await DataServices.GetOrder("o-1");
-                Assert.Equal(5, order.Items.Count);
+                Assert.Equal(6, order.Items.Count);
                 Assert.Equal(25.32m, (await DataServices.GetTransactionDetails("o-1")).Single().Amount);
                 var check = await DataServices.GetOrderCheck("o-1");
                 Assert.True(check.AllowEbt);
@@ -191,11 +191,11 @@ namespace CaldeTo.Tests
         {
             await using (var backend = await Backend.StartAsync("ana@example.com", "ana-pass-1"))
             {
-                var added = await DataServices.AddFriend("LUIS42");
+                var added = await DataServices.AddFriend("39750042");
                 Assert.Equal("Friend request sent to Luis.", added.Message);
-                Assert.Equal("You are already friends, or a request is pending.", (await DataServices.AddFriend("LUIS42")).Message);
+                Assert.Equal("You are already friends, or a request is pending.", (await DataServices.AddFriend("39750042")).Message);
                 Assert.False((await DataServices.AddFriend("NOPE99")).IsSuccess);
-                Assert.Equal("Luis", (await DataServices.FindUser("luis42")).FirstName);
+                Assert.Equal("Luis", (await DataServices.FindUser("39750042")).FirstName);
 
                 await backend.SignInAsync("luis@example.com", "luis-pass-1");
                 await DataServices.GetFriendRequestsList();
@@ -225,7 +225,7 @@ namespace CaldeTo.Tests
                 Assert.Equal("Welcome to CaldeTo, Ana!", (await DataServices.FetchUserNotifications(1, 2)).Single().Message);
 
                 await backend.SignInAsync("luis@example.com", "luis-pass-1");
-                await DataServices.AddFriend("ANA100");
+                await DataServices.AddFriend("26810100");
                 await backend.SignInAsync("ana@example.com", "ana-pass-1");
                 Assert.Equal("Luis Ortiz sent you a friend request.", (await DataServices.FetchUserNotifications(0, 1)).Single().Message);
 

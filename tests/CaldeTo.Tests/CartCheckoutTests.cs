@@ -56,14 +56,15 @@ namespace CaldeTo.Tests
         }
 
         /// <summary>
-        /// Checkout from the cart; Ana's phone is not confirmed yet, so the code the server texted
-        /// is entered first and checkout then goes on.
+        /// Checkout from the cart; Ana's phone is not confirmed yet, so a wrong code is refused and
+        /// the code the server texted is entered, and checkout then goes on.
         /// </summary>
         static string Checkout(PhoneSession s)
         {
             s.Do("tap cartButton", "tap checkoutButton");
             Assert.Contains("\"Your phone number is not activated.\"", s.Shown);
             s.Do("pick 1");
+            Assert.Contains("toast: Wrong SMS code.", s.Do("type PhoneEditText 00000", "tap PhoneSubmitButton"));
             var code = Regex.Match(s.Server.LastTextMessage, "[0-9]{6}").Value;
             return s.Do("type PhoneEditText " + code, "tap PhoneSubmitButton");
         }
@@ -109,7 +110,7 @@ namespace CaldeTo.Tests
             var other = Phone.Start(Phone.LoadApp(), s.Server.ApiUrl, Path.Combine(s.DataDirectory, "other"));
             other.Execute("type userName ana@example.com");
             other.Execute("type password ana-pass-1");
-            Assert.Contains("\"You have a saved cart from Mercado Central. Load it?\"", other.Execute("tap signInButton"));
+            Assert.Contains("\"You have a saved cart from Mercado Central. Load it here, or discard it?\"", other.Execute("tap signInButton"));
             Assert.Contains("#cartAmount \"3\"", other.Execute("pick 1"));
         }
 

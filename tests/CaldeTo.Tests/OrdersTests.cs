@@ -29,7 +29,8 @@ namespace CaldeTo.Tests
             phone.Do("tap orderContainer:2");
             Assert.StartsWith("== OrderDetailsActivity ==", phone.Shown);
             Assert.Contains("#barTitle \"A1B2C3\"", phone.Shown);
-            Assert.Contains("#descriptionLbl \"Whole Milk \"", phone.Shown);
+            // The two milk lines are one row of 2.
+            Assert.Matches("#descriptionLbl \"Whole Milk \"[^\\[]*#amountLbl \"2\"", phone.Shown);
             Assert.Contains("#finalTotal \"$25.32\"", phone.Shown);
         }
 
@@ -94,7 +95,7 @@ namespace CaldeTo.Tests
             Assert.Contains("#orderTotal \"Total: $16.54\"", phone.Shown);
             Assert.Contains("#nameLbl \"\\uf111\\uf111\\uf111\\uf111 4242\"", phone.Shown);
 
-            phone.Do("tap cardContainer:2");
+            phone.Do("tap cardContainer:3");
             Assert.Contains("> toast: Payment successful.", phone.Shown);
             Assert.StartsWith("== StartActivity ==", phone.Shown);
             Assert.Contains("#orderTotalLabel \"$11.77\"", phone.Shown);
@@ -113,11 +114,16 @@ namespace CaldeTo.Tests
             Assert.Contains("> toast: Your ATH Movil payment could not be completed.", phone.Shown);
             Assert.Contains("#orderTotalLabel \"$16.54\"", phone.Shown);
 
-            phone.Do("tap orderButton", "tap cardContainer:0", "athm approve");
+            phone.Do("tap orderButton", "tap cardContainer:0", "tap cardContainer:0", "athm approve");
             Assert.Contains("> toast: ATH Movil payment completed.", phone.Shown);
             Assert.Contains("== StartActivity ==", phone.Shown);
             Assert.Contains("#orderTotalLabel \"$11.77\"", phone.Shown);
             Assert.Contains(phone.Server.Requests, r => r.Path.EndsWith("/selfcheckout/sc/complete") && r.Status == 200);
+
+            // ATH Movil approves the second hand-off too: the order is paid, so it is refused.
+            phone.Do("athm approve");
+            Assert.Contains("> toast: ATH Movil payment failed.", phone.Shown);
+            Assert.Contains(phone.Server.Requests, r => r.Method == "PUT" && r.Path.EndsWith("/orders") && r.Status == 409);
         }
 
         [Fact]

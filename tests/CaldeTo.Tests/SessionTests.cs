@@ -25,7 +25,7 @@ namespace CaldeTo.Tests
                 Assert.True(response.IsSuccessStatusCode);
                 Assert.True(backend.Service.IsAuthenticated);
                 Assert.Equal("1001", backend.Service.CurrentState.Profile.Id);
-                Assert.Equal("ANA100", backend.Service.CurrentState.Profile.FriendCode);
+                Assert.Equal("26810100", backend.Service.CurrentState.Profile.FriendCode);
                 Assert.Equal(11.5, backend.Service.CurrentState.TotalTax);
             }
         }

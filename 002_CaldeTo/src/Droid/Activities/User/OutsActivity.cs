@@ -1,13 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Widget;
 using CaldeTo.Core.Client.Models;
+using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Helpers;
 using CaldeTo.Droid.Fragments;
 using CaldeTo.Droid.Helpers;
+using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 
 namespace CaldeTo.Droid.Activities.User
@@ -15,7 +19,8 @@ namespace CaldeTo.Droid.Activities.User
     /// <summary>
     /// The cart's items the store reported out of stock (the "outsIds" extra: the JSON list the
     /// server gave, an item's name or id each), each in an OutItemFragment that can remove it.
-    /// Continuing leaves the remaining ones out of the cart and goes on to the overview.
+    /// Continuing leaves the remaining ones out of the cart, here and in the cloud cart, and goes
+    /// on to the overview.
     /// </summary>
     [Activity(Label = "Syvator ToGo")]
     public class OutsActivity : SyvatorActivity
@@ -56,6 +61,9 @@ namespace CaldeTo.Droid.Activities.User
             var outs = JsonConvert.DeserializeObject<List<string>>(Intent.GetStringExtra("outsIds") ?? "[]");
             _items = Helper.globalCartItemsList.Where(i => outs.Contains(i.Name) || outs.Contains(i.ItemId)).ToList();
             _outCount = _items.Sum(i => i.Amount);
+            // Every item reported out, also those an OutItemFragment takes out of the cart before
+            // Continue.
+            var outItems = _items.ToList();
 
             var continueButton = FindViewById<Button>(Resource.Id.outsContinueButton);
             continueButton.Text = Resources.GetString(Resource.String.outs_continue);
@@ -66,6 +74,25 @@ namespace CaldeTo.Droid.Activities.User
                     Helper.globalCartItemsList.Remove(item);
                 }
                 General.SaveCart();
+                // The cloud cart loses them too, as the cart's own remove does, so the next
+                // sign-in does not offer them again.
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        if (Helper.HasInternetConnectivity)
+                        {
+                            foreach (var item in outItems)
+                            {
+                                await Helper._fenvolixService.SendAsync(new RemoveCloudCartItemRequest(item.ItemId, true));
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Crashes.TrackError(ex);
+                    }
+                });
 
                 if (Helper.globalCartItemsList.Count == 0)
                 {

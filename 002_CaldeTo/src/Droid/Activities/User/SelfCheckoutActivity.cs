@@ -386,9 +386,9 @@ namespace CaldeTo.Droid.Activities.User
                     ebtBalanceDialog.SetItems(new String[] { Resources.GetString(Resource.String.yes), Resources.GetString(Resource.String.no) },
                         async (ebtBalanceSender, ebtBalanceE) =>
                     {
-                        // Choosing index 1 opens the balance form. Payment then continues only
+                        // Index 0 ("yes") opens the balance form. Payment then continues only
                         // from that form's submit.
-                        if (ebtBalanceE.Which == 1)
+                        if (ebtBalanceE.Which == 0)
                         {
                             Action runMakeAPayment = () =>
                             {
@@ -412,10 +412,10 @@ namespace CaldeTo.Droid.Activities.User
                             dontAskDialog.SetItems(new String[] { Resources.GetString(Resource.String.yes), Resources.GetString(Resource.String.no) },
                                 async (dontAskAgainSender, dontAskAgainE) =>
                                 {
-                                    // Index 1 sets the shared flag off, so the balance question is
+                                    // Index 0 ("yes") sets the shared flag off, so the balance question is
                                     // skipped on later selections. Payment continues with either
                                     // answer.
-                                    if (dontAskAgainE.Which == 1)
+                                    if (dontAskAgainE.Which == 0)
                                         General.AskEbtBalance = false;
 
                                     RunOnUiThread(async () =>

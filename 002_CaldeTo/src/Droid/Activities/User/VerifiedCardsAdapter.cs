@@ -346,9 +346,9 @@ namespace CaldeTo.Droid.Activities.User
                                             _context.Resources.GetString(Resource.String.dialog_no) },
                                             async (ebtBalanceSender, ebtBalanceE) =>
                                             {                                                
-                                                // Which is the index into the items array, so 1 is
-                                                // the second entry.
-                                                if (ebtBalanceE.Which == 1)
+                                                // Which is the index into the items array, so 0 is
+                                                // the first entry, "yes".
+                                                if (ebtBalanceE.Which == 0)
                                                 {
                                                     Action onComplete = () =>
                                                     {
@@ -375,9 +375,9 @@ namespace CaldeTo.Droid.Activities.User
                                             _context.Resources.GetString(Resource.String.dialog_no) },
                                                             async (dontAskAgainSender, dontAskAgainE) =>
                                                             {
-                                                                // Choosing the second entry here stores the choice
+                                                                // Choosing the first entry, "yes", stores the choice
                                                                 // so the balance question is not asked again.
-                                                                if (dontAskAgainE.Which == 1)
+                                                                if (dontAskAgainE.Which == 0)
                                                                 {
                                                                     General.AskEbtBalance = false;
                                                                 }
@@ -450,7 +450,7 @@ namespace CaldeTo.Droid.Activities.User
                                                             _context.Resources.GetString(Resource.String.dialog_no) },
                                                             async (ebtBalanceSender, ebtBalanceE) =>
                                                             {
-                                                                if (ebtBalanceE.Which == 1)
+                                                                if (ebtBalanceE.Which == 0)
                                                                 {
                                                                     Action onComplete = () =>
                                                                     {
@@ -505,7 +505,7 @@ namespace CaldeTo.Droid.Activities.User
                                                                                 Helper.finalOrder.PaymentType = PaymentType.Ebt;
                                                                                 Helper.LastSelectedCard = item;
                                                                                 Helper.finalOrder.CardId = item.Id;
-                                                                                if (dontAskAgainE.Which == 1)
+                                                                                if (dontAskAgainE.Which == 0)
                                                                                 {
                                                                                     General.AskEbtBalance = false;
                                                                                 }
