@@ -1,4 +1,7 @@
 using System;
+using System.Threading.Tasks;
+using CaldeTo.Core.Client.Requests;
+using CaldeTo.Core.Helpers;
 using Google.Android.Material.Snackbar;
 using CaldeTo.Droid.Helpers;
 using Microsoft.AppCenter.Crashes;
@@ -43,6 +46,37 @@ namespace CaldeTo.Droid.Activities
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Sends a form's request (made by request, so a fault in building it is caught too) and
+        /// shows the service's answer as a toast, closing the screen once it is accepted; a refusal
+        /// shows the service's error and the screen stays.
+        /// </summary>
+        protected async Task SendFormAsync<T>(Func<T> request) where T : FenvolixBaseRequest
+        {
+            try
+            {
+                var form = request();
+                StartLoading();
+                var response = await Helper._fenvolixService.SendAsync(form);
+                StopLoading();
+
+                if (!response.IsSuccessStatusCode || !string.IsNullOrEmpty(response.DeserializedResponse.Error))
+                {
+                    Toast(response.DeserializedResponse?.Error ?? Resources.GetString(Resource.String.ErrorSendingGenericMessage), ToastType.Error);
+                    return;
+                }
+
+                Toast(response.DeserializedResponse.Message, ToastType.Success);
+                Finish();
+            }
+            catch (Exception ex)
+            {
+                StopLoading();
+                Crashes.TrackError(ex);
+                Toast(Resource.String.ErrorSendingGenericMessage, ToastType.Error);
             }
         }
     }

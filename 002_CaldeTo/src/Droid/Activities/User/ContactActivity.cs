@@ -5,7 +5,6 @@ using Android.Widget;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Helpers;
-using Microsoft.AppCenter.Crashes;
 
 namespace CaldeTo.Droid.Activities.User
 {
@@ -64,41 +63,19 @@ namespace CaldeTo.Droid.Activities.User
                 builder.Create().Show();
             };
 
-            FindViewById<Button>(Resource.Id.sendTicketButton).Click += async (sender, e) =>
+            FindViewById<Button>(Resource.Id.sendTicketButton).Click += async (sender, e) => await SendFormAsync(() =>
             {
-                try
+                // The store is the one last entered, else the favourite the start screen shows.
+                return new CreateSupportTicketRequest(new SupportTicket
                 {
-                    // The store is the one last entered, else the favourite the start screen shows.
-                    var ticket = new SupportTicket
-                    {
-                        BusinessId = (Helper.LastSelectedBusiness ?? Helper.FavoriteStore)?.Id,
-                        Type = _type,
-                        OrderId = orderId.Text.Trim(),
-                        Email = email.Text.Trim(),
-                        Subject = subject.Text.Trim(),
-                        Message = message.Text.Trim()
-                    };
-
-                    StartLoading();
-                    var response = await Helper._fenvolixService.SendAsync(new CreateSupportTicketRequest(ticket));
-                    StopLoading();
-
-                    if (!response.IsSuccessStatusCode || !string.IsNullOrEmpty(response.DeserializedResponse.Error))
-                    {
-                        Toast(response.DeserializedResponse?.Error ?? Resources.GetString(Resource.String.ErrorSendingGenericMessage), ToastType.Error);
-                        return;
-                    }
-
-                    Toast(response.DeserializedResponse.Message, ToastType.Success);
-                    Finish();
-                }
-                catch (Exception ex)
-                {
-                    StopLoading();
-                    Crashes.TrackError(ex);
-                    Toast(Resource.String.ErrorSendingGenericMessage, ToastType.Error);
-                }
-            };
+                    BusinessId = (Helper.LastSelectedBusiness ?? Helper.FavoriteStore)?.Id,
+                    Type = _type,
+                    OrderId = orderId.Text.Trim(),
+                    Email = email.Text.Trim(),
+                    Subject = subject.Text.Trim(),
+                    Message = message.Text.Trim()
+                });
+            });
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Android.App;
 using Android.OS;
@@ -7,7 +6,6 @@ using CaldeTo.Core.Client.Enums;
 using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Client.Requests;
 using CaldeTo.Core.Helpers;
-using Microsoft.AppCenter.Crashes;
 
 namespace CaldeTo.Droid.Activities.User
 {
@@ -63,38 +61,16 @@ namespace CaldeTo.Droid.Activities.User
                 builder.Create().Show();
             };
 
-            FindViewById<Button>(Resource.Id.sendFeedbackButton).Click += async (sender, e) =>
+            FindViewById<Button>(Resource.Id.sendFeedbackButton).Click += async (sender, e) => await SendFormAsync(() =>
             {
-                try
+                return new SendOrderFeedbackRequest(new ServiceFeedbackBindingModel
                 {
-                    var feedback = new ServiceFeedbackBindingModel
-                    {
-                        OrderId = Intent.GetStringExtra("OrderId"),
-                        Rating = _rating,
-                        Comment = comment.Text.Trim(),
-                        FeedbackStatus = FeedbackStatus.Submitted
-                    };
-
-                    StartLoading();
-                    var response = await Helper._fenvolixService.SendAsync(new SendOrderFeedbackRequest(feedback));
-                    StopLoading();
-
-                    if (!response.IsSuccessStatusCode || !string.IsNullOrEmpty(response.DeserializedResponse.Error))
-                    {
-                        Toast(response.DeserializedResponse?.Error ?? Resources.GetString(Resource.String.ErrorSendingGenericMessage), ToastType.Error);
-                        return;
-                    }
-
-                    Toast(response.DeserializedResponse.Message, ToastType.Success);
-                    Finish();
-                }
-                catch (Exception ex)
-                {
-                    StopLoading();
-                    Crashes.TrackError(ex);
-                    Toast(Resource.String.ErrorSendingGenericMessage, ToastType.Error);
-                }
-            };
+                    OrderId = Intent.GetStringExtra("OrderId"),
+                    Rating = _rating,
+                    Comment = comment.Text.Trim(),
+                    FeedbackStatus = FeedbackStatus.Submitted
+                });
+            });
         }
     }
 }
