@@ -359,7 +359,10 @@ namespace StubServer
 
         // ---- data helpers ----
 
-        JArray Arr(string name) => (JArray)db[name];
+        /// <summary>
+        /// A top-level list of the data, created empty when the seed has none (tickets, claims, logs).
+        /// </summary>
+        JArray Arr(string name) => (JArray)(db[name] ?? (db[name] = new JArray()));
 
         /// <summary>
         /// The per-user list under a keyed section (Cards, Locations, Notifications), created empty.

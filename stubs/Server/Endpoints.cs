@@ -273,11 +273,7 @@ namespace StubServer
                 return Fail(string.IsNullOrEmpty(orderId) ? "An order ticket needs the code of one of your orders." : "No order of yours has the code " + orderId + ".");
             }
             var id = NewId("tk");
-            if (db["Tickets"] == null)
-            {
-                db["Tickets"] = new JArray();
-            }
-            ((JArray)db["Tickets"]).Add(new JObject { ["Id"] = id, ["CustomerId"] = c.UserId, ["BusinessId"] = business?["Id"], ["OrderId"] = order?["Id"], ["Type"] = (int)D(c.Body, "Type"), ["Email"] = S(c.Body, "Email"), ["Subject"] = S(c.Body, "Subject"), ["Message"] = S(c.Body, "Message"), ["Date"] = DateTime.UtcNow });
+            Arr("Tickets").Add(new JObject { ["Id"] = id, ["CustomerId"] = c.UserId, ["BusinessId"] = business?["Id"], ["OrderId"] = order?["Id"], ["Type"] = (int)D(c.Body, "Type"), ["Email"] = S(c.Body, "Email"), ["Subject"] = S(c.Body, "Subject"), ["Message"] = S(c.Body, "Message"), ["Date"] = DateTime.UtcNow });
             var to = business == null ? (string)db["State"]["SupportEmail"] : (string)business["Name"] + " support";
             return Ok(null, "Ticket " + id + " was sent to " + to + ". The answer will go to " + S(c.Body, "Email") + ".");
         }
@@ -374,11 +370,7 @@ namespace StubServer
         /// </summary>
         Reply Sink(Call c, string list)
         {
-            if (db[list] == null)
-            {
-                db[list] = new JArray();
-            }
-            ((JArray)db[list]).Add(new JObject { ["UserId"] = c.UserId, ["Date"] = DateTime.UtcNow, ["Body"] = c.Body });
+            Arr(list).Add(new JObject { ["UserId"] = c.UserId, ["Date"] = DateTime.UtcNow, ["Body"] = c.Body });
             return Ok();
         }
 
@@ -919,11 +911,7 @@ namespace StubServer
                 return Fail("Order not found.");
             }
             var id = NewId("claim");
-            if (db["Claims"] == null)
-            {
-                db["Claims"] = new JArray();
-            }
-            ((JArray)db["Claims"]).Add(new JObject { ["Id"] = id, ["Kind"] = kind, ["OrderId"] = order["Id"], ["CustomerId"] = c.UserId, ["Details"] = S(c.Body, "Details"), ["Date"] = DateTime.UtcNow });
+            Arr("Claims").Add(new JObject { ["Id"] = id, ["Kind"] = kind, ["OrderId"] = order["Id"], ["CustomerId"] = c.UserId, ["Details"] = S(c.Body, "Details"), ["Date"] = DateTime.UtcNow });
             order["CanSubmitClaim"] = false;
             return Ok(null, "Claim " + id + " received for order " + (string)order["ConfirmationCode"] + ". The store will contact you.");
         }
