@@ -47,7 +47,8 @@ namespace CaldeTo.Droid.Activities.User
                     {
                         var row = LayoutInflater.Inflate(Resource.Layout.item_notification_list, pushNotificationsLayout, false);
                         row.FindViewById<TextView>(Resource.Id.message).Text = Helper._fenvolixService.CurrentState.Profile.PreferredLanguage == Language.en ? push.MessageENG : push.MessageSPA;
-                        row.FindViewById<TextView>(Resource.Id.timeLbl).Text = push.DeliveryDate.ToAstTime().ToShortDateString() + " " + push.DeliveryDate.ToAstTime().ToShortTimeString() + " - " + push.Status;
+                        var delivery = push.DeliveryDate.ToAstTime();
+                        row.FindViewById<TextView>(Resource.Id.timeLbl).Text = delivery.ToShortDateString() + " " + delivery.ToShortTimeString() + " - " + push.Status;
                         pushNotificationsLayout.AddView(row);
                     }
                 }
