@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
+using CaldeTo.Core.Client.Models;
+using CaldeTo.Core.Helpers;
 using Xunit;
 
 namespace CaldeTo.Tests
@@ -7,7 +9,7 @@ namespace CaldeTo.Tests
     /// <summary>
     /// Orders on the host from the start: the order list on the profile, a past order's details,
     /// claims, reorder and sharing, self-checkout from a lane QR code, ATH Movil payments answered
-    /// at the host, and unknown QR codes.
+    /// at the host, EBT orders and the EBT payment choice, and unknown QR codes.
     /// </summary>
     [Collection("Backend")]
     public class OrdersTests
@@ -124,6 +126,44 @@ namespace CaldeTo.Tests
             phone.Do("athm approve");
             Assert.Contains("> toast: ATH Movil payment failed.", phone.Shown);
             Assert.Contains(phone.Server.Requests, r => r.Method == "PUT" && r.Path.EndsWith("/orders") && r.Status == 409);
+        }
+
+        [Fact]
+        public async Task StaffCompletesAnEbtOrderAndEbtSetsTheNonEbtItemsAside()
+        {
+            await using (var staff = await PhoneSession.StartAsync("admin@example.com", "admin-pass-1"))
+            {
+                staff.Do("tap snapbackCard", "tap order_panel_ll");
+                Assert.StartsWith("== EbtOrderActivity ==", staff.Shown);
+                Assert.Contains("#ebtTotalLabel \"EBT: $11.57\"", staff.Shown);
+                Assert.Contains("#orderTotalLabel \"Total: $16.56\"", staff.Shown);
+
+                Assert.Contains("title: \"How was the delivery fee paid?\"", staff.Do("tap completeEbtButton"));
+                staff.Do("pick 1");
+                Assert.StartsWith("== EbtOrdersActivity ==", staff.Shown);
+                Assert.Contains("> toast: EBT payment completed.", staff.Shown);
+                Assert.Contains("#noEbtOrdersLabel \"No EBT orders are waiting.\"", staff.Shown);
+                Assert.DoesNotContain("N4P5Q6", staff.Shown);
+            }
+
+            // A new app process: its cart and the order being placed start empty.
+            Helper.globalCartItemsList.Clear();
+            Helper.finalOrder = new NewOrder();
+            await using var ana = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            ana.Do("tap deliveryCard", "row 0", "tap enterButton", "tap addToCartBtn:6", "tap AddToCartBtn", "tap addToCartBtn:10", "tap AddToCartBtn");
+            ana.Do("tap homeButton", "tap profileCard", "tap orderContainer:0", "tap changePayment");
+            Assert.Contains("#nameLbl \"EBT\"", ana.Shown);
+
+            // Yes keeps the lager, so the question comes again; No sets it aside and pays with EBT.
+            const string question = "TextView \"Keep the non-EBT items in your cart?\"";
+            Assert.Contains(question, ana.Do("tap cardContainer:1"));
+            Assert.Contains(question, ana.Do("pick 0", "tap cardContainer:1"));
+            ana.Do("pick 1", "pick 1", "pick 1");
+            Assert.Contains("> toast: This card can only pay for EBT items.", ana.Shown);
+            ana.Do("tap cartButton");
+            Assert.Contains("#descriptionLbl \"Whole Milk 1 gallon\"", ana.Shown);
+            Assert.Contains("#cartAmountLbl \"1 product\"", ana.Shown);
+            Assert.DoesNotContain("Craft Lager", ana.Shown);
         }
 
         [Fact]
