@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AndroidHost;
-using CaldeTo.Core.Client.Models;
 using CaldeTo.Core.Data;
 using CaldeTo.Core.Helpers;
 using Xunit;
@@ -17,21 +16,6 @@ namespace CaldeTo.Tests
     [Collection("Backend")]
     public class CartCheckoutTests
     {
-        /// <summary>
-        /// Each test's phone starts a new app process: the app's static state (the cart and the
-        /// order being placed) starts empty, as it would.
-        /// </summary>
-        public CartCheckoutTests()
-        {
-            Helper.globalCartItemsList.Clear();
-            Helper.globalCloudCart.Clear();
-            Helper.HasCloudCart = false;
-            Helper.Cart = new CartObject();
-            Helper.finalOrder = new NewOrder();
-            Helper.Coupon = null;
-            Helper.LastSelectedLocation = null;
-        }
-
         /// <summary>
         /// Enters Mercado Central for pickup from the home screen.
         /// </summary>

@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using CaldeTo.Core.Client.Models;
-using CaldeTo.Core.Helpers;
 using Xunit;
 
 namespace CaldeTo.Tests
@@ -146,9 +144,6 @@ namespace CaldeTo.Tests
                 Assert.DoesNotContain("N4P5Q6", staff.Shown);
             }
 
-            // A new app process: its cart and the order being placed start empty.
-            Helper.globalCartItemsList.Clear();
-            Helper.finalOrder = new NewOrder();
             await using var ana = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
             ana.Do("tap deliveryCard", "row 0", "tap enterButton", "tap addToCartBtn:6", "tap AddToCartBtn", "tap addToCartBtn:10", "tap AddToCartBtn");
             ana.Do("tap homeButton", "tap profileCard", "tap orderContainer:0", "tap changePayment");

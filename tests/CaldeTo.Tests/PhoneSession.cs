@@ -3,6 +3,8 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
+using CaldeTo.Core.Client.Models;
+using CaldeTo.Core.Helpers;
 using StubServer;
 using Xunit;
 
@@ -27,6 +29,15 @@ namespace CaldeTo.Tests
 
         public static async Task<PhoneSession> StartAsync(string user = null, string password = null)
         {
+            // A new app process: the app's static state (the cart and the order being placed)
+            // starts empty, as it would.
+            Helper.globalCartItemsList.Clear();
+            Helper.globalCloudCart.Clear();
+            Helper.HasCloudCart = false;
+            Helper.Cart = new CartObject();
+            Helper.finalOrder = new NewOrder();
+            Helper.Coupon = null;
+            Helper.LastSelectedLocation = null;
             var session = new PhoneSession
             {
                 Server = await BackendServer.StartAsync(0),
