@@ -1351,10 +1351,9 @@ namespace CaldeTo.Core.Data
                         {
                             if (!string.IsNullOrEmpty(favItem.MenuItemId) && favItem.IsActive)
                             {
-                                // First with a predicate throws when no menu item has this id.
-                                // That ends in the catch and returns false, leaving every item
-                                // already reset unflagged and later favorites unapplied.
-                                var foundItem = Helper.LastSelectedBusiness.ActiveMenu.Items.First<MenuItem>(i => i.Id == favItem.MenuItemId);
+                                // FirstOrDefault gives null when no menu item has this id, so
+                                // that favorite is skipped and the rest are still applied.
+                                var foundItem = Helper.LastSelectedBusiness.ActiveMenu.Items.FirstOrDefault<MenuItem>(i => i.Id == favItem.MenuItemId);
                                 if (foundItem != null)
                                     foundItem.IsFavorite = true;
                             }
@@ -1607,11 +1606,18 @@ namespace CaldeTo.Core.Data
                         var toShow = new ObservableCollection<MenuItem>();
                         foreach (var item in response.DeserializedResponse.Data.Results)
                         {
-                            // Unlike the two department loads above, there is no guard per item
-                            // here. One item without pricing makes the catch return an empty list.
-                            if (item.ItemPricings[0].Price > 0)
+                            // As in the two department loads above, an item without pricing is
+                            // skipped on its own.
+                            try
                             {
-                                toShow.Add(item);
+                                if (item.ItemPricings[0].Price > 0)
+                                {
+                                    toShow.Add(item);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                ex.ToString();
                             }
                         }
                         return new ObservableCollection<MenuItem>(toShow);
@@ -1897,10 +1903,13 @@ namespace CaldeTo.Core.Data
                                 Helper.globalOrdersList.Add(item);
                             }
                         }
-                        // Only a page with results returns here. An empty page falls through and
-                        // resets the whole list below, discarding pages already loaded.
+                        // A page with results returns here. An empty first page falls through
+                        // and resets the whole list below.
                         return;
                     }
+                    // An empty later page keeps the pages already loaded.
+                    if (page > 0)
+                        return;
                 }
                 else
                 {
@@ -1912,7 +1921,7 @@ namespace CaldeTo.Core.Data
             catch (Exception ex)
             {
             }
-            // This is reached on an empty page or an exception; both leave a new empty list.
+            // This is reached on an empty first page or an exception; both leave a new empty list.
             Helper.globalOrdersList = new ObservableCollection<Order>();
         }
 
