@@ -25,18 +25,12 @@ namespace CaldeTo.Core.Client.Deserializers
         }
 
         /// <summary>
-        /// This overload turns the reader's ToString() result into XML bytes. That result is not
-        /// the JSON being read.
+        /// This overload reads the JSON content from the reader and turns it into a typed object.
+        /// It returns default(T) when the reader holds no content.
         /// </summary>
         public T Deserialize<T>( JsonTextReader json )
         {
-            if ( string.IsNullOrEmpty( json.ToString() ) ) return default( T );
-
-            using ( var stream = new MemoryStream( Encoding.UTF8.GetBytes( json.ToString() ) ) )
-            {
-                var serializer = new XmlSerializer( typeof( T ) );
-                return (T) serializer.Deserialize( stream );
-            }
+            return new Newtonsoft.Json.JsonSerializer().Deserialize<T>( json );
         }
     }
 }
