@@ -374,8 +374,8 @@ namespace CaldeTo.Core.Client.Models
                 catch(Exception)
                 {
                     // A null list (NullReferenceException) and an empty list
-                    // (ArgumentOutOfRangeException) both land here and yield 1.
-                    return decimal.One;
+                    // (ArgumentOutOfRangeException) both land here and yield the server's BaseUnitPrice.
+                    return BaseUnitPrice;
                 }
             }
         }
