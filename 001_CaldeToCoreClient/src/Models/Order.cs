@@ -140,7 +140,7 @@ namespace CaldeTo.Core.Client.Models
         public DateTime? DesiredTimeLocal => DesiredTime.GetValueOrDefault().ToAstTime();
 
         [JsonIgnore]
-        public decimal ProcessorFee => Math.Round((OrderTotal + DeliveryTotal) * 0.029m + 0.3m, 2);
+        public decimal ProcessorFee => Math.Round(OrderTotal * 0.029m + 0.3m, 2);
 
         [JsonIgnore]
         public decimal RestaruantAlloc => SubTotal + TaxTotal - ProcessorFee;
