@@ -70,14 +70,14 @@ namespace CaldeTo.Core.Client.Models
         }
 
         /// <summary>
-        /// Compares against the first of the month, so a card expiring this month already counts as
-        /// expired after the 1st.
+        /// Compares against the first of the following month, so a card stays valid through the end
+        /// of its expiry month.
         /// </summary>
         public bool IsExpired
         {
             get
             {
-                if (this.ExpirationDate < DateTime.Now)
+                if (this.ExpirationDate.AddMonths(1) <= DateTime.Now)
                 {
                     return true;
                 }
