@@ -10,7 +10,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// The menu item id goes out as the "id" value and the requirement id as "reqId".
         /// </summary>
         public AssignRequirementRequest(string menuItemId, string requirementId) : 
-                base("businesses/{id}/assignreq/{reqId}") {
+                base("businesses/" + System.Uri.EscapeDataString(menuItemId) + "/assignreq/" + System.Uri.EscapeDataString(requirementId)) {
             this.Put().Query("id", menuItemId).Query("reqId", requirementId);
         }
     }
