@@ -12,7 +12,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// Pages through all orders; both limit and offset are sent as query values.
         /// </summary>
         public GetAllOrdersRequest(int limit, int offset) : 
-                base("orders/{limit}/all/{offset}") {
+                base($"orders/{limit}/all/{offset}") {
             this.Query("offset", offset).Query("limit", limit);
         }
     }
