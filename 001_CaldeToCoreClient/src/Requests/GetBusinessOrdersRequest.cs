@@ -9,11 +9,12 @@ namespace CaldeTo.Core.Client.Requests {
     public class GetBusinessOrdersRequest : FenvolixBaseRequest<FenvolixPageData<Order>> {
         
         /// <summary>
-        /// Pages through a business's orders; the limit and offset are sent as query values.
+        /// Pages through a business's orders; the limit and offset fill the path and are also sent as
+        /// query values.
         /// </summary>
         public GetBusinessOrdersRequest(string businessId, int limit, int offset) : 
                 base("businesses/{id}/orders/{limit}/{offset}") {
-            this.Segment("id", businessId).Query("limit", limit).Query("offset", offset);
+            this.Segment("id", businessId).Segment("limit", limit.ToString()).Segment("offset", offset.ToString()).Query("limit", limit).Query("offset", offset);
         }
     }
 }
