@@ -13,7 +13,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// value.
         /// </summary>
         public GetBusinessTransactionsRequest(string businessId) : 
-                base("businesses/{id}/transactions") {
+                base($"businesses/{businessId}/transactions") {
             this.Get().Query("id", businessId);
         }
     }
