@@ -12,7 +12,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// The number of weeks sets the report window for business payouts.
         /// </summary>
         public GetBusinessesPayoutsRequest(int weeks) : 
-                base("reports/businesses/payouts/{weeks}") {
+                base($"reports/businesses/payouts/{weeks}") {
             this.Query("weeks", weeks);
         }
     }
