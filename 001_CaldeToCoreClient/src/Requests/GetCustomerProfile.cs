@@ -11,7 +11,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// Looks up a customer by email, sent as the "email" value.
         /// </summary>
         public GetCustomerProfile(string email) : 
-                base("users/{email}/profile") {
+                base($"users/{email}/profile") {
             this.Query("email", email);
         }
     }
