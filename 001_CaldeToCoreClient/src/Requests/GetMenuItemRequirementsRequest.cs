@@ -10,9 +10,9 @@ namespace CaldeTo.Core.Client.Requests
     /// </summary>
     public class GetMenuItemRequirementsRequest : FenvolixBaseRequest<FenvolixPageData<OptionGroup>>
     {
-        public GetMenuItemRequirementsRequest(string businessId) : base("businesses/{id}/requirements")
+        public GetMenuItemRequirementsRequest(string businessId) : base($"businesses/{businessId}/requirements")
         {
-            // The path has an {id} placeholder, but this fills it as a query value.
+            // The id is placed in the path and also sent as a query value.
             this.Get().Query("id", businessId);
         }
     }
