@@ -13,9 +13,9 @@ namespace CaldeTo.Core.Client.Requests
     {
         public GetPendingPickerOrdersRequest(string businessId, int page, string filter) : base("businesses/V2/{id}/orders/fast/{limit}/{offset}/{filter}")
         {
-            // An empty body is sent. The {filter} placeholder is never replaced; the filter goes
-            // as a query value.
-            this.Post().Content(new { }).Segment("id", businessId).Segment("limit", 200.ToString()).Segment("offset", page.ToString()).Query("filter", filter);
+            // An empty body is sent. The filter fills the {filter} path segment and also goes as
+            // a query value.
+            this.Post().Content(new { }).Segment("id", businessId).Segment("limit", 200.ToString()).Segment("offset", page.ToString()).Segment("filter", filter).Query("filter", filter);
         }
     }
 
