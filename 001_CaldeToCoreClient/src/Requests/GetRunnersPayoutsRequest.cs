@@ -7,9 +7,9 @@ namespace CaldeTo.Core.Client.Requests
     public class GetRunnersPayoutsRequest : FenvolixBaseRequest<FenvolixPageData<ReportData>>
     {
         /// <summary>
-        /// The {weeks} segment is left unreplaced, and weeks goes out as a query value.
+        /// The {weeks} segment is filled from weeks, which also goes out as a query value.
         /// </summary>
-        public GetRunnersPayoutsRequest(int weeks) : base("reports/runners/payouts/{weeks}")
+        public GetRunnersPayoutsRequest(int weeks) : base($"reports/runners/payouts/{weeks}")
         {
             this.Query("weeks", weeks);
         }
