@@ -32,7 +32,7 @@ namespace CaldeTo.Core.Client.Requests
         /// <summary>
         /// id is sent as a query parameter named id.
         /// </summary>
-        public FastBusinessMenuItemsRequest(string id) : base ("businesses/fastestmenu/{id}")
+        public FastBusinessMenuItemsRequest(string id) : base ($"businesses/fastestmenu/{id}")
         {
             this.Get().Query("id",id);
         }
