@@ -1,3 +1,4 @@
+using System.Globalization;
 using CaldeTo.Core.Client.Extensions;
 using CaldeTo.Core.Client.Http;
 
@@ -11,7 +12,7 @@ namespace CaldeTo.Core.Client.Requests
         public ProcessItemsReturnRequest(string orderId, string items, decimal amount) : base("/orders/{id}/return/{items}")
         {
             // amount is sent as the OrderTotal parameter and formatted by decimal.ToString.
-            this.Put().Segment("id", orderId).Segment("items", items).Parameter("OrderTotal", amount.ToString());
+            this.Put().Segment("id", orderId).Segment("items", items).Parameter("OrderTotal", amount.ToString(CultureInfo.InvariantCulture));
         }
     }
 }
