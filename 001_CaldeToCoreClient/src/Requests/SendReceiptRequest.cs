@@ -11,9 +11,9 @@ namespace CaldeTo.Core.Client.Requests
         /// <summary>
         /// The receipt type is sent as the enum member's name, and the reply is the Order.
         /// </summary>
-        public SendReceiptRequest(string orderId, ReceiptType type) : base("orders/{id}/receipt/{type}")
+        public SendReceiptRequest(string orderId, ReceiptType type) : base($"orders/{orderId}/receipt/{type}")
         {
-            this.Query("id", orderId).Query("{type}", type.ToString());
+            this.Query("id", orderId).Query("type", type.ToString());
         }
     }
 }
