@@ -52,10 +52,17 @@ namespace CaldeTo.Core.Client.Services
             this.locationUtility = locationUtility;
 
             var credentials = _credentialUtility.GetCredentials();
+            _model = model;
+            _id = id;
+            _platform = platform;
+            _carrier = carrier;
+            _appVersion = appVersion;
+            _ip = ip;
+            _mac = mac;
+            _subscriptionKey = subscriptionKey;
 
-            // Without stored credentials the constructor stops here. State, tokens, device fields
-            // and _subscriptionKey then stay null for the life of this instance, so every later
-            // header is sent from null values.
+            // Without stored credentials the constructor stops here. State and tokens then stay
+            // null until a login sets them.
             if (credentials == null)
                 return;
 
@@ -69,14 +76,6 @@ namespace CaldeTo.Core.Client.Services
                 credentials = Helper.Credentials; //Restore login from memory
             _accessToken = credentials.AccessToken;
             _refreshToken = credentials.RefreshToken;
-            _model = model;
-            _id = id;
-            _platform = platform;
-            _carrier = carrier;
-            _appVersion = appVersion;
-            _ip = ip;
-            _mac = mac;
-            _subscriptionKey = subscriptionKey;
         }
 
         #region IFenvolixService implementation
@@ -610,10 +609,10 @@ namespace CaldeTo.Core.Client.Services
                 {
                     Crashes.TrackError(ex);
                 }
-                // The coordinates are formatted with the current culture. Latitude 52.5 and
-                // longitude 13.4 give "52.5, 13.4" under en-US and "52,5, 13,4" under de-DE. If
+                // The coordinates are formatted with the invariant culture. Latitude 52.5 and
+                // longitude 13.4 give "52.5, 13.4" under any device culture. If
                 // the lookup above failed, whatever values Helper already holds are sent.
-                request.Header("X-Geo-Location", Helper.currentLat.ToString() + ", " + Helper.currentLon.ToString());
+                request.Header("X-Geo-Location", Helper.currentLat.ToString(CultureInfo.InvariantCulture) + ", " + Helper.currentLon.ToString(CultureInfo.InvariantCulture));
 
                 // Authorization is set only when both a token and a state are held. Otherwise any
                 // Authorization header already on the request is removed. A request object sent a
@@ -707,13 +706,16 @@ namespace CaldeTo.Core.Client.Services
                 var response = await request.ToResponseAsync();
                 // A 401 triggers a token refresh only while IsAuthenticated holds, so an anonymous
                 // call that gets 401 is returned as is. After a successful refresh the same
-                // request object is sent again through this method, which rebuilds the
-                // Authorization header from the renewed _accessToken.
+                // request object is sent once more with the Authorization header rebuilt from
+                // the renewed _accessToken.
                 if (response.StatusCode == HttpStatusCode.Unauthorized && IsAuthenticated)
                 {
                     var tokenRefreshResponse = await RefreshAsync();
                     if (tokenRefreshResponse.IsSuccessStatusCode)
-                        return await this.SendAsync<T, TT>(request);
+                    {
+                        request.Header("Authorization", "Bearer " + _accessToken);
+                        return await request.ToResponseAsync();
+                    }
                     else
                     {
                         // When the refresh fails, the refresh result's status, reason and error
@@ -752,7 +754,7 @@ namespace CaldeTo.Core.Client.Services
                 Crashes.TrackError(ex);
             }
 
-            request.Header("X-Geo-Location", Helper.currentLat.ToString() + ", " + Helper.currentLon.ToString());
+            request.Header("X-Geo-Location", Helper.currentLat.ToString(CultureInfo.InvariantCulture) + ", " + Helper.currentLon.ToString(CultureInfo.InvariantCulture));
 
             if (IsAuthenticated)
                 request.Header("Authorization", "Bearer " + _accessToken);
@@ -847,7 +849,10 @@ namespace CaldeTo.Core.Client.Services
             {
                 var tokenRefreshResponse = await RefreshAsync();
                 if (tokenRefreshResponse.IsSuccessStatusCode)
-                    return await this.SendAsync<T>(request);
+                {
+                    request.Header("Authorization", "Bearer " + _accessToken);
+                    return await request.ToResponseAsync();
+                }
                 else
                 {
                     response.ReasonPhrase = tokenRefreshResponse.ReasonPhrase;
