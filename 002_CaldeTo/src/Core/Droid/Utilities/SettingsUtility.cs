@@ -72,7 +72,7 @@ namespace CaldeTo.Core.Droid.Utilities
 
 
 		/// <summary>
-		/// Primitives are stored with ToString, everything else as JSON; a null primitive value
+		/// Strings are stored as they are, everything else as JSON; a null primitive value
 		/// throws inside the try and is not stored.
 		/// </summary>
 		public void Write<T>(string key, T value, SettingsStrategy strategy = SettingsStrategy.Roam)
@@ -81,7 +81,8 @@ namespace CaldeTo.Core.Droid.Utilities
 			{
 				try
 				{
-					MainApplication._settingsService.AddOrUpdateValue(key, value.ToString());
+					var text = value.ToString();
+					MainApplication._settingsService.AddOrUpdateValue(key, value is string ? text : Serialize(value));
 				}
 				catch
 				{
