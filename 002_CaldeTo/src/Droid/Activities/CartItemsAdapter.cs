@@ -24,6 +24,7 @@ using Microsoft.AppCenter.Crashes;
 namespace CaldeTo.Droid.Activities {
 	public class CartItemsAdapter : RecyclerView.Adapter {
 		SyvatorActivity _context;
+		private readonly Dictionary<CartItemViewHolder, EventHandler> _noteHandlers = new Dictionary<CartItemViewHolder, EventHandler>();
 
 		public CartItemsAdapter(SyvatorActivity context) => _context = context;
 
@@ -40,10 +41,9 @@ namespace CaldeTo.Droid.Activities {
                 var vh = holder as CartItemViewHolder;
                 var item = Helper.globalCartItemsList[position];
 
-                // The holder keeps its first item; later binds to this holder do not replace it,
-                // so sides and add-ons come from that item while labels come from the current one.
-                if (vh._item == null)
-                    vh._item = item;
+                // The holder is pointed at the item bound now, so sides, add-ons and labels all
+                // come from the current item.
+                vh._item = item;
 				
                 // A fresh options adapter is built on every bind so the rows from a previous item
                 // are not carried over.
@@ -56,9 +56,11 @@ namespace CaldeTo.Droid.Activities {
                 vh.noteBtn.Typeface = _context.FontAwesomeFont;
                 vh.noteBtn.Text = FontAwesome.FAStickyNoteO;
                 vh.noteBtn.Visibility = ViewStates.Visible;
-                // Handlers are added on every bind without removing earlier ones, so a recycled
-                // holder can run several handlers per tap.
-                vh.noteBtn.Click += async (sender, e) => {
+                // The handler from the previous bind is removed before the new one is added, so a
+                // recycled holder runs one handler per tap.
+                if (_noteHandlers.TryGetValue(vh, out var oldNoteHandler))
+                    vh.noteBtn.Click -= oldNoteHandler;
+                EventHandler noteHandler = async (sender, e) => {
                     if (vh.noteBtn.Visibility == ViewStates.Visible){
                         var result = await Acr.UserDialogs.UserDialogs.Instance.PromptAsync(new Acr.UserDialogs.PromptConfig()
                             .SetTitle(_context.Resources.GetString(Resource.String.other_instruction))
@@ -72,6 +74,8 @@ namespace CaldeTo.Droid.Activities {
                         }
                     }
 				};
+                _noteHandlers[vh] = noteHandler;
+                vh.noteBtn.Click += noteHandler;
 
                 vh.id.Text = item.ItemId;
                 vh.nameLbl.Text = item.Brand;
@@ -127,6 +131,10 @@ namespace CaldeTo.Droid.Activities {
 					vh.Clicked = true;
 					if (!Helper.HasInternetConnectivity) {
 						_context.Toast(Resource.String.global_no_internet_connection, ToastType.Error);
+						Task.Run(() => {
+							System.Threading.Thread.Sleep(500);
+							vh.Clicked = false;
+						});
 						return;
 					}
 
@@ -231,6 +239,10 @@ namespace CaldeTo.Droid.Activities {
 
 					if (!Helper.HasInternetConnectivity) {
 						_context.Toast(Resource.String.global_no_internet_connection, ToastType.Error);
+						Task.Run(() => {
+							System.Threading.Thread.Sleep(500);
+							vh.Clicked = false;
+						});
 						return;
 					}
 					var isRemoving = false;
