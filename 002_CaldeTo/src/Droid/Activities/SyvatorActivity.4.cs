@@ -256,6 +256,8 @@ namespace CaldeTo.Droid.Activities
                 // The amount is captured before the item is merged, so the cloud sync sends only
                 // what this tap added and not the merged total.
                 var addedAmount = Helper.OrderItem.Amount;
+                var addedMenuItem = Helper.LastSelectedMenuItem;
+                var addedBusiness = Helper.LastSelectedBusiness;
 
                 var existingItem = Helper.globalCartItemsList.Where(i => i.ItemId == Helper.OrderItem.ItemId).FirstOrDefault();
                 // Random-weight items always become a new cart line. Any other item is merged into
@@ -301,7 +303,7 @@ namespace CaldeTo.Droid.Activities
                     var i = new MenuItemInteraction
                     {
                         Type = InteractionType.AddToCart,
-                        MenuItemId = Helper.LastSelectedMenuItem.Id
+                        MenuItemId = addedMenuItem.Id
                     };
                     try
                     {
@@ -312,7 +314,7 @@ namespace CaldeTo.Droid.Activities
                             await Helper._fenvolixService.SendAsync(new CreateMenuItemInteractionRequest(i));
 
                             //Add item to cart
-                            var response = await Helper._fenvolixService.SendAsync(new AddCloudCartItemRequest(Helper.LastSelectedBusiness.Id, Helper.LastSelectedMenuItem.Id, amount));
+                            var response = await Helper._fenvolixService.SendAsync(new AddCloudCartItemRequest(addedBusiness.Id, addedMenuItem.Id, amount));
                             var error = "";
 
                             // A failure while logging the Facebook event is swallowed, so it
@@ -321,11 +323,11 @@ namespace CaldeTo.Droid.Activities
                             {
                                 var fbLogger = Xamarin.Facebook.AppEvents.AppEventsLogger.NewLogger(this);
                                 var parameters = new Bundle();
-                                parameters.PutString("ItemId", Helper.LastSelectedMenuItem.Id);
-                                parameters.PutString("StoreId", Helper.LastSelectedBusiness.Id);
+                                parameters.PutString("ItemId", addedMenuItem.Id);
+                                parameters.PutString("StoreId", addedBusiness.Id);
                                 parameters.PutString("UserId", Helper._fenvolixService.CurrentState.Profile.Id);
-                                parameters.PutString("ItemName", Helper.LastSelectedMenuItem.Brand + " " + Helper.LastSelectedMenuItem.Name + " " + Helper.LastSelectedMenuItem.Description);
-                                parameters.PutString("StoreName", Helper.LastSelectedBusiness.Name);
+                                parameters.PutString("ItemName", addedMenuItem.Brand + " " + addedMenuItem.Name + " " + addedMenuItem.Description);
+                                parameters.PutString("StoreName", addedBusiness.Name);
                                 fbLogger.LogEvent("fb_mobile_add_to_cart", parameters);
                             }
                             catch (Exception)
