@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -128,6 +130,21 @@ namespace CaldeTo.Tests
             Checkout(s);
 
             Assert.Contains("toast: Add $5.71 more to reach the pickup minimum.", s.Shown);
+            Assert.StartsWith("== DynamicDepartmentsActivity ==", s.Shown);
+        }
+
+        [Fact]
+        public async Task CheckoutOfAgeRestrictedItemsIsRefusedTheDayBeforeThe18thBirthday()
+        {
+            await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            var birthDate = DateTime.Today.AddYears(-18).AddDays(1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+            s.Do("tap btnMenu", "tap editProfile", "type birthDate " + birthDate, "tap saveProfileButton", "tap homeButton");
+            EnterStore(s);
+            QuickAdd(s, 10);
+
+            Checkout(s);
+
+            Assert.Contains("toast: Your birth date is " + birthDate + ": at 18 years old you cannot buy age-restricted items.", s.Shown);
             Assert.StartsWith("== DynamicDepartmentsActivity ==", s.Shown);
         }
 

@@ -154,12 +154,12 @@ namespace CaldeTo.Droid.Activities {
                 return;
             }
 
-            // Age is taken as the difference of calendar years only. Month and day are not
-            // considered. A result under 18 stops checkout, and the toast shows the date and that
-            // year difference.
+            // Age is checked against the full birth date, so month and day are considered. A
+            // result under 18 stops checkout, and the toast shows the date and the calendar-year
+            // difference.
             if (checkId) {
                 // make sure that the user is not under 18
-                if (DateTime.Now.Year - Helper._fenvolixService.CurrentState.Profile.BirthDate.Value.Year < 18) {
+                if (Helper._fenvolixService.CurrentState.Profile.BirthDate.Value.Date.AddYears(18) > DateTime.Today) {
                     Toast(
                         string.Format(Resources.GetString(Resource.String.AgeValidationMessage), Helper._fenvolixService.CurrentState.Profile.BirthDate.Value.ToString("MM/dd/yyyy"), DateTime.Now.Year - Helper._fenvolixService.CurrentState.Profile.BirthDate.Value.Year),
                         ToastType.Error
@@ -284,7 +284,7 @@ namespace CaldeTo.Droid.Activities {
 
                         // Only an invalid-token error produces a toast. Any other failure just
                         // ends the loading indicator.
-                        if (verifyRequest.DeserializedResponse.Error.Contains("Invalid token.")) {
+                        if (verifyRequest.DeserializedResponse.Error?.Contains("Invalid token.") == true) {
                             Toast(Resource.String.WrongSMSCode, ToastType.Error);
                         }
                     }
