@@ -28,6 +28,8 @@ namespace CaldeTo.Droid.Activities
     {
         //many other stuff in other partial file......
 
+        private Charity donationCharity;
+
         public void ShowDonations(Charity selectedCharity)
         {
             HideSoftKeyboard();
@@ -47,6 +49,8 @@ namespace CaldeTo.Droid.Activities
             DonationDescription.Text = selectedCharity.Description;
 
             //subbmission code
+
+            donationCharity = selectedCharity;
 
 
             if (SubmitDonationButton == null)
@@ -68,13 +72,13 @@ namespace CaldeTo.Droid.Activities
                         // device locale; an empty or malformed entry throws and is reported by the
                         // catch below.
                         decimal amountDecimal = decimal.Parse(amount);
-                        if (amountDecimal < selectedCharity.MinDonation)
-                            Toast(string.Format(Resources.GetString(Resource.String.donation_min), selectedCharity.MinDonation.ToString("C")), ToastType.Error);
+                        if (amountDecimal < donationCharity.MinDonation)
+                            Toast(string.Format(Resources.GetString(Resource.String.donation_min), donationCharity.MinDonation.ToString("C")), ToastType.Error);
                         else
                         {
                             Helper.finalOrder.DonationAmount = amountDecimal;
-                            Helper.finalOrder.CharityId = selectedCharity.Id;
-                            Helper.finalOrder.CharityName = selectedCharity.Name;
+                            Helper.finalOrder.CharityId = donationCharity.Id;
+                            Helper.finalOrder.CharityName = donationCharity.Name;
                             HideDonations();
                             Intent intent = new Intent(this, typeof(PaymentMethodsActivity));
                             // PaymentMethodsActivity is opened as part of the order for the
