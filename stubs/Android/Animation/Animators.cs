@@ -88,7 +88,8 @@ namespace Android.Animation
         internal ITimeInterpolator Interpolator { get; private set; }
 
         /// <summary>
-        /// Sets the start value now, and the end value (then AnimationEnd) in a later turn of the UI thread.
+        /// Sets the start value now, and the end value (then AnimationEnd) in a later turn of the UI thread,
+        /// unless Cancel comes first.
         /// </summary>
         public override void Start()
         {
@@ -97,8 +98,15 @@ namespace Android.Animation
                 SetValue(_values[0]);
             }
 
+            _running = true;
             Device.Loop.Post(() =>
             {
+                if (!_running)
+                {
+                    return;
+                }
+
+                _running = false;
                 if (_values.Length > 0)
                 {
                     SetValue(_values[_values.Length - 1]);
@@ -106,6 +114,23 @@ namespace Android.Animation
 
                 End();
             });
+        }
+
+        bool _running;
+
+        /// <summary>
+        /// Stops a started animation where it is and raises AnimationEnd at once, as Android does; the end
+        /// value is not set.
+        /// </summary>
+        public void Cancel()
+        {
+            if (!_running)
+            {
+                return;
+            }
+
+            _running = false;
+            End();
         }
 
         /// <summary>

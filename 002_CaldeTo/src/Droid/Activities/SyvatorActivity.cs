@@ -271,6 +271,7 @@ namespace CaldeTo.Droid.Activities
         /// </summary>
         private Action QuestionPrimaryCallback;
         private Action QuestionSecondaryCallback;
+        private ObjectAnimator QuestionSlideDown;
         #endregion
 
         /// <summary>
@@ -327,6 +328,7 @@ namespace CaldeTo.Droid.Activities
 
             QuestionPopupTitle.SetText(titleRes);
             QuestionPopupMessage.SetText(messageRes);
+            QuestionSlideDown?.Cancel();
             // Callbacks are replaced on every showing, so a dialog reopened before closing answers
             // only to the newest pair.
             QuestionPrimaryCallback = primaryCallback;
@@ -393,6 +395,7 @@ namespace CaldeTo.Droid.Activities
 
             QuestionPopupTitle.Text = title;
             QuestionPopupMessage.Text = message;
+            QuestionSlideDown?.Cancel();
             QuestionPrimaryCallback = primaryCallback;
             QuestionSecondaryCallback = secondaryCallback;
             QuestionPopupPrimaryButton.SetText(primaryRes);
@@ -414,6 +417,7 @@ namespace CaldeTo.Droid.Activities
             // before it slides away.
             ContentView.RequestFocusFromTouch();
             ObjectAnimator slideDown = ObjectAnimator.OfFloat(QuestionPopupLayout, "y", 0, MainApplication.ScreenHeight);
+            QuestionSlideDown = slideDown;
             slideDown.SetDuration(200);
             slideDown.AnimationEnd += delegate
             {
