@@ -78,10 +78,9 @@ namespace CaldeTo.Droid.Activities.User
                 googleMap.UiSettings.ZoomControlsEnabled = false;
                 googleMap.UiSettings.ZoomGesturesEnabled = true;
 
-                // Lat and Lon are stored as strings and parsed with the device culture, so a value
-                // like "50.85" can throw where the decimal separator is a comma; the surrounding
-                // catch swallows that.
-                LatLng latLang = new LatLng(double.Parse(_chosenLocation.Lat), double.Parse(_chosenLocation.Lon));
+                // Lat and Lon are stored as strings and parsed with the invariant culture; a
+                // malformed value throws and the surrounding catch swallows that.
+                LatLng latLang = new LatLng(double.Parse(_chosenLocation.Lat, System.Globalization.CultureInfo.InvariantCulture), double.Parse(_chosenLocation.Lon, System.Globalization.CultureInfo.InvariantCulture));
                 // The instant move puts the camera on the spot before the animated zoom below, so
                 // the animation starts near the target instead of panning from the default map
                 // position.
@@ -250,6 +249,7 @@ namespace CaldeTo.Droid.Activities.User
 
             _nameLbl.Text = _chosenLocation.Name;
             _addressLbl.Text = _chosenLocation.AddressLine;
+            _instrLbl.Text = _chosenLocation.AdditionalInstructions;
 
             Button saveButton = FindViewById<Button>(Resource.Id.AddLocationSaveButton);
             Button saveEditButton = FindViewById<Button>(Resource.Id.AddLocationSaveEditButton);
