@@ -119,7 +119,7 @@ namespace CaldeTo.Droid.Activities.User
             // The picker's earliest selectable date is set to today, so a past expiry cannot be
             // chosen.
             Java.Util.Calendar minDate = Java.Util.Calendar.GetInstance(Java.Util.TimeZone.Default);
-            minDate.Set(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
+            minDate.Set(DateTime.Today.Year, DateTime.Today.Month - 1, DateTime.Today.Day);
             datePicker.MinDate = minDate.TimeInMillis;
 
             // Hides day column from date picker https://stackoverflow.com/questions/7666851/removing-day-column-from-date-picker
