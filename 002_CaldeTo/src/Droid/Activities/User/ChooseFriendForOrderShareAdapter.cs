@@ -33,6 +33,13 @@ namespace CaldeTo.Droid.Activities.User
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_choose_friend, parent, false);
             ChooseFriendViewHolder vh = new ChooseFriendViewHolder(itemView);
+            // The handler reads vh.position at click time rather than capturing position, so
+            // the friend chosen follows the row's latest bind.
+            vh.friendContainer.Click += (sender, e) =>
+            {
+                var item2 = List[vh.position];
+                _context.ChooseFriend(item2);
+            };
             return vh;
         }
 
@@ -44,8 +51,8 @@ namespace CaldeTo.Droid.Activities.User
                 var item = List[position];
                 vh.CompleteName.Text = item.CompleteName;
 
-                // The avatar is loaded only when there is a URL, so a recycled row with no avatar
-                // keeps the previous picture.
+                // The avatar is loaded only when there is a URL; otherwise the recycled row's
+                // picture is cleared.
                 if (!String.IsNullOrEmpty(item.Avatar))
                 {
                     vh.ProfilePicture.DataLocationUri = Helper._fenvolixService.CurrentState.Profile.Avatar;
@@ -54,15 +61,12 @@ namespace CaldeTo.Droid.Activities.User
                         .Transform(new CircleTransformation())
                         .Into(vh.ProfilePicture);
                 }
+                else
+                {
+                    vh.ProfilePicture.SetImageDrawable(null);
+                }
                 vh.ChooseButton.Typeface = _context.FontAwesomeFont;
                 vh.ChooseButton.Text = "";
-                // The handler reads vh.position at click time rather than capturing position, so
-                // the friend chosen follows the row's latest bind.
-                vh.friendContainer.Click += (sender, e) =>
-                {
-                    var item2 = List[vh.position];
-                    _context.ChooseFriend(item2);
-                };
 
                 // This is set after the handler is attached, but it is only read on click, so the
                 // handler always sees the updated value.
