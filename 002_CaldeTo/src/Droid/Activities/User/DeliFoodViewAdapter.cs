@@ -23,6 +23,8 @@ namespace CaldeTo.Droid.Activities.User
     {
         public MenuItem WideItem { get; set; }
 
+        public EventHandler ContainerClick { get; set; }
+
         public DeliMenuViewViewModel.Grouping<string, MenuItem> Section { get; set; }
 
         public TextView ItemName { get; set; }
@@ -53,6 +55,8 @@ namespace CaldeTo.Droid.Activities.User
     public class DeliItemViewHolder : RecyclerView.ViewHolder
     {
         public MenuItem Item { get; set; }
+
+        public EventHandler ContainerClick { get; set; }
 
         public RelativeLayout ItemContainer { get; set; }
 
@@ -111,6 +115,9 @@ namespace CaldeTo.Droid.Activities.User
             try
             {
                 DeliItemViewHolder vh = holder as DeliItemViewHolder;
+                if (vh.ContainerClick != null)
+                    vh.ItemContainer.Click -= vh.ContainerClick;
+                vh.ContainerClick = null;
                 MenuItem tempItem = Section[position];
                 // A missing or empty brand leaves a leading space, which Trim removes: a null
                 // Brand with Name "Ham" shows "Ham".
@@ -127,7 +134,7 @@ namespace CaldeTo.Droid.Activities.User
                     .LoadingPlaceholder("basket", ImageSource.CompiledResource).Into(vh.ItemImage); // we have to do this with ImageViews when we need the TaskParameter downsample to work
 
                 bool Clicked = false;
-                vh.ItemContainer.Click += (sender, e) =>
+                vh.ContainerClick = (sender, e) =>
                 {
                     // An unavailable item only shows a toast; it is never debounced, logged or
                     // opened.
@@ -191,6 +198,7 @@ namespace CaldeTo.Droid.Activities.User
                         });
                     }
                 };
+                vh.ItemContainer.Click += vh.ContainerClick;
 
             }
             catch (Exception ex)
@@ -242,6 +250,9 @@ namespace CaldeTo.Droid.Activities.User
             try
             {
                 DeliSectionViewHolder vh = holder as DeliSectionViewHolder;
+                if (vh.ContainerClick != null)
+                    vh.ItemContainer.Click -= vh.ContainerClick;
+                vh.ContainerClick = null;
                 DeliMenuViewViewModel.Item tempItem = Model.ObservalbeItems[position];
                 // Rows are recycled, so both branches set the visibility of the image and the
                 // nested list; otherwise a row could keep the layout of the kind it showed before.
@@ -260,7 +271,7 @@ namespace CaldeTo.Droid.Activities.User
                     // toast, clicks are logged, navigation is gated on the update check, and there
                     // is a one-second debounce.
                     bool Clicked = false;
-                    vh.ItemContainer.Click += (sender, e) =>
+                    vh.ContainerClick = (sender, e) =>
                     {
                         if (!tempItem.WideMenuItem.IsAvailable)
                         {
@@ -317,6 +328,7 @@ namespace CaldeTo.Droid.Activities.User
                             });
                         }
                     };
+                    vh.ItemContainer.Click += vh.ContainerClick;
                 }
                 else
                 {
