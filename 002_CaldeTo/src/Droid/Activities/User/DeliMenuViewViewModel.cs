@@ -118,15 +118,15 @@ namespace CaldeTo.Droid.Activities.User
                 // SectionOrder, Ordering and Name order.
                 ItemGroups = new ObservableCollection<Grouping<string, MenuItem>>(t.OrderBy(g => g.Key));
             }
-            else if (Helper.LastSelectedBusiness.ActiveMenu.ItemsGrouped != null)
+            else if (Helper.LastSelectedBusiness.ActiveMenu.ItemsGrouped != null && SearchTerms.All(string.IsNullOrEmpty))
             {
-                // The cached grouping is used as it is, and the current search terms are not
-                // applied to it.
+                // The cached grouping is used only when there is no search term, since it holds
+                // the unfiltered list.
                 ItemsGrouped = Helper.LastSelectedBusiness.ActiveMenu.ItemsGrouped;
             }
             else
             {
-                var itemGroups = Helper.LastSelectedBusiness.ActiveMenu.Items.Where(item => SearchTerms.Any(item.Name.ToUpper()
+                var itemGroups = Items.Where(item => SearchTerms.Any(item.Name.ToUpper()
                     .Contains)
                     || SearchTerms.Any(item.SectionName.ToUpper().Contains)
                     || SearchTerms.Any(item.Description.ToUpper().Contains)
@@ -139,9 +139,9 @@ namespace CaldeTo.Droid.Activities.User
 
                 var t = new ObservableCollection<Core.Client.Models.PlainBusiness.Grouping<string, MenuItem>>(itemGroups);
                 ItemsGrouped = new ObservableCollection<Core.Client.Models.PlainBusiness.Grouping<string, MenuItem>>(t);
-                // The result is cached on the menu, so later calls take the cached branch above
-                // and skip this filter.
-                Helper.LastSelectedBusiness.ActiveMenu.ItemsGrouped = ItemsGrouped;
+                // An unfiltered result is cached on the menu, so later calls with no search term
+                // take the cached branch above.
+                if (SearchTerms.All(string.IsNullOrEmpty)) Helper.LastSelectedBusiness.ActiveMenu.ItemsGrouped = ItemsGrouped;
 
             }
 
