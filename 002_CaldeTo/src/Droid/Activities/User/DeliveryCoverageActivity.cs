@@ -153,13 +153,20 @@ namespace CaldeTo.Droid.Activities.User
 
                 // A businessId extra limits the zones to that one business; without it every
                 // coverage is loaded.
-                if (!string.IsNullOrEmpty(_businessId))
+                try
                 {
-                    paths = await DataServices.GetDeliveryCoverage(_businessId);
+                    if (!string.IsNullOrEmpty(_businessId))
+                    {
+                        paths = await DataServices.GetDeliveryCoverage(_businessId);
+                    }
+                    else
+                    {
+                        paths = await DataServices.GetDeliveryCoverages();
+                    }
                 }
-                else
+                catch (Exception exc)
                 {
-                    paths = await DataServices.GetDeliveryCoverages();
+                    Crashes.TrackError(exc);
                 }
 
                 RunOnUiThread(() =>
@@ -360,6 +367,11 @@ namespace CaldeTo.Droid.Activities.User
             // Here the segment straddles the ray's latitude and has at least one end east of tap.
             // For example, from (0,0) to (2,2), m = 1 and bee = 0, so at pY = 1 the crossing is at
             // x = 1, which counts when pX < 1.
+            if (aX == bX)
+            {
+                return aX > pX;
+            }
+
             double m = (aY - bY) / (aX - bX); // Rise over run
             double bee = (-aX) * m + aY; // y = mx + b
             double x = (pY - bee) / m; // algebra is neat!
