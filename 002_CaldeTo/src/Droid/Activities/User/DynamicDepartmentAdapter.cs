@@ -27,6 +27,7 @@ namespace CaldeTo.Droid.Activities.User
         private Typeface _font;
         private bool _versionIsBehind;
         private SyvatorActivity _context;
+        private readonly Dictionary<View, Action> _clickActions = new Dictionary<View, Action>();
 
         public DynamicDepartmentAdapter(ObservableCollection<MenuViewViewModel.Grouping<string, MenuItem>> superSections,
                                         Typeface font,
@@ -193,18 +194,18 @@ namespace CaldeTo.Droid.Activities.User
                 // searchType worked out above is not used for them.
                 if (_context.Resources.GetString(Resource.String.all_departments) == dept.Key)
                 {
-                    viewHolder.TitleLabel.Click += delegate { OpenActivity(typeof(DepartmentsActivity)); };
-                    viewHolder.CountLbl.Click += delegate { OpenActivity(typeof(DepartmentsActivity)); };
+                    SetClickAction(viewHolder.TitleLabel, () => OpenActivity(typeof(DepartmentsActivity)));
+                    SetClickAction(viewHolder.CountLbl, () => OpenActivity(typeof(DepartmentsActivity)));
                 }
                 else if (_context.Resources.GetString(Resource.String.healthy_departments) == dept.Key)
                 {
-                    viewHolder.TitleLabel.Click += delegate { OpenActivity(typeof(HealthyDepartmentsActivity)); };
-                    viewHolder.CountLbl.Click += delegate { OpenActivity(typeof(HealthyDepartmentsActivity)); };
+                    SetClickAction(viewHolder.TitleLabel, () => OpenActivity(typeof(HealthyDepartmentsActivity)));
+                    SetClickAction(viewHolder.CountLbl, () => OpenActivity(typeof(HealthyDepartmentsActivity)));
                 }
                 else
                 {
-                    viewHolder.TitleLabel.Click += delegate { OpenMenu(dept.Key, searchType); };
-                    viewHolder.CountLbl.Click += delegate { OpenMenu(dept.Key, searchType); };
+                    SetClickAction(viewHolder.TitleLabel, () => OpenMenu(dept.Key, searchType));
+                    SetClickAction(viewHolder.CountLbl, () => OpenMenu(dept.Key, searchType));
                 }
 
                 // Each bind builds a fresh horizontal item adapter and layout manager for this
@@ -221,6 +222,15 @@ namespace CaldeTo.Droid.Activities.User
                 Crashes.TrackError(ex);
             }
 
+        }
+
+        private void SetClickAction(View view, Action action)
+        {
+            if (!_clickActions.ContainsKey(view))
+            {
+                view.Click += delegate { _clickActions[view](); };
+            }
+            _clickActions[view] = action;
         }
 
         /// <summary>
