@@ -28,6 +28,10 @@ namespace CaldeTo.Droid.Activities.User
         bool _versionIsBehind;
         SyvatorActivity _context;
         string key;
+        private readonly System.Collections.Generic.Dictionary<SectionMenuItemViewHolder, EventHandler> _quickAddHandlers =
+            new System.Collections.Generic.Dictionary<SectionMenuItemViewHolder, EventHandler>();
+        private readonly System.Collections.Generic.Dictionary<SectionMenuItemViewHolder, EventHandler> _containerHandlers =
+            new System.Collections.Generic.Dictionary<SectionMenuItemViewHolder, EventHandler>();
 
         public DynamicDepartmentMenuItemAdapter(MenuViewViewModel.Grouping<string, MenuItem> department, Typeface font,
             bool versionIsBehind, SyvatorActivity context)
@@ -143,7 +147,7 @@ namespace CaldeTo.Droid.Activities.User
                     }
                     vh.QuickAddBtn.Typeface = _font;
                     vh.QuickAddBtn.Text = FontAwesome.FAPlus;
-                    vh.QuickAddBtn.Click += (sender, e) =>
+                    EventHandler quickAddHandler = (sender, e) =>
                     {
                         var type = InteractionType.ClickedOnQuickAddButton;
                         System.Collections.Generic.Dictionary<string, string> dictionary = new System.Collections.Generic.Dictionary<string, string>();
@@ -153,6 +157,12 @@ namespace CaldeTo.Droid.Activities.User
                         DataServices.RegisterInteraction(type, dictionary);
                         _context.ShowItemAddPopup(_item);
                     };
+                    if (_quickAddHandlers.TryGetValue(vh, out var oldQuickAddHandler))
+                    {
+                        vh.QuickAddBtn.Click -= oldQuickAddHandler;
+                    }
+                    vh.QuickAddBtn.Click += quickAddHandler;
+                    _quickAddHandlers[vh] = quickAddHandler;
                     // Unavailable items hide quick-add and show the mask. Available items do the
                     // opposite. Both states are set explicitly because holders are reused across
                     // positions.
@@ -172,7 +182,7 @@ namespace CaldeTo.Droid.Activities.User
 
                 // Both kinds of tile share this handler. It reads vh.Item at tap time rather than
                 // the captured _item, so it acts on whatever item the holder was last bound to.
-                vh.itemContainer.Click += (sender, e) =>
+                EventHandler containerHandler = (sender, e) =>
                 {
                     Android.Util.Log.Info(vh.Item.Id, "Item Click");
                     if (vh.Item.Id == "VIEWALL")
@@ -437,6 +447,12 @@ namespace CaldeTo.Droid.Activities.User
                         }
                     }
                 };
+                if (_containerHandlers.TryGetValue(vh, out var oldContainerHandler))
+                {
+                    vh.itemContainer.Click -= oldContainerHandler;
+                }
+                vh.itemContainer.Click += containerHandler;
+                _containerHandlers[vh] = containerHandler;
             }
             catch (Exception ex)
             {
