@@ -17,6 +17,8 @@ namespace AndroidX.RecyclerView.Widget
     /// </summary>
     public class RecyclerView : ViewGroup, IRowList
     {
+        public const int NoPosition = -1;
+
         Adapter _adapter;
         LayoutManager _layout;
         bool _layoutPending;
@@ -125,6 +127,7 @@ namespace AndroidX.RecyclerView.Widget
                     throw new InvalidOperationException("ViewHolder views must not be attached when created. Ensure that you are not passing 'true' to the attachToRoot parameter of LayoutInflater.inflate(..., boolean attachToRoot)");
                 }
 
+                holder.AdapterPosition = position;
                 _adapter.OnBindViewHolder(holder, position);
                 AddView(holder.ItemView);
             }
@@ -225,6 +228,11 @@ namespace AndroidX.RecyclerView.Widget
             }
 
             internal View ItemView { get; }
+
+            /// <summary>
+            /// The position the holder was last bound to, or NoPosition before its first bind.
+            /// </summary>
+            public int AdapterPosition { get; internal set; } = NoPosition;
         }
 
         /// <summary>

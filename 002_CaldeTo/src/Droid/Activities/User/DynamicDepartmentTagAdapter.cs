@@ -43,6 +43,19 @@ namespace CaldeTo.Droid.Activities.User
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.dynamic_departments_tag_item, parent, false);
 
             var vh = new DynamicDepartmentTagViewHolder(itemView);
+            // The position is read when the tag is tapped, so the tag at index n enters
+            // section n. The tag order must match the section order in the activity.
+            if (vh.text != null)
+            {
+                vh.text.Click += delegate
+                {
+                    var position = vh.AdapterPosition;
+                    if (position != RecyclerView.NoPosition)
+                    {
+                        _context.EnterSection(position);
+                    }
+                };
+            }
 
             return vh;
         }
@@ -62,12 +75,6 @@ namespace CaldeTo.Droid.Activities.User
                 }
 
                 viewHolder.text.Text = tag;
-                // The captured position is the one passed to this bind, so the tag at index n
-                // enters section n. The tag order must match the section order in the activity.
-                viewHolder.text.Click += delegate
-                {
-                    _context.EnterSection(position);
-                };
             }
             catch (Exception ex)
             {
