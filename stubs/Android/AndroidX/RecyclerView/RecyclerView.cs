@@ -48,6 +48,11 @@ namespace AndroidX.RecyclerView.Widget
         public virtual void SetLayoutManager(LayoutManager layout)
         {
             _layout = layout;
+            if (layout != null)
+            {
+                layout.List = this;
+            }
+
             RequestLayoutPass();
         }
 
@@ -58,6 +63,21 @@ namespace AndroidX.RecyclerView.Widget
         public bool CanScrollVertically(int direction)
         {
             return direction < 0 ? ScrollY > 0 : ScrollY + Height < ContentHeight();
+        }
+
+        /// <summary>
+        /// Scrolls the list so the row at the position is at its top: every row is laid out, so that is
+        /// the height of the rows before it.
+        /// </summary>
+        public void ScrollToPosition(int position)
+        {
+            var offset = 0;
+            for (var i = 0; i < position && i < ChildCount; i++)
+            {
+                offset += GetChildAt(i).MeasureSize(false);
+            }
+
+            ScrollTo(ScrollX, offset);
         }
 
         int IRowList.RowCount => ChildCount;
@@ -240,6 +260,15 @@ namespace AndroidX.RecyclerView.Widget
         /// </summary>
         public abstract class LayoutManager : Java.Lang.Object
         {
+            internal RecyclerView List { get; set; }
+
+            /// <summary>
+            /// The row bound to the adapter position, or null when the list has no such row.
+            /// </summary>
+            public View FindViewByPosition(int position)
+            {
+                return List?.GetChildAt(position);
+            }
         }
     }
 

@@ -680,10 +680,18 @@ namespace CaldeTo.Droid.Activities.User
         public void ScrollToSection(int pos)
         {
             int[] location = new int[2];
-            // GetChildAt works on laid-out children, so pos is assumed to be a currently attached
-            // child. An unattached position gives null and throws.
-            DepartmentsRecycler.GetChildAt(pos).GetLocationInWindow(location);
-            Scroll.ScrollTo(location[0], location[1]);
+            int[] scrollLocation = new int[2];
+            // The adapter position is resolved through the layout manager. A position with no
+            // attached view is handed to the list itself to bring into view.
+            var child = DepartmentsRecyclerLayoutManager?.FindViewByPosition(pos);
+            if (child == null)
+            {
+                DepartmentsRecycler.ScrollToPosition(pos);
+                return;
+            }
+            child.GetLocationInWindow(location);
+            Scroll.GetLocationInWindow(scrollLocation);
+            Scroll.ScrollTo(Scroll.ScrollX, Scroll.ScrollY + location[1] - scrollLocation[1]);
         }
         public void EnterSection(int pos)
         {
