@@ -32,6 +32,10 @@ namespace CaldeTo.Droid.Activities.User
         public TextView DelcineButton;
         public TextView AcceptButton;
 
+        public EventHandler RemoveHandler;
+        public EventHandler DeclineHandler;
+        public EventHandler AcceptHandler;
+
         public int position;
 
         public ProfileActivity _context;
@@ -110,8 +114,8 @@ namespace CaldeTo.Droid.Activities.User
 
                 productHolder.CompleteName.Text = friend.CompleteName;
 
-                // With no avatar, nothing is set, so a recycled holder can keep the previous
-                // friend's picture.
+                // With no avatar, the picture is cleared so a recycled holder does not keep the
+                // previous friend's picture.
                 if (!string.IsNullOrEmpty(friend.Avatar))
                 {
                     // DataLocationUri is set from the current user's own avatar, not from the
@@ -119,13 +123,17 @@ namespace CaldeTo.Droid.Activities.User
                     productHolder.ProfilePicture.DataLocationUri = Helper._fenvolixService.CurrentState.Profile.Avatar;
                     ImageService.Instance.LoadUrl(friend.Avatar).LoadingPlaceholder("profile_placehodler", FFImageLoading.Work.ImageSource.Url).Transform(new CircleTransformation()).Into(productHolder.ProfilePicture);
                 }
+                else
+                {
+                    productHolder.ProfilePicture.SetImageDrawable(null);
+                }
 
                 if(_type == FriendsAdapterType.accepted)
                 {
-                    // Handlers are added with += on every bind. A recycled holder collects one
-                    // handler per bind, so a single tap can open several dialogs, and each dialog
-                    // acts on the friend captured at that bind.
-                    productHolder.RemoveButton.Click += async (sender, e) => {
+                    // The handler from the previous bind is removed before the new one is added,
+                    // so a tap opens one dialog, acting on the friend captured at the latest bind.
+                    productHolder.RemoveButton.Click -= productHolder.RemoveHandler;
+                    productHolder.RemoveHandler = async (sender, e) => {
                         var builder = new AlertDialog.Builder(_context);
 
                         var titleView = new TextView(_context);
@@ -177,6 +185,7 @@ namespace CaldeTo.Droid.Activities.User
 
                         builder.Create().Show();
                     };
+                    productHolder.RemoveButton.Click += productHolder.RemoveHandler;
                 }
                 else if(_type == FriendsAdapterType.received)
                 {
@@ -187,7 +196,8 @@ namespace CaldeTo.Droid.Activities.User
                     productHolder.AcceptButton.Text = FontAwesome.FACheck;
                     productHolder.DelcineButton.Text = FontAwesome.FATimes;
 
-                    productHolder.AcceptButton.Click += async (sender, e) => {
+                    productHolder.AcceptButton.Click -= productHolder.AcceptHandler;
+                    productHolder.AcceptHandler = async (sender, e) => {
                         var builder = new AlertDialog.Builder(_context);
 
                         var titleView = new TextView(_context);
@@ -234,8 +244,10 @@ namespace CaldeTo.Droid.Activities.User
 
                         builder.Create().Show();
                     };
+                    productHolder.AcceptButton.Click += productHolder.AcceptHandler;
 
-                    productHolder.DelcineButton.Click += async (sender, e) => {
+                    productHolder.DelcineButton.Click -= productHolder.DeclineHandler;
+                    productHolder.DeclineHandler = async (sender, e) => {
                         var builder = new AlertDialog.Builder(_context);
 
                         var titleView = new TextView(_context);
@@ -280,12 +292,14 @@ namespace CaldeTo.Droid.Activities.User
 
                         builder.Create().Show();
                     };
+                    productHolder.DelcineButton.Click += productHolder.DeclineHandler;
                 }
                 else
                 {
                     // A sent request is cancelled through RemoveFriend, the same call that removes
                     // an accepted friend.
-                    productHolder.RemoveButton.Click += async (sender, e) => {
+                    productHolder.RemoveButton.Click -= productHolder.RemoveHandler;
+                    productHolder.RemoveHandler = async (sender, e) => {
                         var builder = new AlertDialog.Builder(_context);
 
                         var titleView = new TextView(_context);
@@ -328,6 +342,7 @@ namespace CaldeTo.Droid.Activities.User
 
                         builder.Create().Show();
                     };
+                    productHolder.RemoveButton.Click += productHolder.RemoveHandler;
                 }
 
                 // Position and context are stored for use by the holder.
