@@ -151,6 +151,14 @@ namespace AndroidX.Fragment.App
             return 0;
         }
 
+        /// <summary>
+        /// The same as Commit: the stand-in saves no instance state that a late commit could lose.
+        /// </summary>
+        public int CommitAllowingStateLoss()
+        {
+            return Commit();
+        }
+
         void Run()
         {
             var activity = _manager.Activity;

@@ -32,7 +32,7 @@ namespace CaldeTo.Droid.Activities.User
     {
         private bool loadingYearMom;
         private MoMObject yearMoM;
-        bool loadingYtd, loadingMom, loadingWow, loadingProducts;
+        volatile bool loadingYtd, loadingMom, loadingWow, loadingProducts;
         LinearLayout MomYearCard;
         TextView YearSalesMonthPercentage;
         TextView YearPreviousMonthSales, YearPreviousMonthDates, YearPreviousMonthOrders;
@@ -223,7 +223,7 @@ namespace CaldeTo.Droid.Activities.User
                             AndroidX.Fragment.App.FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
                             Fragments.TopProductFragement ProductContainer = new Fragments.TopProductFragement(productItem, this);
                             transaction.Add(ProductLayout.Id, ProductContainer);
-                            transaction.Commit();
+                            transaction.CommitAllowingStateLoss();
                         }
                     }
                 });
@@ -244,15 +244,14 @@ namespace CaldeTo.Droid.Activities.User
 
         }
         /// <summary>
-        /// Drops the last three characters of the currency text to hide cents, e.g. 1234.5 as
-        /// "$1,234.50" gives "$1,234". This assumes the current culture puts the amount last with
-        /// two decimals and a one-character separator.
+        /// Drops the cents from the currency text, e.g. 1234.5 as "$1,234.50" gives "$1,234".
+        /// The amount is truncated and formatted with no decimals in the current culture.
         /// </summary>
         string NoCentsCurrency(decimal amount)
         {
-            var response = amount.ToString("C");
+            var response = Math.Truncate(amount).ToString("C0");
 
-            return response.Substring(0, response.Length - 3);
+            return response;
         }
         private void LoadInfo()
         {
