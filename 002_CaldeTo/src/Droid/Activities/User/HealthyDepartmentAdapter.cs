@@ -57,6 +57,15 @@ namespace CaldeTo.Droid.Activities.User
                         Inflate(Resource.Layout.square_department, parent, false);
 
             HealthyDepartmentTagViewHolder vh = new HealthyDepartmentTagViewHolder(itemView);
+
+            // One handler per holder; it opens the position the holder is currently bound to.
+            vh.text.Click += (sender, e) =>
+            {
+                if (vh.AdapterPosition != RecyclerView.NoPosition)
+                {
+                    _context.EnterSection(vh.AdapterPosition);
+                }
+            };
             return vh;
         }
 
@@ -76,13 +85,6 @@ namespace CaldeTo.Droid.Activities.User
                 }
 
                 vh.text.Text = item;
-
-                // A new handler is added on every bind and never removed, so a recycled holder
-                // fires every position it was ever bound to.
-                vh.text.Click += (sender, e) =>
-                {
-                    _context.EnterSection(position);
-                };
             }
             catch (Exception e)
             {
