@@ -438,15 +438,24 @@ namespace CaldeTo.Droid.Activities.User {
 							// suggestion dropdown.
 							if (_searchBar.Query.Trim().Length > 0)
 							{
-								suggestionList = new List<SearchSuggestionItem>();
+								var query = _searchBar.Query.Trim();
+								var newSuggestions = new List<SearchSuggestionItem>();
 								
-								foreach (string item in await GetSearchSuggestions(_searchBar.Query.Trim().ToUpper(), Core.Helpers.Helper.LastSelectedBusiness.Id, _search))
+								foreach (string item in await GetSearchSuggestions(query.ToUpper(), Core.Helpers.Helper.LastSelectedBusiness.Id, _search))
 								{
-									suggestionList.Add(new SearchSuggestionItem()
+									newSuggestions.Add(new SearchSuggestionItem()
 									{
 										SuggestionText = item
 									});
 								}
+
+								// Results for a query that is no longer in the box are dropped.
+								if (query != _searchBar.Query.Trim())
+								{
+									return;
+								}
+
+								suggestionList = newSuggestions;
 
 								for (int i = 0; i < suggestionList.Count; i++)
 								{
@@ -498,13 +507,15 @@ namespace CaldeTo.Droid.Activities.User {
 
 				// The first suggestions use a new MenuSearch rather than _search, so they carry
 				// none of the current search settings.
+				var firstSuggestions = new List<SearchSuggestionItem>();
 				foreach (string item in await GetSearchSuggestions(_searchBar.Query.Trim().ToUpper(), Core.Helpers.Helper.LastSelectedBusiness.Id, new MenuSearch()))
 				{
-					suggestionList.Add(new SearchSuggestionItem()
+					firstSuggestions.Add(new SearchSuggestionItem()
 					{
 						SuggestionText = item
 					});
 				}
+				suggestionList = firstSuggestions;
 
 				for (int i = 0; i < suggestionList.Count; i++)
 				{
@@ -734,14 +745,15 @@ namespace CaldeTo.Droid.Activities.User {
 		private async Task LoadMore()
 		{
 			StartLoading();
+			bool pageFetched = false;
 			try
 			{
 				_loadingItems = true;
-				// The page advances before the request, so a failed request leaves Page one ahead
-				// and the next load asks for the page after it.
+				// The page advances before the request and is stepped back if the request fails.
 				_search.Page = _search.Page + 1;
 				
 				var timedResult = await DataServices.TimedSearchItems(Core.Helpers.Helper.LastSelectedBusiness.Id, _search, 26);
+				pageFetched = true;
 
 				var itemViewModels = timedResult.Items;
 				millisecondsLabel.Text = string.Format("{0} {1}", timedResult.Time / 1000.0, Resources.GetString(Resource.String.Menu_Seconds));
@@ -759,6 +771,10 @@ namespace CaldeTo.Droid.Activities.User {
 			}
 			catch (Exception error)
 			{
+				if (!pageFetched)
+				{
+					_search.Page = _search.Page - 1;
+				}
 				_loadingItems = false;
 				Crashes.TrackError(error);
 				StopLoading();
