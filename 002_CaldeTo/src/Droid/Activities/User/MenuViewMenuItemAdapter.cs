@@ -121,6 +121,7 @@ namespace CaldeTo.Droid.Activities.User {
                 if (item.PromoStartDate.ToAstTime() <= DateTime.Now && item.PromoEndDate.ToAstTime() >= DateTime.Now) {
                     vh.promoPriceLbl.Text = item.ItemPricings[0].RegularPrice.ToString("C");
                     vh.promoPriceLbl.PaintFlags = PaintFlags.StrikeThruText;
+                    vh.promoPriceLbl.Visibility = ViewStates.Visible;
                 }else {
                     vh.promoPriceLbl.Visibility = ViewStates.Gone;
 
