@@ -58,6 +58,14 @@ namespace CaldeTo.Droid.Activities.User
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_category_tag_holder_view, parent, false);
             SectionTagViewHolder vh = new SectionTagViewHolder(itemView);
+            vh.text.Click += (sender, e) =>
+            {
+                // The holder's current position is passed, so chip order must match the order
+                // of sections on the host screen.
+                int position = vh.AdapterPosition;
+                if (position != RecyclerView.NoPosition)
+                    _context.EnterSection(position);
+            };
             return vh;
         }
 
@@ -74,13 +82,6 @@ namespace CaldeTo.Droid.Activities.User
                     return;
 
                 vh.text.Text = tag;
-
-                vh.text.Click += (sender, e) =>
-                {
-                    // The position captured at bind is passed, so chip order must match the order
-                    // of sections on the host screen.
-                    _context.EnterSection(position);
-                };
 
             }
             catch (Exception x)
