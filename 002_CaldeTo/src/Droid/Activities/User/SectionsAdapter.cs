@@ -52,6 +52,8 @@ namespace CaldeTo.Droid.Activities.User
         /// than the value captured at bind.
         /// </summary>
         public MenuItem Item;
+        public EventHandler QuickAddHandler;
+        public EventHandler ContainerHandler;
 
         public TextView ViewAllMask;
 
@@ -228,7 +230,9 @@ namespace CaldeTo.Droid.Activities.User
                     vh.QuickAddBtn.Text = FontAwesome.FAPlus;
                     // Quick add logs the tap, and the search tap when a term is set, then shows
                     // the add popup for this item.
-                    vh.QuickAddBtn.Click += (sender, e) =>
+                    if (vh.QuickAddHandler != null)
+                        vh.QuickAddBtn.Click -= vh.QuickAddHandler;
+                    vh.QuickAddHandler = (sender, e) =>
                     {
                         if(!string.IsNullOrEmpty(SearchTerm))
                         {
@@ -237,6 +241,7 @@ namespace CaldeTo.Droid.Activities.User
                         DataServices.RegisterInteraction(InteractionType.ClickedOnQuickAddButton, new System.Collections.Generic.Dictionary<string, string>{ {"BusinessName", Helper.LastSelectedBusiness.Name}, {"BusinessId", Helper.LastSelectedBusiness.Id}, {"ItemId", _item.Id}}, null);
                         _context.ShowItemAddPopup(_item);
                     };
+                    vh.QuickAddBtn.Click += vh.QuickAddHandler;
 
                     // Unavailable items cannot be quick-added; the mask is shown in their place.
                     if (!_item.IsAvailable)
@@ -256,7 +261,9 @@ namespace CaldeTo.Droid.Activities.User
                 }
                 
 
-                vh.itemContainer.Click += (sender, e) =>
+                if (vh.ContainerHandler != null)
+                    vh.itemContainer.Click -= vh.ContainerHandler;
+                vh.ContainerHandler = (sender, e) =>
                 {
                     // The tile kind is checked through the holder's current item at tap time.
                     if(vh.Item.Id == "VIEWALL"){
@@ -365,6 +372,7 @@ namespace CaldeTo.Droid.Activities.User
                     }
                     
                 };
+                vh.itemContainer.Click += vh.ContainerHandler;
             }
             catch(Exception x) {
                 Crashes.TrackError(x);
@@ -381,6 +389,8 @@ namespace CaldeTo.Droid.Activities.User
     {
 
         public ObservableCollection<MenuViewViewModel.Grouping<string, MenuItem>> _superSections;
+        Dictionary<SectionViewHolder, EventHandler> _titleHandlers = new Dictionary<SectionViewHolder, EventHandler>();
+        Dictionary<SectionViewHolder, EventHandler> _countHandlers = new Dictionary<SectionViewHolder, EventHandler>();
         Typeface _font;
         bool _versionIsBehind;
         SyvatorActivity _context;
@@ -419,7 +429,9 @@ namespace CaldeTo.Droid.Activities.User
                 vh.CountLbl.Text = _context.Resources.GetString(Resource.String.viewall) + " " + FontAwesome.FAChevronRight;
                 vh.CountLbl.Clickable = true;
                 // The title and the "View all" label open the same section list.
-                vh.TitleLabel.Click += (sender, e) =>
+                if (_titleHandlers.TryGetValue(vh, out var oldTitleHandler))
+                    vh.TitleLabel.Click -= oldTitleHandler;
+                EventHandler titleHandler = (sender, e) =>
                 {
                     try
                     {
@@ -444,8 +456,12 @@ namespace CaldeTo.Droid.Activities.User
                         Crashes.TrackError(x);
                     }
                 };
+                vh.TitleLabel.Click += titleHandler;
+                _titleHandlers[vh] = titleHandler;
 
-                vh.CountLbl.Click += (sender, e) =>
+                if (_countHandlers.TryGetValue(vh, out var oldCountHandler))
+                    vh.CountLbl.Click -= oldCountHandler;
+                EventHandler countHandler = (sender, e) =>
                 {
                     try
                     {
@@ -472,6 +488,8 @@ namespace CaldeTo.Droid.Activities.User
                         Crashes.TrackError(x);
                     }
                 };
+                vh.CountLbl.Click += countHandler;
+                _countHandlers[vh] = countHandler;
 
                 // A new child adapter and layout manager are made on every bind, so the row
                 // scrolls back to its start when recycled.
