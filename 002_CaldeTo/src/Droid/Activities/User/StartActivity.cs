@@ -136,6 +136,7 @@ namespace CaldeTo.Droid.Activities.User
                             // The flag is cleared before the dialog is shown, so a later resume or
                             // SetUp does not query the cloud cart again, whatever the user picks.
                             Helper.HasCloudCart = false;
+                            StopLoading();
 
                             //¡¡¡¡ set global variable to false in order to avoid another call to Cloud cart !!!!!
 
@@ -343,9 +344,9 @@ namespace CaldeTo.Droid.Activities.User
 
                         if (Helper.SubmittedOrder != null)
                         {
-                            // The totals are formatted with the current culture, because
-                            // String.Format is called without a provider.
-                            string url = String.Format("{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
+                            // The totals are formatted with the invariant culture, so the
+                            // decimal separator is always a dot.
+                            string url = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
                                 "https://www.caldeto.example",
                                 Helper._fenvolixService.CurrentState.Profile.Id,
                                 Helper.SubmittedOrder.Id,
