@@ -22,7 +22,7 @@ namespace CaldeTo.Droid.Fragments
         Option _option;
         Android.Content.Context _context;
         /// <summary>
-        /// Starts false on each new fragment instance, whatever the order already holds.
+        /// Set from the order's add-ons list when the view is created.
         /// </summary>
         bool _selected;
 
@@ -42,6 +42,8 @@ namespace CaldeTo.Droid.Fragments
             TextView priceLbl = view.FindViewById<TextView>(Resource.Id.priceLbl);
             CustomImageViewAsync imageView = view.FindViewById<CustomImageViewAsync>(Resource.Id.imageView);
             CustomImageView check = view.FindViewById<CustomImageView>(Resource.Id.check);
+            this._selected = Helper.OrderItem.AddOns.Any(i => i.ItemId == this._option.MenuItemId);
+            check.Visibility = this._selected ? ViewStates.Visible : ViewStates.Invisible;
 
             nameLbl.Text = this._option.Name;
             descriptionLbl.Text = this._option.Description;
