@@ -24,10 +24,12 @@ namespace CaldeTo.Droid.Fragments
         public class AddOnHolder : RecyclerView.ViewHolder
         {
             /// <summary>
-            /// Selection lives on the holder, not on the option, so a recycled holder keeps the
-            /// selected state of the row it showed before.
+            /// Selection lives on the holder and is set again from the current add-ons on every
+            /// bind.
             /// </summary>
             public bool selected = false;
+            public Option option;
+            public bool clickAttached = false;
             public View view;
             public TextView nameLbl;
             public TextView descriptionLbl;
@@ -103,15 +105,20 @@ namespace CaldeTo.Droid.Fragments
                 }
 
                 vh.view.Clickable = true;
-                // A new handler is attached on every bind without removing the old one, so a
-                // rebound holder runs every handler it has gathered.
+                // The handler is attached once per holder and acts on the option bound last.
+                vh.option = option;
+                vh.selected = Helper.OrderItem.AddOns.Any(i => i.ItemId == option.MenuItemId);
+                vh.check.Visibility = vh.selected ? ViewStates.Visible : ViewStates.Invisible;
+                if (vh.clickAttached)
+                    return;
+                vh.clickAttached = true;
                 vh.view.Click += (object sender, System.EventArgs e) =>
                 {
                     if (vh.selected)
                     {
                         // Removes the first add-on with the same menu item id, which may not be
                         // the one this row added if duplicates exist.
-                        OrderItemModel child = Helper.OrderItem.AddOns.Where(i => i.ItemId == option.MenuItemId).FirstOrDefault();
+                        OrderItemModel child = Helper.OrderItem.AddOns.Where(i => i.ItemId == vh.option.MenuItemId).FirstOrDefault();
                         if (child != null)
                         {
                             vh.check.Visibility = ViewStates.Invisible;
@@ -122,11 +129,11 @@ namespace CaldeTo.Droid.Fragments
                     {
                         Helper.OrderItem.AddOns.Add(new OrderItemModel
                         {
-                            Name = option.Name,
-                            ItemId = option.MenuItemId,
+                            Name = vh.option.Name,
+                            ItemId = vh.option.MenuItemId,
                             Type = MenuItemType.addon,
                             IsAddOn = true,
-                            Price = option.Price,
+                            Price = vh.option.Price,
                             Amount = 1,
                             AssociatedItemId = Helper.counterOrder.ToString()
                         });
