@@ -21,10 +21,19 @@ namespace CaldeTo.Droid.Fragments
         string _section;
         string _department;
 
+        public CategoryFragment()
+        {
+        }
+
         public CategoryFragment(string section, string department, MenuActivity context)
         {
             _section = section;
             _department = department;
+
+            var args = new Bundle();
+            args.PutString("section", section);
+            args.PutString("department", department);
+            Arguments = args;
             
             _context = context;
         }
@@ -32,6 +41,12 @@ namespace CaldeTo.Droid.Fragments
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var view = inflater.Inflate(Resource.Layout.menu_category_layout, null);
+
+            if (_section == null && Arguments != null)
+            {
+                _section = Arguments.GetString("section");
+                _department = Arguments.GetString("department");
+            }
 
             var sectionLbl = view.FindViewById<TextView>(Resource.Id.categoryLbl);
 

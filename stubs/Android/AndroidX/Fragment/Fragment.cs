@@ -39,6 +39,11 @@ namespace AndroidX.Fragment.App
 
         public int Id { get; internal set; }
 
+        /// <summary>
+        /// The values the fragment was made with.
+        /// </summary>
+        public Bundle Arguments { get; set; }
+
         public View View { get; internal set; }
 
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
