@@ -43,8 +43,8 @@ namespace CaldeTo.Droid.Fragments
             var deliveredIn = v.FindViewById<TextView>(Resource.Id.deliveredIn);
 
             store.Text = _order.BusinessName;
-            // DesiredDateTime.Value throws when no desired time is set.
-            deliveryTime.Text = _order.DesiredDateTime.Value.ToShortDateString() + " " + _order.DesiredDateTime.Value.ToShortTimeString();
+            // DesiredDateTime may be unset; the time is left blank then.
+            deliveryTime.Text = _order.DesiredDateTime.HasValue ? _order.DesiredDateTime.Value.ToShortDateString() + " " + _order.DesiredDateTime.Value.ToShortTimeString() : string.Empty;
             confirmation.Text = _order.ConfirmationCode;
             OrderStatusConverter(orderState, _order.OrderStatus);
 
