@@ -425,11 +425,11 @@ namespace CaldeTo.Droid.Fragments
                     .DownSample(width: MainApplication.ScreenWidth / 3).Into(holder.itemImage);
                 holder.priceLbl.Text = Items[position].ItemPricings[0].FormattedPrice;
 
-                // If this test fails, the promo label is hidden. A recycled row that was hidden
-                // before never has its visibility or strike-through restored, so both carry over
-                // to whatever item the row shows next.
+                // If this test fails, the promo label is hidden. Rows are recycled, so a row that
+                // shows a promotion makes the label visible again.
                 if (Items[position].PromoStartDate.ToAstTime().Date <= DateTime.Now.Date && Items[position].PromoEndDate.ToAstTime().Date >= DateTime.Now.Date)
                 {
+                    holder.promoPriceLbl.Visibility = ViewStates.Visible;
                     holder.promoPriceLbl.Text = ((decimal)Items[position].ItemPricings[0].RegularPrice).ToString("C");
                     holder.promoPriceLbl.PaintFlags = PaintFlags.StrikeThruText;
                 }
