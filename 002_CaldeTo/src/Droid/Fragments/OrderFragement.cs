@@ -25,6 +25,10 @@ namespace CaldeTo.Droid.Fragments
         Order _order;
         Android.Content.Context _context;
 
+        public OrderFragement()
+        {
+        }
+
         public OrderFragement(Order order, Android.Content.Context context)
         {
             _order = order;
@@ -33,6 +37,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle? savedInstanceState)
         {
+            if (_order == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.order_list_item_v4, null);
             var layout = view.FindViewById<LinearLayout>(Resource.Id.order_panel_ll);
             var businessName = view.FindViewById<TextView>(Resource.Id.businessName_lbl);
