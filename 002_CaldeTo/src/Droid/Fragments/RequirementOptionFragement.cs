@@ -25,6 +25,10 @@ namespace CaldeTo.Droid.Fragments
 
         #endregion
 
+        public RequirementOptionFragement()
+        {
+        }
+
         public RequirementOptionFragement(Core.Client.Models.MenuItem.Option option, Android.Content.Context context)
         {
             _option = option;
@@ -33,6 +37,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_option == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.optionRequirementFragment, null);
             var nameLbl = view.FindViewById<TextView>(Resource.Id.name);
             var descriptionLbl = view.FindViewById<TextView>(Resource.Id.description);
