@@ -24,6 +24,16 @@ namespace Android.OS
         {
             return Values.TryGetValue(key, out var value) ? value as string : null;
         }
+
+        public void PutInt(string key, int value)
+        {
+            Values[key] = value;
+        }
+
+        public int GetInt(string key)
+        {
+            return Values.TryGetValue(key, out var value) && value is int number ? number : 0;
+        }
     }
 
     /// <summary>

@@ -20,14 +20,24 @@ namespace CaldeTo.Droid.Fragments
 
         #endregion
 
+        public ServiceIconFragment()
+        {
+        }
+
         public ServiceIconFragment(StoreService service, SyvatorActivity context)
         {
             _service = service;
             _context = context;
+            var args = new Bundle();
+            args.PutInt("service", (int)service);
+            Arguments = args;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (Arguments != null)
+                _service = (StoreService)Arguments.GetInt("service");
+            _context = Activity as SyvatorActivity ?? _context;
             var view = inflater.Inflate(Resource.Layout.serviceIconFragment, null);
             var iconView = view.FindViewById<CustomImageView>(Resource.Id.serviceIcon);
             var serviceLabel = view.FindViewById<TextView>(Resource.Id.serviceDescription);
@@ -48,7 +58,7 @@ namespace CaldeTo.Droid.Fragments
                     break;
                 case StoreService.DriveThru:
                     iconView.SetImageResource(Resource.Drawable.serviceDriveThru);
-                    // The activity passed to the constructor is used for resources, so it must
+                    // The host activity is used for resources, so it must
                     // still be usable when the view is created.
                     serviceLabel.Text = _context.Resources.GetString(Resource.String.driveThru);
                     break;
