@@ -61,6 +61,8 @@ namespace CaldeTo.Droid.Fragments
 
                 // Prices are hidden for sides even though the layout has a price label.
                 vh.priceLbl.Visibility = ViewStates.Gone;
+                vh.selected = Helper.OrderItem?.Sides?.Any(i => i.ItemId == option.MenuItemId) == true;
+                vh.check.Visibility = vh.selected ? ViewStates.Visible : ViewStates.Invisible;
                 vh.nameLbl.Text = option.Name;
                 vh.descriptionLbl.Text = option.Description;
 
@@ -78,9 +80,11 @@ namespace CaldeTo.Droid.Fragments
 
                 vh.view.Clickable = true;
 
-                // A handler is added each time a row is bound, and the tick state lives on the
+                // The previous handler is replaced each time a row is bound, and the tick state lives on the
                 // holder, not on the option.
-                vh.view.Click += (sender, e) =>
+                if (vh.clickHandler != null)
+                    vh.view.Click -= vh.clickHandler;
+                vh.clickHandler = (sender, e) =>
                 {
 
                     if (vh.selected)
@@ -126,6 +130,7 @@ namespace CaldeTo.Droid.Fragments
                     vh.selected = !vh.selected;
 
                 };
+                vh.view.Click += vh.clickHandler;
             }
             catch (Exception)
             {
@@ -136,6 +141,7 @@ namespace CaldeTo.Droid.Fragments
         {
             #region Declatarion
             public bool selected;
+            public EventHandler clickHandler;
             public View view;
             public TextView nameLbl;
             public TextView descriptionLbl;
