@@ -408,8 +408,12 @@ namespace CaldeTo.Droid
                                         });
                                     }
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    Crashes.TrackError(ex);
+                                    _tempJson = null;
+                                    _initiating = false;
+                                    InitApp();
                                 }
                             });
                         }
@@ -456,32 +460,57 @@ namespace CaldeTo.Droid
                                 {
                                 }
 
-                                Helper.Cards = await DataServices.FetchStartCards();
-                                Helper.FavoriteStore = await DataServices.GetStore(Helper._fenvolixService.CurrentState.Profile.FavStoreId);
-                                Java.Util.Locale.Default = new Java.Util.Locale(Helper._fenvolixService.CurrentState.Profile.PreferredLanguage.ToString(), "US");
-                                Resources.Configuration.Locale = Java.Util.Locale.Default;
-                                Resources.UpdateConfiguration(Resources.Configuration, Resources.DisplayMetrics);
-
-                                newIntent = new Intent(this, typeof(StartActivity));
-                                General.LoadOrder();
-
-                                newIntent.AddFlags(ActivityFlags.ClearTop);
-                                newIntent.AddFlags(ActivityFlags.NoHistory);
-
-                                if (!_stopped)
+                                try
                                 {
-                                    MainApplication.Startup = false;
-                                    FadeOut(() =>
+                                    Helper.Cards = await DataServices.FetchStartCards();
+                                    Helper.FavoriteStore = await DataServices.GetStore(Helper._fenvolixService.CurrentState.Profile.FavStoreId);
+                                    Java.Util.Locale.Default = new Java.Util.Locale(Helper._fenvolixService.CurrentState.Profile.PreferredLanguage.ToString(), "US");
+                                    Resources.Configuration.Locale = Java.Util.Locale.Default;
+                                    Resources.UpdateConfiguration(Resources.Configuration, Resources.DisplayMetrics);
+
+                                    newIntent = new Intent(this, typeof(StartActivity));
+                                    General.LoadOrder();
+
+                                    newIntent.AddFlags(ActivityFlags.ClearTop);
+                                    newIntent.AddFlags(ActivityFlags.NoHistory);
+
+                                    if (!_stopped)
+                                    {
+                                        MainApplication.Startup = false;
+                                        FadeOut(() =>
+                                        {
+                                            try
+                                            {
+                                                StartActivity(newIntent);
+                                                Finish();
+                                            }
+                                            catch(Exception)
+                                            {
+                                            }
+                                        });
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+                                    Crashes.TrackError(ex);
+
+                                    if (_retry >= 2)
                                     {
                                         try
                                         {
-                                            StartActivity(newIntent);
-                                            Finish();
+                                            var toastView = LayoutInflater.Inflate(Resource.Layout.ErrorRegisterToast, null);
+                                            General.ShowToast(ex.Message, toastView, this);
                                         }
-                                        catch(Exception)
+                                        catch (Exception)
                                         {
                                         }
-                                    });
+                                    }
+                                    else
+                                    {
+                                        _retry++;
+                                        _initiating = false;
+                                        InitApp();
+                                    }
                                 }
                             });
                         }
