@@ -7,11 +7,11 @@ namespace CaldeTo.Core.Client.Requests {
     public class AssignSideRequest : FenvolixBaseRequest {
         
         /// <summary>
-        /// The menu item id goes out as the "id" value and the side id as "sideId".
+        /// The menu item id fills {id} and the side id {sideId}; both also go out as query values.
         /// </summary>
         public AssignSideRequest(string menuItemId, string sideId) : 
                 base("businesses/{id}/assignside/{sideId}") {
-            this.Put().Query("id", menuItemId).Query("sideId", sideId);
+            this.Put().Segment("id", menuItemId).Segment("sideId", sideId).Query("id", menuItemId).Query("sideId", sideId);
         }
     }
 }

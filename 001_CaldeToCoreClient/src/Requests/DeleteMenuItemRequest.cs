@@ -7,11 +7,11 @@ namespace CaldeTo.Core.Client.Requests {
     public class DeleteMenuItemRequest : FenvolixBaseRequest {
         
         /// <summary>
-        /// Deletes a menu item; the item id is sent as the "id" value.
+        /// Deletes a menu item; the item id fills the path and is also sent as the "id" value.
         /// </summary>
         public DeleteMenuItemRequest(string menuItemId) : 
                 base("businesses/{id}/menuitem") {
-            this.Delete().Query("id", menuItemId);
+            this.Delete().Segment("id", menuItemId).Query("id", menuItemId);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace CaldeTo.Core.Client.Requests {
         /// </summary>
         public DeletePricingRequest(string pricingId) : 
                 base("businesses/{id}/price") {
-            this.Delete().Query("id", pricingId);
+            this.Delete().Segment("id", pricingId).Query("id", pricingId);
         }
     }
 }

@@ -9,11 +9,11 @@ namespace CaldeTo.Core.Client.Requests {
     public class GetBusinessManagersRequest : FenvolixBaseRequest<FenvolixPageData<MeUser>> {
         
         /// <summary>
-        /// Lists the managers of a business; the business id is sent as the "id" value.
+        /// Lists the managers of a business; the business id fills the path and is also sent as the "id" value.
         /// </summary>
         public GetBusinessManagersRequest(string businessId) : 
                 base("businesses/{id}/managers") {
-            this.Get().Query("id", businessId);
+            this.Get().Segment("id", businessId).Query("id", businessId);
         }
     }
 }

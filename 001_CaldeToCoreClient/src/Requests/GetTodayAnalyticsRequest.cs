@@ -7,12 +7,11 @@ namespace CaldeTo.Core.Client.Requests
     public class GetTodayAnalyticsRequest : FenvolixBaseRequest<FenvolixPageData<Order>>
     {
         /// <summary>
-        /// Today's analytics orders; the {locationId} placeholder stays and the value goes as a
-        /// query.
+        /// Today's analytics orders; the location id fills {locationId} and also goes as a query.
         /// </summary>
         public GetTodayAnalyticsRequest(string locationId) : base("analytics/today/{locationId}")
         {
-            this.Get().Query("locationId", locationId);
+            this.Get().Segment("locationId", locationId).Query("locationId", locationId);
         }
     }
 }

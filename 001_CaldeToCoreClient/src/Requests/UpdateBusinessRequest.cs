@@ -15,7 +15,7 @@ namespace CaldeTo.Core.Client.Requests
             // The bools and ratings are sent with ToString, so .NET gives "True"/"False".
             // LogoImage and BackgroundImage are also converted with ToString when set; a null value
             // is passed on as null.
-            this.Put().Query("id", updatedBusiness.Id).Parameter("Name", updatedBusiness.Name)
+            this.Put().Segment("id", updatedBusiness.Id).Query("id", updatedBusiness.Id).Parameter("Name", updatedBusiness.Name)
                 .Parameter("Description", updatedBusiness.Description).Parameter("CostRating", updatedBusiness.CostRating.ToString())
                 .Parameter("AllowDelivery", updatedBusiness.AllowDelivery.ToString()).Parameter("AllowPickUp", updatedBusiness.AllowPickUp.ToString())
                 .Parameter("PricesIncludeTax", updatedBusiness.PricesIncludeTax.ToString()).Parameter("IsBeta", updatedBusiness.IsBeta.ToString()).Parameter("LogoImage", updatedBusiness.LogoImage?.ToString()).Parameter("BackgroundImage", updatedBusiness.BackgroundImage?.ToString());

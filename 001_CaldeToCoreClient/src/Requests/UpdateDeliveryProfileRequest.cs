@@ -14,7 +14,7 @@ namespace CaldeTo.Core.Client.Requests
         {
             // The status is sent by its enum name, not its number, so renaming a
             // DeliveryProfileStatus member changes what is sent.
-            this.Put().Query("id", userId).Parameter("Status", status.ToString());
+            this.Put().Segment("id", userId).Query("id", userId).Parameter("Status", status.ToString());
         }
     }
 }

@@ -11,7 +11,7 @@ namespace CaldeTo.Core.Client.Requests
         public UpdateDeliveryRequest(DeliveryRequest tmpRequest)
             : base("deliveries/{id}/request")
         {
-            this.Put().Query("id", tmpRequest.Id).Content(tmpRequest);
+            this.Put().Segment("id", tmpRequest.Id).Query("id", tmpRequest.Id).Content(tmpRequest);
         }
     }
 }

@@ -4,7 +4,8 @@ using CaldeTo.Core.Client.Models;
 namespace CaldeTo.Core.Client.Requests
 {
     /// <summary>
-    /// Updates one menu item; both {id} and {secid} are filled as query values from the item.
+    /// Updates one menu item; both {id} and {secid} are filled from the item and also sent as query
+    /// values.
     /// </summary>
     public class UpdateMenuItemRequest : FenvolixBaseRequest<MenuItem>
     {
@@ -13,7 +14,7 @@ namespace CaldeTo.Core.Client.Requests
         {
             // Only these fields are sent; prices are not part of this request and go through
             // UpdatePriceRequest.
-            this.Put().Query("id", updatedMenuItem.Id).Query("secid", updatedMenuItem.SectionId).Parameter("Name", updatedMenuItem.Name)
+            this.Put().Segment("id", updatedMenuItem.Id).Segment("secid", updatedMenuItem.SectionId).Query("id", updatedMenuItem.Id).Query("secid", updatedMenuItem.SectionId).Parameter("Name", updatedMenuItem.Name)
                 .Parameter("Description", updatedMenuItem.Description).Parameter("ImageUrl", updatedMenuItem.ImageUrl)
                 .Parameter("IsPackagingSensitive", updatedMenuItem.IsPackagingSensitive.ToString()).Parameter("IsTemperatureSensitive", updatedMenuItem.IsTemperatureSensitive.ToString())
                 .Parameter("IsAvailable", updatedMenuItem.IsAvailable.ToString());

@@ -14,7 +14,7 @@ namespace CaldeTo.Core.Client.Requests
         {
             // Price is passed as it stands, with no ToString, unlike the boolean fields in the
             // other update requests.
-            this.Put().Query("id", tmpPrice.Id).Parameter("Description", tmpPrice.Description).Parameter("Price", tmpPrice.Price);
+            this.Put().Segment("id", tmpPrice.Id).Query("id", tmpPrice.Id).Parameter("Description", tmpPrice.Description).Parameter("Price", tmpPrice.Price);
         }
     }
 }

@@ -9,9 +9,7 @@ namespace CaldeTo.Core.Client.Requests
     {
         public VerifySecurityCharge(string id) : base("users/me/cards/old/activate/{id}")
         {
-            // Query is used for the {id} placeholder here, where the other path-id requests use
-            // Segment.
-            this.Post().Query("id", id);
+            this.Post().Segment("id", id).Query("id", id);
         }
     }
 }
