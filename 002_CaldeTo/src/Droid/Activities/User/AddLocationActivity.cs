@@ -162,7 +162,7 @@ namespace CaldeTo.Droid.Activities.User
                         marker.Remove();
                     }
 
-                    LatLng latLang = new LatLng(double.Parse(_chosenLocation.Lat), double.Parse(_chosenLocation.Lon));
+                    LatLng latLang = new LatLng(double.Parse(_chosenLocation.Lat, System.Globalization.CultureInfo.InvariantCulture), double.Parse(_chosenLocation.Lon, System.Globalization.CultureInfo.InvariantCulture));
                     MarkerOptions markerOptions = new MarkerOptions();
                     CircleOptions circleOptions = new CircleOptions();
                     markerOptions.SetTitle(place.Name);

@@ -274,9 +274,9 @@ namespace CaldeTo.Droid.Activities.User
                         _meMarker.Remove();
                     }
 
-                    // Parsed with the current culture, so a decimal point in the string must match
-                    // the device locale.
-                    LatLng coordinate = new LatLng(double.Parse(location.Lat), double.Parse(location.Lon));
+                    // Parsed with the invariant culture, so a decimal point reads the same in every
+                    // device locale.
+                    LatLng coordinate = new LatLng(double.Parse(location.Lat, CultureInfo.InvariantCulture), double.Parse(location.Lon, CultureInfo.InvariantCulture));
                     var marker = new MarkerOptions();
 
                     var circle = new CircleOptions();
