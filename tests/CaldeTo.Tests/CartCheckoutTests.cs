@@ -227,6 +227,19 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task ACardInItsExpiryMonthStillPaysForAnOrder()
+        {
+            await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            var expiry = DateTime.Today.ToString("MM/yy", CultureInfo.InvariantCulture);
+            s.Do("tap btnMenu", "tap profpayment", "tap addCardButton", "type editText_name_on_card Ana Rivera", "type editText_zipcode 00907");
+            Assert.Contains("toast: Card added.", s.Do("tap button_my_location", "card 5555555555554444 " + expiry + " 321", "tap button_scan_card"));
+
+            s.Restart();
+            s.Do("tap profileCard", "tap orderContainer:0", "tap changePayment", "tap cardContainer:1");
+            Assert.Contains("toast: Order reassigned.", s.Shown);
+        }
+
+        [Fact]
         public async Task AddsADeliveryLocationAndSeesItsDeliveryCost()
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");

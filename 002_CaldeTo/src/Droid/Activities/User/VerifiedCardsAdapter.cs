@@ -94,11 +94,11 @@ namespace CaldeTo.Droid.Activities.User
                 {
                     int month = int.Parse(item.ExpMonth);
                     int year = int.Parse(item.ExpYear);
-                    // A card counts as expired from the first day of its expiry month, by the
-                    // device clock. For example, 03/2024 is already expired on 1 March 2024.
+                    // A card counts as expired once its expiry month is over, by the device
+                    // clock. For example, 03/2024 is still valid on 31 March 2024.
                     // ExpYear must hold the full year, since it is compared with
                     // DateTime.Now.Year.
-                    if ((DateTime.Now.Year == year && month <= DateTime.Now.Month) || DateTime.Now.Year > year)
+                    if ((DateTime.Now.Year == year && month < DateTime.Now.Month) || DateTime.Now.Year > year)
                     {
                         isExpired = true;
                     }
