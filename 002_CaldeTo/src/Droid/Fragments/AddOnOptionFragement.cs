@@ -26,6 +26,10 @@ namespace CaldeTo.Droid.Fragments
         /// </summary>
         bool _selected;
 
+        public AddOnOptionFragement()
+        {
+        }
+
         public AddOnOptionFragement(Option option, Android.Content.Context context)
         {
             this._option = option;
@@ -34,6 +38,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_option == null)
+                return null;
 
             // Inflated without a parent, so root layout params from the XML are not applied.
             View view = inflater.Inflate(Resource.Layout.cell_add_on_items, null);

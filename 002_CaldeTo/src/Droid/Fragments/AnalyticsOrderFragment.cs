@@ -19,6 +19,10 @@ namespace CaldeTo.Droid.Fragments
         Order _order;
         SyvatorActivity _context;
 
+        public AnalyticsOrderFragment()
+        {
+        }
+
         public AnalyticsOrderFragment(Order order, SyvatorActivity context)
         {
             this._context = context;
@@ -27,6 +31,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_order == null)
+                return null;
 
             View view = inflater.Inflate(Resource.Layout.cell_analytics_order, null);
 

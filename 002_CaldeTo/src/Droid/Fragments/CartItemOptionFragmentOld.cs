@@ -15,6 +15,10 @@ namespace CaldeTo.Droid.Fragments
         String _text;
         decimal _price;
 
+        public CartItemOptionFragmentOld()
+        {
+        }
+
         public CartItemOptionFragmentOld(String text, decimal price)
         {
             _text = text;

@@ -21,6 +21,10 @@ namespace CaldeTo.Droid.Fragments
         Grouping<string, MenuItem> _group;
         SyvatorActivity _context;
 
+        public DeliMenuSectionFragment()
+        {
+        }
+
         public DeliMenuSectionFragment(Grouping<string, MenuItem> group, SyvatorActivity context)
         {
             _group = group;
@@ -29,6 +33,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_group == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.deli_menu_section_layout, null);
 
             var sectionLbl = view.FindViewById<TextView>(Resource.Id.sectionLbl);

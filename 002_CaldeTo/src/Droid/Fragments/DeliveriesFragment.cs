@@ -25,6 +25,10 @@ namespace CaldeTo.Droid.Fragments
         private DeliveryRequest _order;
         Context _context;
 
+        public DeliveriesFragment()
+        {
+        }
+
         public DeliveriesFragment(DeliveryRequest order, Context context)
         {
             _order = order;
@@ -33,6 +37,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_order == null)
+                return null;
             var v = inflater.Inflate(Resource.Layout.single_delivery_request_history_layout, null);
 
             var orderRoot = v.FindViewById<LinearLayout>(Resource.Id.orderRoot);

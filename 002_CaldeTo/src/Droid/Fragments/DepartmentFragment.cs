@@ -28,6 +28,10 @@ namespace CaldeTo.Droid.Fragments
         bool _versionIsBehind;
         RelativeLayout _progressBar;
 
+        public DepartmentFragment()
+        {
+        }
+
         public DepartmentFragment(MenuViewViewModel.Grouping<string, MenuItem> group, SyvatorActivity context, bool versionIsBehind, RelativeLayout progressBar)
         {
             _group = group;
@@ -38,6 +42,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_group == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.menu_department_layout, null);
 
             var sectionLbl = view.FindViewById<TextView>(Resource.Id.sectionLbl);

@@ -20,6 +20,10 @@ namespace CaldeTo.Droid.Fragments
         Order _order;
         Android.Content.Context _context;
 
+        public EbtOrderFragement()
+        {
+        }
+
         public EbtOrderFragement(Order order, Android.Content.Context context)
         {
             _order = order;
@@ -28,6 +32,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle? savedInstanceState)
         {
+            if (_order == null)
+                return null;
             // Inflated with a null parent, so layout params from the root of the XML are not
             // applied.
             var view = inflater.Inflate(Resource.Layout.ebt_order_list_item, null);

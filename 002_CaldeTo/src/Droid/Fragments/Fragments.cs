@@ -42,6 +42,10 @@ namespace CaldeTo.Droid.Fragments
     {
         CardObject _card;
         SyvatorActivity _context;
+        public InfoCardFragment()
+        {
+        }
+
         public InfoCardFragment(CardObject card, SyvatorActivity context)
         {
             _card = card;
@@ -50,6 +54,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_card == null)
+                return null;
             try
             {
                 View shpc = inflater.Inflate(Resource.Layout.row_layout_card_info, null);
@@ -122,6 +128,10 @@ namespace CaldeTo.Droid.Fragments
         LayoutInflater _inflater;
         LocationsActivity.Redirect _redirect;
 
+        public LocationFragment()
+        {
+        }
+
         public LocationFragment(UserLocation location, SyvatorActivity context, bool partOfTransaction, LocationsActivity.Redirect redirect)
         {
             _location = location;
@@ -132,6 +142,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_location == null)
+                return null;
             _inflater = inflater;
             View view = inflater.Inflate(Resource.Layout.row_layout_location_address, null);
             RelativeLayout mainContainer = view.FindViewById<RelativeLayout>(Resource.Id.mainContainer);
@@ -234,6 +246,10 @@ namespace CaldeTo.Droid.Fragments
         bool _versionIsBehind;
         int _index;
 
+        public MenuItemFragment()
+        {
+        }
+
         public MenuItemFragment(MenuItem item, SyvatorActivity context, bool versionIsBehind, int index)
         {
             _item = item;
@@ -244,6 +260,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_item == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.row_layout_menu_item_v2, null);
             bool Clicked = false;
             try
@@ -485,6 +503,10 @@ namespace CaldeTo.Droid.Fragments
         MenuActivity _context;
         Typeface _font;
         MenuSectionAdapter adapter;
+        public MenuSectionFragment()
+        {
+        }
+
         public MenuSectionFragment(Grouping<string, MenuItem> group, MenuActivity context, Typeface font)
         {
             _group = group;
@@ -494,6 +516,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_group == null)
+                return null;
             View view = inflater.Inflate(Resource.Layout.row_layout_menu_section, null);
 
             TextView sectionNameLbl = view.FindViewById<TextView>(Resource.Id.sectionNameLbl);
@@ -568,6 +592,10 @@ namespace CaldeTo.Droid.Fragments
     {
         MenuItem.ItemPricing _option;
         Context _context;
+        public OptionFragment()
+        {
+        }
+
         public OptionFragment(MenuItem.ItemPricing option, Context context)
         {
             _option = option;
@@ -576,6 +604,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_option == null)
+                return null;
             View shpc = inflater.Inflate(Resource.Layout.row_layout_size_option, null);
 
             TextView sizeLbl = shpc.FindViewById<TextView>(Resource.Id.sizeLbl);

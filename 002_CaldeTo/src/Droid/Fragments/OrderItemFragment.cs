@@ -14,6 +14,10 @@ namespace CaldeTo.Droid.Fragments
         OrderItemModel _item;
         Android.Content.Context _context;
 
+        public OrderItemFragment()
+        {
+        }
+
         public OrderItemFragment(OrderItemModel item, Android.Content.Context context)
         {
             _item = item;
@@ -22,6 +26,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle? savedInstanceState)
         {
+            if (_item == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.order_item_list_item, null);
             var title = view.FindViewById<TextView>(Resource.Id.productTitle_lbl);
             var descrip = view.FindViewById<TextView>(Resource.Id.productDescrip_lbl);

@@ -21,6 +21,10 @@ namespace CaldeTo.Droid.Fragments
         OrderItemModel _item;
         OutsActivity _context;
 
+        public OutItemFragment()
+        {
+        }
+
         public OutItemFragment(OrderItemModel item, OutsActivity context)
         {
             _item = item;
@@ -29,6 +33,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle? savedInstanceState)
         {
+            if (_item == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.order_item_list_item, null);
             var title = view.FindViewById<TextView>(Resource.Id.productTitle_lbl);
             var descrip = view.FindViewById<TextView>(Resource.Id.productDescrip_lbl);

@@ -28,6 +28,10 @@ namespace CaldeTo.Droid.Fragments
         MenuItem _item;
         SyvatorActivity _context;
 
+        public RegularItemFragment()
+        {
+        }
+
         public RegularItemFragment(MenuItem item, SyvatorActivity context)
         {
             _item = item;
@@ -36,6 +40,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_item == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.DeliFoodView_Item2, null);
             try
             {

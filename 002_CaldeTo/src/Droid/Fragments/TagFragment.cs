@@ -17,6 +17,10 @@ namespace CaldeTo.Droid.Fragments
         string _tag;
         StoresActivity _context;
 
+        public TagFragment()
+        {
+        }
+
         public TagFragment(string tag, StoresActivity context)
         {
             _tag = tag;

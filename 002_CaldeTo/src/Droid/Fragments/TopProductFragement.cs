@@ -19,6 +19,10 @@ namespace CaldeTo.Droid.Fragments
         TopProduct _product;
         SyvatorActivity _context;
 
+        public TopProductFragement()
+        {
+        }
+
         public TopProductFragement(TopProduct product, SyvatorActivity context)
         {
             _product = product;
@@ -27,6 +31,8 @@ namespace CaldeTo.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (_product == null)
+                return null;
             var view = inflater.Inflate(Resource.Layout.cell_top_product, null);
 
             var productImage = view.FindViewById<CustomImageViewAsync>(Resource.Id.productImage);
