@@ -102,10 +102,13 @@ namespace CaldeTo.Droid.Activities.User
                     vh.additionalCostLabel.Visibility = ViewStates.Gone;
                 }
 
-                vh.view.Click += (sender, e) =>
+                if (vh.clickHandler != null)
+                    vh.view.Click -= vh.clickHandler;
+                vh.clickHandler = (sender, e) =>
                 {
                     _context.SelectTime(vh.hour.Item1);
                 };
+                vh.view.Click += vh.clickHandler;
 
                 // Assigning PaintFlags replaces all existing flags, so available slots lose any
                 // strike-through left over from a recycled holder.
@@ -155,6 +158,7 @@ namespace CaldeTo.Droid.Activities.User
             public RelativeLayout layout;
             public Tuple<ServiceHour, bool> hour;
             public View view;
+            public EventHandler clickHandler;
             public int costLabelHeight;
             public int additionalCostLabelHeight;
 

@@ -38,6 +38,7 @@ namespace CaldeTo.Droid.Activities.User {
         public TextView QuickAddBtn;
         public CustomImageViewAsync itemImage;
         public RelativeLayout itemContainer;
+        public EventHandler ContainerHandler;
         public MenuItem Item;
         public TextView ViewAllMask;
 
@@ -147,9 +148,11 @@ namespace CaldeTo.Droid.Activities.User {
                 }
 
                 vh.itemContainer.Clickable = true;
-                // A new handler is added on every bind. Recycled cells keep earlier handlers, but
-                // the handlers read vh.Item, so they all open the currently bound item.
-                vh.itemContainer.Click += (object sender, EventArgs e) => {
+                // The previous bind's handler is removed first. The handler reads vh.Item, so it
+                // opens the currently bound item.
+                if (vh.ContainerHandler != null)
+                    vh.itemContainer.Click -= vh.ContainerHandler;
+                vh.ContainerHandler = (object sender, EventArgs e) => {
                     try {
                         // No connection or an unavailable item shows an error toast and skips
                         // navigation.
@@ -188,6 +191,7 @@ namespace CaldeTo.Droid.Activities.User {
                         vh.Clicked = false;
                     }
                 };
+                vh.itemContainer.Click += vh.ContainerHandler;
             } catch (Exception error) {
                 Crashes.TrackError(error);
             }

@@ -124,9 +124,11 @@ namespace CaldeTo.Droid.Activities.User
                     fecha = "";
                 }
                 vh.container.Clickable = true;
-                // A handler is added on every bind, so a recycled row fires every handler it
-                // collected, each with its own captured notification.
-                vh.container.Click += (sender, e) =>
+                // The previous bind's handler is removed first, so a tap opens only the
+                // notification bound now.
+                if (vh.ContainerHandler != null)
+                    vh.container.Click -= vh.ContainerHandler;
+                vh.ContainerHandler = (sender, e) =>
                 {
                     if (string.IsNullOrEmpty(notification.MediaUrl))
                     {
@@ -140,6 +142,7 @@ namespace CaldeTo.Droid.Activities.User
                         _context.ShowFullPagePopup(notification.MediaUrl, title, $"{fecha}", notification.Message, notification.Opacity, notification.ActionName, notification.Action);
                     }
                 };
+                vh.container.Click += vh.ContainerHandler;
             }
             catch (Exception e)
             {

@@ -1,3 +1,4 @@
+using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -19,6 +20,7 @@ namespace CaldeTo.Droid.Activities.User {
     public class NotificcationViewHolder : RecyclerView.ViewHolder
     {
         public LinearLayout container;
+        public EventHandler ContainerHandler;
         public TextView previewLbl;
         public TextView timeLbl;
         public CustomImageView typeImage;

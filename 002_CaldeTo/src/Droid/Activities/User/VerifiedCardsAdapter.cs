@@ -193,12 +193,15 @@ namespace CaldeTo.Droid.Activities.User
                     viewHolder.expLbl.Text = _context.GetString(Resource.String.payment_exp) + " " + item.ExpMonth + @"/" + item.ExpYear;
                 }
 
+                if (viewHolder.CardClickHandler != null)
+                    viewHolder.cardContainer.Click -= viewHolder.CardClickHandler;
+                viewHolder.CardClickHandler = null;
                 // Checkout mode takes precedence over the other flags. The expiry check still
                 // blocks selection of an expired card.
                 if (_checkoutContext != null)
                 {
                     viewHolder.cardContainer.Clickable = true;
-                    viewHolder.cardContainer.Click += (sender, e) =>
+                    viewHolder.CardClickHandler = (sender, e) =>
                     {
                         if (isExpired)
                         {
@@ -208,11 +211,12 @@ namespace CaldeTo.Droid.Activities.User
                         DataServices.RegisterInteraction(Core.Client.Enums.InteractionType.PaymentSelected);
                         _checkoutContext.SelectedPayment(item);
                     };
+                    viewHolder.cardContainer.Click += viewHolder.CardClickHandler;
                 }
                 else if (_returnToOverView || _partOfTransaction)
                 {
                     viewHolder.cardContainer.Clickable = true;
-                    viewHolder.cardContainer.Click += (sender, e) =>
+                    viewHolder.CardClickHandler = (sender, e) =>
                     {
                         if (isExpired)
                         {
@@ -589,11 +593,14 @@ namespace CaldeTo.Droid.Activities.User
                                 _context.Finish();
                         }
                     };
+                    viewHolder.cardContainer.Click += viewHolder.CardClickHandler;
                 }
 
                 // Removal is offered on every row, whatever mode the list is in.
                 viewHolder.removeBtn.Clickable = true;
-                viewHolder.removeBtn.Click += async (sender, e) =>
+                if (viewHolder.RemoveClickHandler != null)
+                    viewHolder.removeBtn.Click -= viewHolder.RemoveClickHandler;
+                viewHolder.RemoveClickHandler = async (sender, e) =>
                 {
                     // Removal needs the server, so it is refused offline before any dialog is
                     // shown.
@@ -627,6 +634,7 @@ namespace CaldeTo.Droid.Activities.User
                         builder.Create().Show();
                     }
                 };
+                viewHolder.removeBtn.Click += viewHolder.RemoveClickHandler;
             }
             catch { }
         }
@@ -659,6 +667,8 @@ namespace CaldeTo.Droid.Activities.User
             public CustomImageViewAsync imageView;
             public View expiredMask;
             public RelativeLayout cardContainer;
+            public EventHandler CardClickHandler;
+            public EventHandler RemoveClickHandler;
 
             public CardViewHolder(View view) : base(view)
             {
