@@ -403,7 +403,7 @@ namespace CaldeTo.Droid.Activities.User
                                     // browser closes takes the launchedPaypal branch. Loading is
                                     // left running here and is stopped in that branch.
                                     launchedPaypal = true;
-                                    string url = string.Format(
+                                    string url = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                                         "{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
                                         "https://www.shop.example",
                                         Helper._fenvolixService.CurrentState.Profile.Id,
@@ -683,7 +683,7 @@ namespace CaldeTo.Droid.Activities.User
 
         /// <summary>
         /// Opens the server's PayPal page in a Custom Tab, with the user, the order and its totals
-        /// in the query string. Totals are formatted with the current culture by string.Format.
+        /// in the query string. Totals are formatted with the invariant culture by string.Format.
         /// </summary>
         private void Paypal()
         {
@@ -692,7 +692,7 @@ namespace CaldeTo.Droid.Activities.User
                 // Set before launching so the next OnResume closes this screen and asks for a
                 // redraw, even if LaunchUrl throws and only the crash is logged.
                 launchedPaypal = true;
-                string url = string.Format(
+                string url = string.Format(System.Globalization.CultureInfo.InvariantCulture,
                     "{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
                     "https://www.shop.example",
                     Helper._fenvolixService.CurrentState.Profile.Id,

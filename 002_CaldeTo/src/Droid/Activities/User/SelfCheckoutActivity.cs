@@ -556,7 +556,7 @@ namespace CaldeTo.Droid.Activities.User
             {
                 // The wallet payment opens in a custom tab. The activity stays open, and nothing
                 // here marks the order as paid.
-                string url = $"https://www.storeapp.example/Order/PaypalExternal?userId={((CaldeTo.Core.Client.Models.User)Helper._fenvolixService.CurrentState.Profile).Id}&id={_order.Id}&orderTotal={_order.OrderTotal}&productsTotal={_order.SubTotal}&taxTotal={_order.TaxTotal}&useSandbox={Helper._fenvolixService.CurrentState.UsePaypalSandbox}";
+                string url = FormattableString.Invariant($"https://www.storeapp.example/Order/PaypalExternal?userId={((CaldeTo.Core.Client.Models.User)Helper._fenvolixService.CurrentState.Profile).Id}&id={_order.Id}&orderTotal={_order.OrderTotal}&productsTotal={_order.SubTotal}&taxTotal={_order.TaxTotal}&useSandbox={Helper._fenvolixService.CurrentState.UsePaypalSandbox}");
                 var intent = new CustomTabsIntent.Builder();
                 var customTabsIntent = intent.Build();
 

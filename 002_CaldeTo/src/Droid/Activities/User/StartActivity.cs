@@ -778,7 +778,7 @@ namespace CaldeTo.Droid.Activities.User
                     Order order = new Order();
                     order.OrderTotal = 1;
 
-                    string url = String.Format("{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
+                    string url = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}/Order/PaypalExternal?userId={1}&id={2}&orderTotal={3}&productsTotal={4}&taxTotal={5}&useSandbox={6}",
                                 "https://www.caldeto.example",
                                 Helper._fenvolixService.CurrentState.Profile.Id,
                                 order.Id,
