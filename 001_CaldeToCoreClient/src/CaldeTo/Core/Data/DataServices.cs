@@ -1471,15 +1471,22 @@ namespace CaldeTo.Core.Data
                     if (response.DeserializedResponse != null)
                     {
                         var toShow = new ObservableCollection<MenuItem>();
-                        // There is no guard per item here. An item with no pricing entry throws,
-                        // and the catch fails the whole load.
+                        // A guard per item lets an item with no pricing entry be skipped instead
+                        // of failing the whole load.
                         foreach (var item in response.DeserializedResponse.Data.Items)
                         {
                             // Items whose first price is zero or negative are left out of the
                             // menu.
-                            if (item.ItemPricings[0].Price > 0)
+                            try
                             {
-                                toShow.Add(item);
+                                if (item.ItemPricings[0].Price > 0)
+                                {
+                                    toShow.Add(item);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                ex.ToString();
                             }
                         }
 
