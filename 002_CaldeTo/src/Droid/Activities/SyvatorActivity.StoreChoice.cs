@@ -9,28 +9,29 @@ namespace CaldeTo.Droid.Activities
     {
         /// <summary>
         /// Offers the stores that carry a scanned product: its items are grouped by store and the
-        /// store names listed in a dialog; ee.OnStoreSelected goes on with the chosen store's items.
+        /// store names listed in a dialog; StoreChoice.OnStoreSelected goes on with the chosen
+        /// store's items.
         /// </summary>
         void ShowStoreChoice(IEnumerable<MenuItem> items)
         {
-            var choice = new ee { activity = this };
+            var choice = new StoreChoice { activity = this };
             choice.itemsGrouped = items.GroupBy(i => i.BusinessId).ToList();
             choice.storeNames = choice.itemsGrouped.Select(g => g.First().BusinessName).ToArray();
-            choice.alertDialog1 = new AlertDialog.Builder(this)
+            choice.alertDialog = new AlertDialog.Builder(this)
                 .SetTitle(Resource.String.choose_store)
                 .SetItems(choice.storeNames, choice.OnStoreSelected)
                 .Create();
-            choice.alertDialog1.Show();
+            choice.alertDialog.Show();
         }
 
         /// <summary>
         /// The state of the store choice shown after a scan that found the item in several stores:
         /// the dialog, the found items grouped by store, and the store names in the dialog's order.
         /// </summary>
-        private sealed partial class ee
+        private sealed partial class StoreChoice
         {
             internal SyvatorActivity activity;
-            internal AlertDialog alertDialog1;
+            internal AlertDialog alertDialog;
             internal IEnumerable<IGrouping<string, MenuItem>> itemsGrouped;
             internal string[] storeNames;
         }

@@ -26,12 +26,12 @@ namespace CaldeTo.Droid.Activities
 {
     public partial class SyvatorActivity : BaseActivity
     {
-        private sealed partial class ee
+        private sealed partial class StoreChoice
         {
             internal async void OnStoreSelected(object sender2, DialogClickEventArgs e2)
             {
-                alertDialog1.Dismiss();
-                alertDialog1.Cancel();
+                alertDialog.Dismiss();
+                alertDialog.Cancel();
                 Helper.CalcItemsInCart();
 
                 // Matches the tapped row back to its product group by business name, so
