@@ -311,7 +311,7 @@ namespace CaldeTo.Droid.Activities
                 // "0.#####" prints up to five decimal places without trailing zeros. For example,
                 // 1 shows as "1" and 0.25 shows as "0.25". Every handler below parses this label
                 // back with decimal.Parse.
-                amountLbl.Text = ((decimal)Helper.LastSelectedMenuItem.MinQuantity).ToString("0.#####");
+                amountLbl.Text = Helper.LastSelectedMenuItem.MinQuantity.ToString("0.#####");
 
                 if (Helper.LastSelectedMenuItem.HasRandomWeight)
                 {
@@ -375,7 +375,7 @@ namespace CaldeTo.Droid.Activities
                             decimal amount = decimal.Parse(amountLbl.Text.Split(' ')[0]);
                             if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit && amount == 1)
                             {
-                                amountLbl.Text = ((decimal)Helper.LastSelectedMenuItem.MinQuantity).ToString("0.#####");
+                                amountLbl.Text = Helper.LastSelectedMenuItem.MinQuantity.ToString("0.#####");
                             }
                             // Only Price is set to the per-pound price. PriceWithTax keeps
                             // whatever value it already had.

@@ -294,7 +294,7 @@ namespace CaldeTo.Droid.Fragments
                 {
                     // During a promotion, FormattedPrice is the price shown. The regular price
                     // appears here struck through for comparison.
-                    promoPriceLbl.Text = ((decimal)_item.ItemPricings[0].RegularPrice).ToString("C");
+                    promoPriceLbl.Text = _item.ItemPricings[0].RegularPrice.ToString("C");
                     promoPriceLbl.PaintFlags = PaintFlags.StrikeThruText;
                 }
                 else
@@ -448,7 +448,7 @@ namespace CaldeTo.Droid.Fragments
                 if (Items[position].PromoStartDate.ToAstTime().Date <= DateTime.Now.Date && Items[position].PromoEndDate.ToAstTime().Date >= DateTime.Now.Date)
                 {
                     holder.promoPriceLbl.Visibility = ViewStates.Visible;
-                    holder.promoPriceLbl.Text = ((decimal)Items[position].ItemPricings[0].RegularPrice).ToString("C");
+                    holder.promoPriceLbl.Text = Items[position].ItemPricings[0].RegularPrice.ToString("C");
                     holder.promoPriceLbl.PaintFlags = PaintFlags.StrikeThruText;
                 }
                 else
