@@ -1470,25 +1470,7 @@ namespace CaldeTo.Core.Data
                 {
                     if (response.DeserializedResponse != null)
                     {
-                        var toShow = new ObservableCollection<MenuItem>();
-                        // A guard per item lets an item with no pricing entry be skipped instead
-                        // of failing the whole load.
-                        foreach (var item in response.DeserializedResponse.Data.Items)
-                        {
-                            // Items whose first price is zero or negative are left out of the
-                            // menu.
-                            try
-                            {
-                                if (item.ItemPricings[0].Price > 0)
-                                {
-                                    toShow.Add(item);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                ex.ToString();
-                            }
-                        }
+                        var toShow = PricedItems(response.DeserializedResponse.Data.Items);
 
                         // The filtered list replaces the response's items, so the same Menu
                         // instance is stored in both the global list and LastSelectedBusiness
@@ -1517,6 +1499,30 @@ namespace CaldeTo.Core.Data
                 return false;
             }
         }
+        /// <summary>
+        /// The items whose first price is above zero. An item without any pricing entry is skipped
+        /// on its own instead of failing the whole list.
+        /// </summary>
+        static ObservableCollection<MenuItem> PricedItems(IEnumerable<MenuItem> items)
+        {
+            var toShow = new ObservableCollection<MenuItem>();
+            foreach (var item in items)
+            {
+                try
+                {
+                    if (item.ItemPricings[0].Price > 0)
+                    {
+                        toShow.Add(item);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ex.ToString();
+                }
+            }
+            return toShow;
+        }
+
         public static async Task<ObservableCollection<MenuItem>> LoadBusinessHealthyDepartments(string id)
         {
             try
@@ -1526,24 +1532,7 @@ namespace CaldeTo.Core.Data
                 {
                     if (response.DeserializedResponse != null && response.DeserializedResponse.Data != null)
                     {
-                        var toShow = new ObservableCollection<MenuItem>();
-                        foreach (var item in response.DeserializedResponse.Data.Results)
-                        {
-                            // A guard per item lets an item with no pricing entry be skipped
-                            // instead of failing the whole department list.
-                            try
-                            {
-                                if (item.ItemPricings[0].Price > 0)
-                                {
-                                    toShow.Add(item);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                ex.ToString();
-                            }
-
-                        }
+                        var toShow = PricedItems(response.DeserializedResponse.Data.Results);
                         return new ObservableCollection<MenuItem>(toShow);
                     }
                 }
@@ -1568,24 +1557,7 @@ namespace CaldeTo.Core.Data
                 {
                     if (response.DeserializedResponse != null && response.DeserializedResponse.Data != null)
                     {
-                        var toShow = new ObservableCollection<MenuItem>();
-                        foreach (var item in response.DeserializedResponse.Data.Results)
-                        {
-                            // As above, an item whose pricings are missing or empty is skipped on
-                            // its own.
-                            try
-                            {
-                                if (item.ItemPricings[0].Price > 0)
-                                {
-                                    toShow.Add(item);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                ex.ToString();
-                            }
-
-                        }
+                        var toShow = PricedItems(response.DeserializedResponse.Data.Results);
                         return new ObservableCollection<MenuItem>(toShow);
                     }
                 }
@@ -1610,23 +1582,7 @@ namespace CaldeTo.Core.Data
                 {
                     if (response.DeserializedResponse != null && response.DeserializedResponse.Data != null)
                     {
-                        var toShow = new ObservableCollection<MenuItem>();
-                        foreach (var item in response.DeserializedResponse.Data.Results)
-                        {
-                            // As in the two department loads above, an item without pricing is
-                            // skipped on its own.
-                            try
-                            {
-                                if (item.ItemPricings[0].Price > 0)
-                                {
-                                    toShow.Add(item);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                ex.ToString();
-                            }
-                        }
+                        var toShow = PricedItems(response.DeserializedResponse.Data.Results);
                         return new ObservableCollection<MenuItem>(toShow);
                     }
                 }
