@@ -131,10 +131,7 @@ namespace CaldeTo.Droid.Activities {
 					vh.Clicked = true;
 					if (!Helper.HasInternetConnectivity) {
 						_context.Toast(Resource.String.global_no_internet_connection, ToastType.Error);
-						Task.Run(() => {
-							System.Threading.Thread.Sleep(500);
-							vh.Clicked = false;
-						});
+						ClearClickedLater(vh);
 						return;
 					}
 
@@ -221,11 +218,7 @@ namespace CaldeTo.Droid.Activities {
 					_context.UpdateCartTotals();
 
 					vh._item = tempItem;
-                    // Clicked is cleared 500 ms later on a worker thread, which spaces out taps.
-                    Task.Run(() => {
-						System.Threading.Thread.Sleep(500);
-                        vh.Clicked = false;
-                    });
+                    ClearClickedLater(vh);
 				};
 
                 vh.minusButton.Click += (sender, e) => {
@@ -239,10 +232,7 @@ namespace CaldeTo.Droid.Activities {
 
 					if (!Helper.HasInternetConnectivity) {
 						_context.Toast(Resource.String.global_no_internet_connection, ToastType.Error);
-						Task.Run(() => {
-							System.Threading.Thread.Sleep(500);
-							vh.Clicked = false;
-						});
+						ClearClickedLater(vh);
 						return;
 					}
 					var isRemoving = false;
@@ -345,16 +335,23 @@ namespace CaldeTo.Droid.Activities {
                     _context.UpdateCartTotals();
 
                     vh._item = tempItem;
-                    Task.Run(() => {
-                        System.Threading.Thread.Sleep(500);
-                        vh.Clicked = false;
-                    });
+                    ClearClickedLater(vh);
 				};
 
 			} catch (Exception ex) {
 				Crashes.TrackError(ex);
 			} //end try/catch		
         }
+
+		/// <summary>
+		/// Clears the holder's Clicked 500 ms later on a worker thread, which spaces out taps.
+		/// </summary>
+		static void ClearClickedLater(CartItemViewHolder vh) {
+			Task.Run(() => {
+				System.Threading.Thread.Sleep(500);
+				vh.Clicked = false;
+			});
+		}
 
 		public override int ItemCount => Helper.globalCartItemsList.Count;
 	}
