@@ -53,6 +53,7 @@ namespace Android.Animation
         readonly Java.Lang.Object _target;
         readonly string _propertyName;
         readonly float[] _values;
+        bool _running;
 
         ObjectAnimator(Java.Lang.Object target, string propertyName, float[] values)
         {
@@ -115,8 +116,6 @@ namespace Android.Animation
                 End();
             });
         }
-
-        bool _running;
 
         /// <summary>
         /// Stops a started animation where it is and raises AnimationEnd at once, as Android does; the end
