@@ -223,12 +223,14 @@ namespace CaldeTo.Tests
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
 
-            s.Do("tap storesCard", "tap StoreClose");
+            s.Do("tap profileCard");
             Scan(s, "0000000000000");
             Assert.Contains("title: \"Product not found\"", s.Shown);
             Assert.Contains("message: \"No store carries this product.\"", s.Shown);
+            // The loading stops with the message, so Back is not blocked.
+            Assert.DoesNotContain("#progressBar", s.Do("button OK"));
 
-            s.Do("button OK");
+            s.Do("tap homeButton", "tap storesCard", "tap StoreClose");
             EnterStore(s, 0);
             Scan(s, "0000000000000");
             Assert.Contains("title: \"Product not found in store\"", s.Shown);

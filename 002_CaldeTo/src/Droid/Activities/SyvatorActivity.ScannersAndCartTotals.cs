@@ -425,6 +425,7 @@ namespace CaldeTo.Droid.Activities
                         // can arrive after the user has left.
                         if (!this.IsDestroyed && !this.IsFinishing)
                             notFoundDialog.Show();
+                        StopLoading();
                         return;
                     }
 
@@ -574,6 +575,7 @@ namespace CaldeTo.Droid.Activities
                                  .Create();
                         if (!this.IsDestroyed && !this.IsFinishing)
                             notFoundDialog.Show();
+                        StopLoading();
                     }
                     else if (result.Count > 1)
                     {
@@ -702,8 +704,8 @@ namespace CaldeTo.Droid.Activities
 
                     var result = await scanner.Scan(options);
 
-                    // Loading starts even when the scan was cancelled. It is only stopped inside
-                    // the non-null branch below.
+                    // Loading starts even when the scan was cancelled, and is stopped after the
+                    // result is handled.
                     RunOnUiThread(() =>
                     {
                         StartLoading();
@@ -789,12 +791,12 @@ namespace CaldeTo.Droid.Activities
                         {
                             Toast(Resource.String.StrErrorInvalidQRCodeStation, ToastType.Error);
                         }
-
-                        base.RunOnUiThread(() =>
-                        {
-                            StopLoading();
-                        });
                     }
+
+                    base.RunOnUiThread(() =>
+                    {
+                        StopLoading();
+                    });
                 }
                 else
                 {
