@@ -32,6 +32,10 @@ namespace CaldeTo.Tests
             // The two milk lines are one row of 2.
             Assert.Matches("#descriptionLbl \"Whole Milk \"[^\\[]*#amountLbl \"2\"", phone.Shown);
             Assert.Contains("#finalTotal \"$25.32\"", phone.Shown);
+
+            // Opened again on the same, already grouped order, the milk row keeps its 2.
+            phone.Do("back", "tap orderContainer:2");
+            Assert.Matches("#descriptionLbl \"Whole Milk \"[^\\[]*#amountLbl \"2\"", phone.Shown);
         }
 
         [Fact]
@@ -87,7 +91,9 @@ namespace CaldeTo.Tests
         {
             await using var phone = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
 
-            phone.Do("tap profileCard", "tap qrPayaButton2", LaneQr);
+            // Closing the camera without a code stops the loading it started.
+            Assert.DoesNotContain("#progressBar", phone.Do("tap profileCard", "tap qrPayaButton2", "tap camera_close"));
+            phone.Do("tap qrPayaButton2", LaneQr);
             Assert.Contains("> toast: Self checkout QR code scanned successfully.", phone.Shown);
 
             phone.Do("tap homeButton", "tap orderButton");

@@ -722,7 +722,8 @@ namespace CaldeTo.Droid.Activities.User
             var detailsView = LayoutInflater.Inflate(Resource.Layout.order_details_layout, null, false);
             ContentView.AddView(detailsView);
             // Items are regrouped in place on the shared order object. OnCreate running again on
-            // the same object sees already-grouped items, whose Amount values stay as they are.
+            // the same object sees already-grouped items, whose Amount values stay as they are,
+            // since a new row only raises an Amount below 1 to 1.
             _order = Helper.LastSelectedOrder;
             var orders2 = new List<OrderItem>();
             OrderItem last = null;
@@ -754,11 +755,11 @@ namespace CaldeTo.Droid.Activities.User
                         }
                         else
                         {
-                            // A new row resets Amount to 1 and becomes the parent for any sides
+                            // A new row counts at least 1 and becomes the parent for any sides
                             // and add-ons that follow. A merged duplicate does not change `last`,
                             // so its modifiers attach to the previous parent.
                             last = item;
-                            item.Amount = 1;
+                            item.Amount = Math.Max(item.Amount, 1);
                             orders2.Add(item);
                         }
                     }
