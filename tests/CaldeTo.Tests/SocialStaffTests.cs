@@ -108,6 +108,8 @@ namespace CaldeTo.Tests
 
             s.Do("tap notifyButton");
             Assert.Contains("#notifications_container (15 rows)", s.Shown);
+            // Back from the camera, the screen resumes with the first page only once.
+            Assert.Contains("#notifications_container (15 rows)", s.Do("tap qrPayaButton2", "tap camera_close"));
             Assert.DoesNotContain("\"Sales report for April 1 is ready\"", s.Shown);
 
             s.Do("scroll notifications_container");

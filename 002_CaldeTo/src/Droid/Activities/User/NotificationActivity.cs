@@ -313,8 +313,10 @@ namespace CaldeTo.Droid.Activities.User
         {
             base.OnResume();
 
-            // This runs on every resume without clearing the list or resetting the page, so the
-            // current page is appended again.
+            // This runs on every resume; like a refresh, it empties the list and loads page 0
+            // again, so the shown notifications are not appended a second time.
+            _page = 0;
+            NotificationsAdapter.Notifications.Clear();
             await SetNotification();
         }
 
