@@ -613,9 +613,9 @@ namespace CaldeTo.Droid.Activities
                         favButton.SetTextColor(Color.Black);
                     }
 
-                    // This runs off the UI thread. The colour changes and toasts below are called
-                    // from that background task.
-                    Task.Run(async () =>
+                    // This runs on the UI thread, so the colour changes and toasts below may touch
+                    // the views; the request itself is awaited without blocking it.
+                    RunOnUiThread(async () =>
                     {
                         try
                         {
@@ -684,7 +684,7 @@ namespace CaldeTo.Droid.Activities
                         wishListButton.SetTextColor(Color.Black);
                     }
 
-                    Task.Run(async () =>
+                    RunOnUiThread(async () =>
                     {
                         try
                         {
