@@ -320,6 +320,8 @@ namespace CaldeTo.Droid.Activities.User
                                     ImageUrl = option.ImageUrl,
                                     PaymentOptionId = option.Id,
                                     Type = option.PaymentType,
+                                    PaymentSelector = option.Selector,
+                                    Provider = option.Provider,
                                     TaxExcluded = option.TaxExcluded,
                                     AllowNonFoodProducts = option.AllowNonFoodProducts
                                 };
@@ -591,11 +593,11 @@ namespace CaldeTo.Droid.Activities.User
                             break;
                         case PaymentSelector.GiftCard:
                         case PaymentSelector.StoreCredit:
-                            if (Helper.LastSelectedCard.Type == PaymentType.ATHMovil)
+                            if (Helper.LastSelectedCard.PaymentSelector == PaymentSelector.GiftCard)
                             {
                                 apprObj.Status = OrderStatus.PreauthorizedGiftCardPayment;
                             }
-                            else if (Helper.LastSelectedCard.Type == PaymentType.Paypal)
+                            else if (Helper.LastSelectedCard.PaymentSelector == PaymentSelector.StoreCredit)
                             {
                                 apprObj.Status = OrderStatus.PreauthorizedStoreCreditPayment;
                             }
@@ -611,7 +613,7 @@ namespace CaldeTo.Droid.Activities.User
                     apprObj.PaymentSelector = Helper.LastSelectedCard.PaymentSelector;
                     apprObj.PaymentType = Helper.LastSelectedCard.Type;
                     apprObj.PaymentOptionId = Helper.LastSelectedCard.PaymentOptionId;
-                    apprObj.Reason = _order.PaymentType == Helper.LastSelectedCard.Type ? Reason.EBTApproved : Reason.NonEBTPaid;
+                    apprObj.Reason = _order.PaymentType == PaymentType.Ebt ? Reason.EBTApproved : Reason.NonEBTPaid;
                 }
                 string s = JsonConvert.SerializeObject(apprObj);
 				bool isSuccessfull = await DataServices.CompleteOrderPayment(apprObj.OrderId, apprObj);
