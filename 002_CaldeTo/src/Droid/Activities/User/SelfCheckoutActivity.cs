@@ -592,15 +592,10 @@ namespace CaldeTo.Droid.Activities.User
                             apprObj.Status = OrderStatus.PreauthorizedExternalPayment;
                             break;
                         case PaymentSelector.GiftCard:
+                            apprObj.Status = OrderStatus.PreauthorizedGiftCardPayment;
+                            break;
                         case PaymentSelector.StoreCredit:
-                            if (Helper.LastSelectedCard.PaymentSelector == PaymentSelector.GiftCard)
-                            {
-                                apprObj.Status = OrderStatus.PreauthorizedGiftCardPayment;
-                            }
-                            else if (Helper.LastSelectedCard.PaymentSelector == PaymentSelector.StoreCredit)
-                            {
-                                apprObj.Status = OrderStatus.PreauthorizedStoreCreditPayment;
-                            }
+                            apprObj.Status = OrderStatus.PreauthorizedStoreCreditPayment;
                             break;
                         case PaymentSelector.CustomGateway:
                         default:
