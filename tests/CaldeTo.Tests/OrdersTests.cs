@@ -36,6 +36,12 @@ namespace CaldeTo.Tests
             // Opened again on the same, already grouped order, the milk row keeps its 2.
             phone.Do("back", "tap orderContainer:2");
             Assert.Matches("#descriptionLbl \"Whole Milk \"[^\\[]*#amountLbl \"2\"", phone.Shown);
+
+            // G7H8J9 lists cheese, juice, then cheese again with a side: that cheese is a row of
+            // its own, and the side stays with it, not with the juice.
+            phone.Do("back", "tap orderContainer:0");
+            Assert.Matches("#descriptionLbl \"Orange Juice \"[^\\[]*#lstOptionsCart \\(0 rows\\)", phone.Shown);
+            Assert.Contains("#nameLbl \"Sliced\"", phone.Shown);
         }
 
         [Fact]

@@ -743,10 +743,13 @@ namespace CaldeTo.Droid.Activities.User
                     else
                     {
                         var other = orders2.Find(x => x.MenuItemId == item.MenuItemId && x.IsVoided == item.IsVoided);
-                        // Merging only happens when the earlier row has no sides or add-ons.
-                        // Without this check, the modifiers of a customized item would be counted
-                        // for the copies that were merged into it.
-                        if (other != null && other.Sides == null && other.AddOns == null)
+                        // Merging only happens when neither the earlier row nor this copy has sides
+                        // or add-ons, whether already grouped or following it in the list. Without
+                        // this check, the modifiers of a customized item would be counted for the
+                        // copies that were merged into it, or attach to another item.
+                        var next = _order.Items.ElementAtOrDefault(_order.Items.IndexOf(item) + 1);
+                        if (other != null && other.Sides == null && other.AddOns == null && item.Sides == null && item.AddOns == null
+                            && next?.Type != MenuItemType.side && next?.Type != MenuItemType.addon)
                         {
                             var itemMod = orders2[orders2.IndexOf(other)];
                             // `other` is already the row in the list. Indexing again reaches the
@@ -756,8 +759,7 @@ namespace CaldeTo.Droid.Activities.User
                         else
                         {
                             // A new row counts at least 1 and becomes the parent for any sides
-                            // and add-ons that follow. A merged duplicate does not change `last`,
-                            // so its modifiers attach to the previous parent.
+                            // and add-ons that follow.
                             last = item;
                             item.Amount = Math.Max(item.Amount, 1);
                             orders2.Add(item);
