@@ -121,6 +121,26 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task APerEachItemIsAddedByThePoundAndTheNextItemAtItsOwnPrice()
+        {
+            await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            s.Do("tap storesCard", "tap StoreClose", "row StoresLayout 1", "tap pickupButton");
+            s.WaitForStoreScreen();
+            s.Do("type searchBar plantain\\n");
+
+            // The plantains' pound button shows even after the chips' sheet has hidden it.
+            s.Do("tap addToCartBtn:1", "tap popupCloseBtn");
+            Assert.Contains("#poundBtn", s.Do("tap addToCartBtn:0"));
+            Assert.Contains("#popupPrice \"$1.49/LB\"", s.Do("tap poundBtn"));
+            Assert.Contains("toast: Item added.", s.Do("tap AddToCartBtn"));
+            Assert.Equal("LB", Helper.globalCartItemsList.Single().WeightDescriptor);
+
+            // The next sheet opens per unit, and the chips go in at their own price.
+            s.Do("tap addToCartBtn:1", "tap AddToCartBtn");
+            Assert.Contains("#cartTotalLabel \"$3.78\"", s.Do("tap cartButton"));
+        }
+
+        [Fact]
         public async Task CheckoutBelowTheMinimumIsRefused()
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");

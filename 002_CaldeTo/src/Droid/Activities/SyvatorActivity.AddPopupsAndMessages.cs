@@ -244,6 +244,8 @@ namespace CaldeTo.Droid.Activities
         #region Menu Navigation
         private void HideAddPopup()
         {
+            // The sheet opens again in per-unit mode, so a per-pound choice ends when it closes.
+            _useAltPrice = false;
             // Reverses the slide-in. The view is hidden when the animation ends, just as in
             // HideFriendPopup.
             ObjectAnimator moveY = ObjectAnimator.OfFloat(AddItemPopup, "y", 0, MainApplication.ScreenHeight);
@@ -324,6 +326,7 @@ namespace CaldeTo.Droid.Activities
                     //if it's random weight and weight type is ea
                     if (Helper.LastSelectedMenuItem.HasRandomWeight && Helper.LastSelectedMenuItem.WeightType == RandomWeightType.Unit)
                     {
+                        poundBtn.Visibility = ViewStates.Visible;
                         // These handlers are attached each time the sheet opens and are never
                         // removed. Repeated openings add more handlers, and all of them read the
                         // current LastSelectedMenuItem.
@@ -384,7 +387,7 @@ namespace CaldeTo.Droid.Activities
                             //set weight descriptor as weight type as string
                             if (Helper.LastSelectedMenuItem.HasRandomWeight)
                             {
-                                Helper.OrderItem.WeightDescriptor = Helper.LastSelectedMenuItem.WeightType.ToString();
+                                Helper.OrderItem.WeightDescriptor = RandomWeightType.LB.ToString();
                             }
                             else
                             {

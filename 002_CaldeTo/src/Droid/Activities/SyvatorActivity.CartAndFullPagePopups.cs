@@ -216,7 +216,7 @@ namespace CaldeTo.Droid.Activities
                     Helper.OrderItem.WeightType = 0;
                     if (Helper.LastSelectedMenuItem.HasRandomWeight)
                     {
-                        Helper.OrderItem.WeightDescriptor = Helper.LastSelectedMenuItem.WeightType.ToString();
+                        Helper.OrderItem.WeightDescriptor = RandomWeightType.LB.ToString();
                     }
                     else
                     {
