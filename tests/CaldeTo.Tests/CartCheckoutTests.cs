@@ -141,6 +141,18 @@ namespace CaldeTo.Tests
         }
 
         [Fact]
+        public async Task APoundItemStepsByAPoundHereAndInTheCloudCart()
+        {
+            await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            EnterStore(s);
+            s.Do("type searchBar banana\\n", "tap addToCartBtn:0", "tap AddToCartBtn", "tap cartButton");
+            Assert.Contains("#amountLbl \"1.5\"", s.Do("tap plusButton:0", "wait"));
+
+            await DataServices.GetCloudCart();
+            Assert.Equal(1.5m, Helper.globalCloudCart.Single(c => c.MenuItemId == "i-101").Amount);
+        }
+
+        [Fact]
         public async Task CheckoutBelowTheMinimumIsRefused()
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");

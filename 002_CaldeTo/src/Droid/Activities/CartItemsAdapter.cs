@@ -186,10 +186,9 @@ namespace CaldeTo.Droid.Activities {
 							if (Helper.HasInternetConnectivity) {
 								try {
 									await Helper._fenvolixService.SendAsync(new CreateMenuItemInteractionRequest(interaction));
-									// The cloud cart is sent one StepAmount per tap, not the new
-									// total, even for pound-weighed items that stepped by one
-									// pound.
-									await Helper._fenvolixService.SendAsync(new AddCloudCartItemRequest(Helper.LastSelectedBusiness.Id, tempItem.ItemId, tempItem.StepAmount));
+									// The cloud cart is sent the step of this tap, not the new
+									// total: one pound for pound-weighed items, else StepAmount.
+									await Helper._fenvolixService.SendAsync(new AddCloudCartItemRequest(Helper.LastSelectedBusiness.Id, tempItem.ItemId, tempItem.HasRandomWeight && tempItem.WeightType == RandomWeightType.LB ? 1.0m : tempItem.StepAmount));
 
 									//Facebook
                                     try {
