@@ -118,6 +118,15 @@ namespace CaldeTo.Tests
             Assert.DoesNotContain("#cartAmount", s.Shown);
             await DataServices.GetCloudCart();
             Assert.False(Helper.HasCloudCart);
+
+            // With the server down, the clear for the next store change fails: an error shows and
+            // the spinner stops.
+            s.WaitForStoreScreen();
+            QuickAdd(s, 0);
+            s.Do("back", "row 0", "tap enterButton");
+            await s.Server.DisposeAsync();
+            Assert.Contains("toast: An error occurred.", s.Do("pick 1"));
+            Assert.DoesNotContain("#progressBar", s.Shown);
         }
 
         [Fact]
@@ -295,6 +304,16 @@ namespace CaldeTo.Tests
             Assert.Contains("#overviewService \"Delivery: Office, Calle Loiza, San Juan\"", s.Shown);
             Assert.Contains("#overviewDelivery \"Delivery fee: $" + cost.ToString("0.00") + "\"", s.Shown);
             Assert.Contains("#overviewTotal \"Total: $" + (26.97m + cost).ToString("0.00") + "\"", s.Shown);
+        }
+
+        [Fact]
+        public async Task EnteringAStoreForDeliveryWithTheServerDownShowsAnError()
+        {
+            await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
+            s.Do("tap assistanceCard", "tap mainContainer:0", "row 0");
+            await s.Server.DisposeAsync();
+            Assert.Contains("toast: An error occurred.", s.Do("tap enterButton"));
+            Assert.DoesNotContain("#progressBar", s.Shown);
         }
 
         [Fact]

@@ -498,8 +498,11 @@ namespace CaldeTo.Droid.Activities.User
                                         StartActivity(locationIntent);
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    Crashes.TrackError(ex);
+                                    Toast(Resource.String.errorOccurred, ToastType.Error);
+                                    StopLoading();
                                 }
                             }
                             else
@@ -550,7 +553,7 @@ namespace CaldeTo.Droid.Activities.User
                                 // The selected location is replaced by the freshly loaded entry
                                 // with the same id, so the delivery cost read next comes from the
                                 // refresh. First throws if that id is no longer in the list, and
-                                // the catch below then abandons the order silently.
+                                // the catch below then shows an error.
                                 var loc = Helper.globalUserLocationList.Where(l =>
                                     l.Id == Helper.LastSelectedLocation.Id).First();
                                 Helper.LastSelectedLocation = loc;
@@ -588,8 +591,11 @@ namespace CaldeTo.Droid.Activities.User
                                 StartActivity(locationIntent);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            Crashes.TrackError(ex);
+                            Toast(Resource.String.errorOccurred, ToastType.Error);
+                            StopLoading();
                         }
                     }); 
                 }
