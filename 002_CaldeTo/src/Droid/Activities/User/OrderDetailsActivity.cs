@@ -317,6 +317,7 @@ namespace CaldeTo.Droid.Activities.User
                                 else
                                 {
                                     Toast(Resource.String.ChangePaymentMethod_Error, ToastType.Error);
+                                    StopLoading();
                                 }
 
                                 break;
@@ -345,6 +346,7 @@ namespace CaldeTo.Droid.Activities.User
                                 else
                                 {
                                     Toast(Resource.String.ChangePaymentMethod_Error, ToastType.Error);
+                                    StopLoading();
                                 }
 
                                 break;
@@ -1756,14 +1758,12 @@ namespace CaldeTo.Droid.Activities.User
                 async () =>
                     {
                         await DataServices.GetFriendsList();
-                        // The adapter list is set and NotifyDataSetChanged is called from the
-                        // background task, not on the UI thread.
-                        FriendListAdapter.List = Helper.globalFriendsList;
-                        FriendListAdapter.NotifyDataSetChanged();
 
                         RunOnUiThread(
                             () =>
                                 {
+                                    FriendListAdapter.List = Helper.globalFriendsList;
+                                    FriendListAdapter.NotifyDataSetChanged();
                                     StopLoading();
                                     ObjectAnimator animation =
                                         ObjectAnimator.OfFloat(ShareOrderPopup, "y", new float[2]
