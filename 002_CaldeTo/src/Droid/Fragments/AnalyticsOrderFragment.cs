@@ -53,20 +53,18 @@ namespace CaldeTo.Droid.Fragments
             paymentIco.Typeface = _context.FontAwesomeFont;
             // Credit card icon is the default when no branch below picks another.
             paymentIco.Text = FontAwesome.FACreditCard;
-            // Payment type comes from the shared Helper.finalOrder, not from _order, so every cell
-            // shows the same method; only the card branch reads this order's brand and number.
-            if (Helper.finalOrder.PaymentType == PaymentType.Cash)
+            if (_order.PaymentType == PaymentType.Cash)
             {
                 payment.Text = Resources.GetString(Resource.String.title_cash_pay);
                 paymentIco.Text = FontAwesome.FACreditCard;
             }
-            else if (Helper.finalOrder.PaymentType == PaymentType.CCOnline)
+            else if (_order.PaymentType == PaymentType.CCOnline)
             {
                 // The CCOnline payment type is shown with this label.
                 payment.Text = "ATH Movil";
                 paymentIco.Text = FontAwesome.FACreditCard;
             }
-            else if (Helper.finalOrder.PaymentType == PaymentType.Paypal)
+            else if (_order.PaymentType == PaymentType.Paypal)
             {
                 payment.Text = "PayPal";
                 paymentIco.Text = FontAwesome.FACcPaypal;

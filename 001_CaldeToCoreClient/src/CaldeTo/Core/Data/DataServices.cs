@@ -2340,7 +2340,7 @@ namespace CaldeTo.Core.Data
                 // The brand match ignores case through ToUpper. A null MatchString throws.
                 if (item.Brand != null && item.Brand.ToUpper() == MatchString.ToUpper())
                 {
-                    // Only items sold by random weight multiply by Amount. For example, 1.5 lb at
+                    // Items sold by random weight add weight times price. For example, 1.5 lb at
                     // 4.00 adds 6.00.
                     if (item.HasRandomWeight)
                     {
@@ -2348,10 +2348,9 @@ namespace CaldeTo.Core.Data
                     }
                     else
                     {
-                        // Items of fixed price add one unit price whatever their Amount. For
-                        // example, price 2.50 with Amount 3 adds 2.50, not 7.50 as in
-                        // GetCartTotal.
-                        cartTotal += item.Price;
+                        // Items of fixed price add their unit price times Amount, as in
+                        // GetCartTotal. For example, price 2.50 with Amount 3 adds 7.50.
+                        cartTotal += item.Amount * item.Price;
                     }
                 }
             }
@@ -2370,12 +2369,12 @@ namespace CaldeTo.Core.Data
                     if (item.HasRandomWeight)
                     {
                         // The same split as CalculateBrandTotal: weight times price for items sold
-                        // by random weight, one unit price otherwise.
+                        // by random weight, unit price times Amount otherwise.
                         cartTotal += item.Amount * item.Price;
                     }
                     else
                     {
-                        cartTotal += item.Price;
+                        cartTotal += item.Amount * item.Price;
                     }
                 }
             }
