@@ -2340,18 +2340,9 @@ namespace CaldeTo.Core.Data
                 // The brand match ignores case through ToUpper. A null MatchString throws.
                 if (item.Brand != null && item.Brand.ToUpper() == MatchString.ToUpper())
                 {
-                    // Items sold by random weight add weight times price. For example, 1.5 lb at
-                    // 4.00 adds 6.00.
-                    if (item.HasRandomWeight)
-                    {
-                        cartTotal += item.Amount * item.Price;
-                    }
-                    else
-                    {
-                        // Items of fixed price add their unit price times Amount, as in
-                        // GetCartTotal. For example, price 2.50 with Amount 3 adds 7.50.
-                        cartTotal += item.Amount * item.Price;
-                    }
+                    // Each line adds Amount times price, as in GetCartTotal: 1.5 lb at 4.00 adds
+                    // 6.00, and 3 at 2.50 adds 7.50.
+                    cartTotal += item.Amount * item.Price;
                 }
             }
             return cartTotal;
@@ -2366,16 +2357,8 @@ namespace CaldeTo.Core.Data
                 // never match.
                 if (item.ItemId != null && item.ItemId == MatchId)
                 {
-                    if (item.HasRandomWeight)
-                    {
-                        // The same split as CalculateBrandTotal: weight times price for items sold
-                        // by random weight, unit price times Amount otherwise.
-                        cartTotal += item.Amount * item.Price;
-                    }
-                    else
-                    {
-                        cartTotal += item.Amount * item.Price;
-                    }
+                    // Amount times price, as in CalculateBrandTotal.
+                    cartTotal += item.Amount * item.Price;
                 }
             }
             return cartTotal;
