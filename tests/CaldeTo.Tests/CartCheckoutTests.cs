@@ -55,6 +55,17 @@ namespace CaldeTo.Tests
             return s.Do("type PhoneEditText " + code, "tap PhoneSubmitButton");
         }
 
+        /// <summary>
+        /// Stops the server, then runs the command that enters a store: an error shows and no
+        /// spinner is left.
+        /// </summary>
+        static async Task ErrorShowsWithTheServerDown(PhoneSession s, string command)
+        {
+            await s.Server.DisposeAsync();
+            Assert.Contains("toast: An error occurred.", s.Do(command));
+            Assert.DoesNotContain("#progressBar", s.Shown);
+        }
+
         [Fact]
         public async Task AddsItemsWithOptionsAndChangesAmountsInStepWithTheCloudCart()
         {
@@ -124,9 +135,7 @@ namespace CaldeTo.Tests
             s.WaitForStoreScreen();
             QuickAdd(s, 0);
             s.Do("back", "row 0", "tap enterButton");
-            await s.Server.DisposeAsync();
-            Assert.Contains("toast: An error occurred.", s.Do("pick 1"));
-            Assert.DoesNotContain("#progressBar", s.Shown);
+            await ErrorShowsWithTheServerDown(s, "pick 1");
         }
 
         [Fact]
@@ -311,9 +320,7 @@ namespace CaldeTo.Tests
         {
             await using var s = await PhoneSession.StartAsync("ana@example.com", "ana-pass-1");
             s.Do("tap assistanceCard", "tap mainContainer:0", "row 0");
-            await s.Server.DisposeAsync();
-            Assert.Contains("toast: An error occurred.", s.Do("tap enterButton"));
-            Assert.DoesNotContain("#progressBar", s.Shown);
+            await ErrorShowsWithTheServerDown(s, "tap enterButton");
         }
 
         [Fact]
